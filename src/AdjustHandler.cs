@@ -1,0 +1,39 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// InitAnalytics and both Event overloads do nothing; only GetEvtName has behaviour.
+/// </summary>
+public class AdjustHandler : BaseAnalytics
+{
+    private Action<eInstallRef,string> installCallback;
+    public override void InitAnalytics (string appId,string channelId,Action<eInstallRef,string> installCb) {
+    }
+    public override void Event(string s1){
+       
+    }
+
+	public override void Event(string s1, string s2)
+	{
+		
+	}
+    /// <summary>
+    /// Maps known game event names to tracking tokens. Any other name is returned unchanged.
+    /// </summary>
+    public override string GetEvtName (string s1) {
+        switch (s1) {
+            case "SecondDayOpen":
+                return "kkt7gz";
+            case "SevenDayOpen":
+                return "xrldpj";
+            case "Watch5ADToday":
+                return "2muqnb";
+            case "Watch10ADToday":
+                return "dop8c0";
+            case "Watch15ADToday":
+                return "fg0duf";
+
+        }
+        return s1;
+    }
+}

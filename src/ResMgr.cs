@@ -1,0 +1,27 @@
+/// <summary>
+/// Implicit values run 0 to 12 in declaration order, so inserting a member shifts every later
+/// value.
+/// </summary>
+public enum eAssetType
+{
+    Prefab,
+    Text,
+    Character,
+    Effect,
+    Texture,
+    Audio,
+    Anim,
+    UI,
+    AssetBundle,
+    Localization,
+    Shader,
+    UpdateFile,
+    Framework
+}
+
+public enum eLanguage
+{
+    Cn,
+    En,
+    Tw
+}
