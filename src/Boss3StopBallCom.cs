@@ -24,7 +24,7 @@ public class Boss3StopBallCom : StopBallCom
 
     float startWaveTime;
 
-    eColor nextColor = eColor.None;
+    eColor nextColor = eColor.All;
 
     float scale = 1f;
     float minScale, maxScale;

@@ -105,7 +105,7 @@ public class BossChapterStartGameState : BaseState
     {
         // The boss is picked at random from the chapter's enemy ids and starts at the top of the
         // screen.
-        chapter.boss = (BaseBossCom)chapter.AddEnemy(enemiesInChapter[Random.Range(0, enemiesInChapter.Count)], GetBossBirthPos());
+        chapter.boss = (BaseBossCom)chapter.AddEnemy(enemiesInChapter[Random.Range(0, enemiesInChapter.Count)], GetBossBirthPos(), true, false);
         chapter.canHitBoss =true;
         // Targets are cleared so that only the boss's hit points get added to them.
         chapter.targets.Clear();

@@ -1,4 +1,3 @@
-using GameEngine;
 
 public class ChapterFactory
 {

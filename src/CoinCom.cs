@@ -115,7 +115,7 @@ public class CoinCom : MonoBehaviour
 		rig.velocity = Vector3.zero;
 		// Cleared so that a pooled coin reused later cannot credit the previous owner.
 		reciveGoldCb = null;
-		CoinFactory.UnSpawn(transform);
+		CoinFactory.UnSpawn(transform, false);
 		// Pauses the fade tweens and restores full alpha so the next spawn starts visible.
 		ResetCoinAnim();
 		if (SupportBehavior.inst != null)

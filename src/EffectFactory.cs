@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using PririTo;
-using TextTable;
 using UnityEngine;
 
 /// <summary>

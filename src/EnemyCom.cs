@@ -109,7 +109,7 @@ public class EnemyCom : BaseFSMCom, IHitable
         {
             model.SetSpeedPlus(1f);
         }
-        else if(beHitComFrom == eHitComType.Attack)
+        else if(beHitComFrom == eHitComType.Bullet)
         {
             model.SetSpeedPlus(0.7f);
         }
@@ -436,7 +436,7 @@ public class EnemyCom : BaseFSMCom, IHitable
     protected void PlayBeHitEffect(eHitComType comFrom, Vector3 pos, Transform t)
     {
         // Only Attack hits spawn particles, tinted to the enemy colour.
-        if (eftCom != null && comFrom == eHitComType.Attack)
+        if (eftCom != null && comFrom == eHitComType.Bullet)
             eftCom.PlayBeHitEffect(pos, t, GetColor());
     }
 

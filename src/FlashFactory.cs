@@ -1,5 +1,5 @@
 using PririTo;
-using Mgr;
+using static Mgr;
 using UnityEngine;
 
 public class FlashFactory

@@ -44,12 +44,12 @@ public class GameADManager : ADManager
             return;
         }
 
-        ShowInterstitialAD("YOUR_INTERSTITIAL_AD_ID");//插屏
+        ShowInterstitialAD(Const.UNIONPLATFORM_INTERSTITIAL_AD);//插屏
     }
 
     public void ShowRAD(Action<bool> cb, string evtName)
     {
-        ShowRewardVideoAD("YOUR_REWARD_AD_ID", (flag) =>
+        ShowRewardVideoAD(Const.UNIONPLATFORM_REWARD_VIDEO_AD, (flag) =>
         {
             // Only a completed video bumps the watched count and logs evtName; the callback runs
             // either way with the same flag.
@@ -68,11 +68,11 @@ public class GameADManager : ADManager
 
     public bool IsIADReady()
     {
-        return IsInterstitialADReady("YOUR_INTERSTITIAL_AD_ID");//插屏
+        return IsInterstitialADReady(Const.UNIONPLATFORM_INTERSTITIAL_AD);//插屏
     }
 
     public bool IsRADReady()
     {
-        return IsRewardADReady("YOUR_REWARD_AD_ID");//免费金币
+        return IsRewardADReady(Const.UNIONPLATFORM_REWARD_VIDEO_AD);//免费金币
     }
 }

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Mgr;
+using static Mgr;
 
 /// <summary>
 /// Shield skill: invincibility, all-color bullets and extra bullet damage for six seconds.

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Mgr;
+using static Mgr;
 using PririTo;
 
 /// <summary>

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Mgr;
+using static Mgr;
 /// <summary>
 /// Light-wave skill: a projectile sweeps forward and the skill ends once it leaves the screen.
 /// </summary>

@@ -23,7 +23,7 @@ public class PlaneEffectCom:EffectCom
     {
         if (trailPrefab == null)
         {
-            trailPrefab = Mgr.assetMgr.LoadFromResource<GameObject>(PririTo.eAssetType.Effect,TRAIL_NAME);
+            trailPrefab = Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Effect,TRAIL_NAME);
         }
         if (prefabTrans == null)
         {
@@ -75,7 +75,7 @@ public class PlaneEffectCom:EffectCom
     {
         Debug.Log("Play Blast Effect");
         string file = EffectNameStatic.GetRandPowfulBlastEffName();
-        GameObject prefab = Mgr.assetMgr.LoadFromResource<GameObject>(PririTo.eAssetType.Effect, file);
+        GameObject prefab = Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Effect, file);
 
         var g = CreateEffAt(prefab, t, p, Vector3.zero, file, 5);
     }
@@ -92,7 +92,7 @@ public class PlaneEffectCom:EffectCom
         }
         if (changeColorPrefab == null)
         {
-            changeColorPrefab = Mgr.assetMgr.LoadFromResource<GameObject>(PririTo.eAssetType.Effect, "changeColorEff");
+            changeColorPrefab = Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Effect, "changeColorEff");
         }
         //生成的特效
         var g = GameObject.Instantiate(changeColorPrefab);
@@ -109,7 +109,7 @@ public class PlaneEffectCom:EffectCom
     {
         if (fireSkillPrefab == null)
         {
-            fireSkillPrefab = Mgr.assetMgr.LoadFromResource<GameObject>(PririTo.eAssetType.Effect, "fireSkillEff");
+            fireSkillPrefab = Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Effect, "fireSkillEff");
         }
         //生成的特效
         var g = GameObject.Instantiate(fireSkillPrefab);

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Mgr;
+using static Mgr;
 
 /// <summary>
 /// Base charge logic: each OnAddSkillSec event adds one step. At GetMaxShootTime steps the bar

@@ -1,5 +1,5 @@
 /// <summary>
-/// Implicit values run 0 to 12 in declaration order, so inserting a member shifts every later
+/// Implicit values run 0 to 13 in declaration order, so inserting a member shifts every later
 /// value.
 /// </summary>
 public enum eAssetType
@@ -16,7 +16,8 @@ public enum eAssetType
     Localization,
     Shader,
     UpdateFile,
-    Framework
+    Framework,
+    NormalFile
 }
 
 public enum eLanguage

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Mgr;
+using static Mgr;
 using PririTo;
 
 /// <summary>

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using PririTo;
-using Mgr;
+using static Mgr;
 
 /// <summary>
 /// Escort skill: two drones, one on the left and one on the right, for eight seconds.

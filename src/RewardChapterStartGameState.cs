@@ -332,7 +332,7 @@ public class RewardChapterStartGameState : BaseState
 
     private void EndGame()
     {
-        chapter.EndGame();
+        chapter.EndGame(true);
     }
 
     public override void Exit()

@@ -159,7 +159,7 @@ public class SaveStatic
         PlayerInfo player = Mgr.saveMgr.Load<PlayerInfo>();
         bool old = player.noAD;
         player.noAD = flag;
-        // The flag is changed only on the loaded copy and this method never saves it.
+        Mgr.saveMgr.Save<PlayerInfo>( player );
         EvtDispatcher.Trigger( Events.OnNoADChange, old, player.noAD );
     }
 

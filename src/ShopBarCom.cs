@@ -1,4 +1,3 @@
-using GameEngine;
 using LitJson;
 using System;
 using System.Collections.Generic;

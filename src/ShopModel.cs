@@ -1,4 +1,3 @@
-using TextTable;
 
 /// <summary>
 /// Read-only view over a ShopData row. It is not copied.

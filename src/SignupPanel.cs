@@ -30,7 +30,7 @@ public class SignupPanel : UIObject {
     }
 
     private void InitDatas() {
-        todayIndex = SignupUtils.GetSignupDays();
+        todayIndex = PlayerStatic.GetSignupDays();
         for (int i = 0; i < signupRewards.Length; i++) {
             // Cells are built once; RefreshDatas only re-inits them.
             GameObject go = (GameObject)GameObject.Instantiate(m_panel.signPrefab.gameObject, m_panel.GridLygp.transform);
@@ -43,8 +43,8 @@ public class SignupPanel : UIObject {
     }
 
     private void RefreshDatas() {
-        todayIndex = SignupUtils.GetSignupDays();
-        var flag = SignupUtils.CanSignup();
+        todayIndex = PlayerStatic.GetSignupDays();
+        var flag = PlayerStatic.CanSignup();
         for (int i = 0; i < signs.Count; i++) {
             // Days before todayIndex show as signed; today shows as claimable only while signing
             // is allowed.
@@ -80,8 +80,8 @@ public class SignupPanel : UIObject {
 
     private void DoSignup(int plus) {
         // The guard stops a second payout from repeated taps or from both buttons.
-        if (SignupUtils.CanSignup()) {
-            SignupUtils.Signup();
+        if (PlayerStatic.CanSignup()) {
+            PlayerStatic.Signup();
             // Reads todayIndex from before Signup, so the day claimed is the one shown; plus 2
             // doubles it.
             SaveStatic.IncreaseCoin(signupRewards[todayIndex] * plus);

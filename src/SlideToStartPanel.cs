@@ -49,7 +49,7 @@ public class SlideToStartPanel : UIObject {
     {
         // The offline counter starts only after the signup panel closes, or right away when signup
         // is not offered.
-        if (SignupUtils.CanSignup()) {
+        if (PlayerStatic.CanSignup()) {
             Mgr.uiMgr.Add<SignupPanel>().onCloseCallback = () =>
             {
                 this.AddOfflineRewardCounter();

@@ -16,7 +16,7 @@ public class StarBgCom : MonoBehaviour
     {
         destination = new Vector3();
         pos = new Vector2();
-        EvtDispatcher.AddListener< object[]>(Events.OnTouch, MoveStarBg);
+        EvtDispatcher.AddListener(Events.OnTouch, MoveStarBg);
     }
 
     /// <summary>
@@ -39,7 +39,7 @@ public class StarBgCom : MonoBehaviour
 
     void OnDestroy()
     {
-        EvtDispatcher.RemoveListener<object[]>(Events.OnTouch, MoveStarBg);
+        EvtDispatcher.RemoveListener(Events.OnTouch, MoveStarBg);
     }
 
     void MoveStarBg(object[] args)

@@ -87,7 +87,7 @@ public class StopBallCom : MonoBehaviour, IHitable
     //受击时播放特效
     protected void PlayBeHitEffect(eHitComType comFrom, Vector3 pos, Transform t)
     {
-        if (eftCom != null && comFrom == eHitComType.BulletCom)
+        if (eftCom != null && comFrom == eHitComType.Bullet)
         {
             eftCom.PlayBeHitEffect(pos, t, GetColor());
         }

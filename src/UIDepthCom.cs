@@ -1,4 +1,3 @@
-using GameEngine;
 using UnityEngine;
 
 /// <summary>

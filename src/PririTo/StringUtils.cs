@@ -13,7 +13,7 @@ namespace PririTo
         /// Short-scale form with one decimal that is cut off, not rounded: 1234 gives "1.2K",
         /// 1999999 gives "1.9M".
         /// </summary>
-        public static string GetNumStr(long num)
+        public static string GetNumStr(this long num)
         {
             if (num < 1000)
             {

@@ -6,7 +6,8 @@ using DG.Tweening;
 public enum eUIType
 {
     NGUI,
-    UGUI
+    UGUI,
+    None
 }
 
 public enum eUIMatchType

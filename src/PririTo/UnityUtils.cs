@@ -7,13 +7,13 @@ namespace PririTo
 	/// <summary>
 	/// Null checks that also catch destroyed Unity objects, whose Equals(null) returns true.
 	/// </summary>
-	public class UnityUtils
+	public static class UnityUtils
 	{
-		public static bool NotNull(System.Object obj)
+		public static bool NotNull(this System.Object obj)
 		{
 			return obj != null && !obj.Equals(null);
 		}
-		public static bool IsNull(System.Object obj)
+		public static bool IsNull(this System.Object obj)
 		{
 			return obj == null || obj.Equals(null);
 		}

@@ -1,0 +1,88 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Sends game events to every analytics back end and logs each as "[Analytics] event value".
+/// </summary>
+public class AnalyticsManager : IMgr
+{
+    private List<BaseAnalytics> handlers = new List<BaseAnalytics>();
+
+    public void Init()
+    {
+        var adjust = new AdjustHandler();
+        adjust.InitAnalytics(Const.ADJUST_ID, "", (installRef, info) =>
+        {
+            Debug.Log("[Analytics] Install " + installRef + " " + info);
+        });
+        handlers.Add(adjust);
+    }
+
+    public bool IsInited()
+    {
+        return true;
+    }
+
+    public bool CanSkip()
+    {
+        return true;
+    }
+
+    public void Dispose()
+    {
+        handlers.Clear();
+    }
+
+    public void Event(string evt)
+    {
+        Debug.Log("[Analytics] " + evt);
+        for (int i = 0; i < handlers.Count; i++)
+        {
+            handlers[i].Event(GetEvtName(handlers[i], evt));
+        }
+    }
+
+    public void Event(string evt, string value)
+    {
+        Debug.Log("[Analytics] " + evt + " " + value);
+        for (int i = 0; i < handlers.Count; i++)
+        {
+            handlers[i].Event(GetEvtName(handlers[i], evt), value);
+        }
+    }
+
+    public void AchievedLevel(int level)
+    {
+        Event("AchievedLevel", level.ToString());
+    }
+
+    public void TutorialStart()
+    {
+        Event("TutorialStart");
+    }
+
+    public void TutorialFinish()
+    {
+        Event("TutorialFinish");
+    }
+
+    public void ShowRate()
+    {
+        Event("ShowRate");
+    }
+
+    public void Rate(int stars)
+    {
+        Event("Rate", stars.ToString());
+    }
+
+    /// <summary>
+    /// The back end's own name for the event; names it does not map are sent as they are.
+    /// </summary>
+    private static string GetEvtName(BaseAnalytics handler, string evt)
+    {
+        var name = handler.GetEvtName(evt);
+        return string.IsNullOrEmpty(name) ? evt : name;
+    }
+}

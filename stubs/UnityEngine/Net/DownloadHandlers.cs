@@ -1,0 +1,172 @@
+// Stand-in for UnityEngine.Networking download handlers and UnityEngine.WWW (engine stand-in run headless by host/).
+using System;
+using System.IO;
+using System.Text;
+using UnityEngine.Networking;
+
+namespace UnityEngine.Networking
+{
+    /// <summary>Receives the whole body once, on the main thread, when the request completes.</summary>
+    public class DownloadHandler : IDisposable
+    {
+        private byte[] m_Data;
+
+        public bool isDone { get; private set; }
+        public byte[] data => GetData();
+        public string text => GetText();
+
+        protected virtual byte[] GetData() => m_Data;
+
+        protected virtual string GetText()
+        {
+            byte[] d = GetData();
+            if (d == null) return null;
+            using (StreamReader r = new StreamReader(new MemoryStream(d), Encoding.UTF8, true)) return r.ReadToEnd();
+        }
+
+        internal virtual void Receive(byte[] body)
+        {
+            m_Data = body;
+            isDone = true;
+        }
+
+        public virtual void Dispose() { }
+
+        internal static T Of<T>(UnityWebRequest www) where T : DownloadHandler => www?.downloadHandler as T;
+        internal static byte[] DataOf(UnityWebRequest www) => www?.downloadHandler?.data;
+    }
+
+    public sealed class DownloadHandlerBuffer : DownloadHandler
+    {
+        public static string GetContent(UnityWebRequest www) => www?.downloadHandler?.text;
+    }
+
+    public sealed class DownloadHandlerTexture : DownloadHandler
+    {
+        private Texture2D m_Texture;
+
+        public DownloadHandlerTexture() { }
+        public DownloadHandlerTexture(bool readable) { }
+
+        /// <summary>A blank texture sized from the image header.</summary>
+        public Texture2D texture => m_Texture ?? (m_Texture = data != null ? Texture2D.FromImage(data, "") : null);
+
+        public static Texture2D GetContent(UnityWebRequest www)
+        {
+            DownloadHandlerTexture h = Of<DownloadHandlerTexture>(www);
+            if (h != null) return h.texture;
+            byte[] d = DataOf(www);
+            return d != null ? Texture2D.FromImage(d, "") : null;
+        }
+    }
+
+    public sealed class DownloadHandlerAudioClip : DownloadHandler
+    {
+        private readonly string m_Name;
+        private AudioClip m_Clip;
+
+        public DownloadHandlerAudioClip(string url, AudioType audioType) { m_Name = NameOf(url); }
+        public DownloadHandlerAudioClip(Uri uri, AudioType audioType) : this(uri?.ToString(), audioType) { }
+
+        public bool streamAudio { get; set; }
+        public bool compressed { get; set; }
+        public AudioClip audioClip => m_Clip ?? (m_Clip = data != null ? AudioClip.FromWav(data, m_Name) : null);
+
+        internal static string NameOf(string url) => string.IsNullOrEmpty(url) ? "" : Path.GetFileNameWithoutExtension(url.Split('?')[0]);
+
+        public static AudioClip GetContent(UnityWebRequest www)
+        {
+            DownloadHandlerAudioClip h = Of<DownloadHandlerAudioClip>(www);
+            if (h != null) return h.audioClip;
+            byte[] d = DataOf(www);
+            return d != null ? AudioClip.FromWav(d, NameOf(www.url)) : null;
+        }
+    }
+
+    public sealed class DownloadHandlerAssetBundle : DownloadHandler
+    {
+        private AssetBundle m_Bundle;
+
+        public DownloadHandlerAssetBundle(string url, uint crc) { }
+        public DownloadHandlerAssetBundle(string url, uint version, uint crc) { }
+
+        /// <summary>The bundle parsed from the body (see AssetBundle), once.</summary>
+        public AssetBundle assetBundle => m_Bundle ?? (m_Bundle = data != null ? AssetBundle.LoadFromMemory(data) : null);
+
+        public static AssetBundle GetContent(UnityWebRequest www)
+        {
+            DownloadHandlerAssetBundle h = Of<DownloadHandlerAssetBundle>(www);
+            if (h != null) return h.assetBundle;
+            byte[] d = DataOf(www);
+            return d != null ? AssetBundle.LoadFromMemory(d) : null;
+        }
+    }
+
+    /// <summary>Writes the body to a file when the request succeeds.</summary>
+    public sealed class DownloadHandlerFile : DownloadHandler
+    {
+        private readonly string m_Path;
+
+        public DownloadHandlerFile(string path) { m_Path = path; }
+
+        public bool removeFileOnAbort { get; set; }
+
+        internal override void Receive(byte[] body)
+        {
+            string dir = Path.GetDirectoryName(m_Path);
+            if (!string.IsNullOrEmpty(dir)) Directory.CreateDirectory(dir);
+            File.WriteAllBytes(m_Path, body);
+            base.Receive(body);
+        }
+    }
+
+    /// <summary>Script hooks, called once on completion: length, the whole body, then CompleteContent.</summary>
+    public class DownloadHandlerScript : DownloadHandler
+    {
+        public DownloadHandlerScript() { }
+        public DownloadHandlerScript(byte[] preallocatedBuffer) { }
+
+        protected virtual bool ReceiveData(byte[] data, int dataLength) => true;
+        protected virtual void ReceiveContentLengthHeader(ulong contentLength) { }
+        protected virtual void CompleteContent() { }
+        protected virtual float GetProgress() => isDone ? 1f : 0f;
+
+        internal override void Receive(byte[] body)
+        {
+            ReceiveContentLengthHeader((ulong)body.Length);
+            if (body.Length > 0) ReceiveData(body, body.Length);
+            base.Receive(body);
+            CompleteContent();
+        }
+    }
+}
+
+namespace UnityEngine
+{
+    /// <summary>Legacy loader over a UnityWebRequest; coroutines yielding it wait until isDone.</summary>
+    public class WWW : CustomYieldInstruction, IDisposable
+    {
+        private readonly UnityWebRequest m_Request;
+
+        public WWW(string url)
+        {
+            this.url = url;
+            m_Request = UnityWebRequest.Get(url);
+            m_Request.SendWebRequest();
+        }
+
+        public string url { get; private set; }
+        public bool isDone => m_Request.isDone;
+        public override bool keepWaiting => !isDone;
+        public float progress => isDone ? 1f : 0f;
+        public string error => m_Request.error;
+        public byte[] bytes => isDone ? m_Request.downloadHandler.data ?? new byte[0] : new byte[0];
+        public string text => isDone ? m_Request.downloadHandler.text ?? "" : "";
+        public int bytesDownloaded => bytes.Length;
+        public Texture2D texture => Texture2D.FromImage(bytes, "");
+        public AssetBundle assetBundle => AssetBundle.LoadFromMemory(bytes);
+        public AudioClip GetAudioClip() => AudioClip.FromWav(bytes, DownloadHandlerAudioClip.NameOf(url));
+
+        public void Dispose() => m_Request.Dispose();
+    }
+}

@@ -1,0 +1,255 @@
+// Stand-in for UnityEngine.Networking.UnityWebRequest and its async operation (engine stand-in run headless by host/).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace UnityEngine.Networking
+{
+    public class UnityWebRequestAsyncOperation : AsyncOperation
+    {
+        public UnityWebRequest webRequest { get; internal set; }
+    }
+
+    /// <summary>
+    /// Loads http(s):// with HttpClient on a background task, and file:// or a plain local path with a file read.
+    /// Completion is published on the main thread from the frame loop, never inside SendWebRequest.
+    /// </summary>
+    public class UnityWebRequest : IDisposable
+    {
+        public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
+
+        public const string kHttpVerbGET = "GET";
+        public const string kHttpVerbPOST = "POST";
+
+        private static readonly HttpClient s_Http = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
+
+        private readonly Dictionary<string, string> m_RequestHeaders = new Dictionary<string, string>();
+        private Dictionary<string, string> m_ResponseHeaders;
+        private CancellationTokenSource m_Cancel;
+        private UnityWebRequestAsyncOperation m_Op;
+        private volatile bool m_Ready;
+        private byte[] m_Data;
+        private long m_Code;
+        private string m_Error;
+        private Result m_Result = Result.InProgress;
+
+        public UnityWebRequest() : this(null, kHttpVerbGET) { }
+        public UnityWebRequest(string url) : this(url, kHttpVerbGET) { }
+
+        public UnityWebRequest(string url, string method)
+        {
+            this.url = url;
+            this.method = method;
+            downloadHandler = new DownloadHandlerBuffer();
+        }
+
+        public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, object uploadHandler)
+        {
+            this.url = url;
+            this.method = method;
+            this.downloadHandler = downloadHandler;
+        }
+
+        public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, kHttpVerbGET);
+
+        public string url { get; set; }
+        public string method { get; set; }
+        public DownloadHandler downloadHandler { get; set; }
+        /// <summary>Seconds; 0 means no timeout.</summary>
+        public int timeout { get; set; }
+        public bool disposeDownloadHandlerOnDispose { get; set; } = true;
+        public bool isDone { get; private set; }
+        public string error => isDone ? m_Error : null;
+        public long responseCode => isDone ? m_Code : 0;
+        public Result result => isDone ? m_Result : Result.InProgress;
+        public bool isNetworkError => result == Result.ConnectionError;
+        public bool isHttpError => result == Result.ProtocolError;
+        public bool isModifiable => m_Op == null;
+        public float downloadProgress => isDone ? 1f : m_Op == null ? -1f : 0f;
+        public ulong downloadedBytes => isDone && m_Data != null ? (ulong)m_Data.Length : 0UL;
+
+        public void SetRequestHeader(string name, string value) => m_RequestHeaders[name] = value;
+
+        public string GetResponseHeader(string name)
+        {
+            if (m_ResponseHeaders == null) return null;
+            foreach (KeyValuePair<string, string> kv in m_ResponseHeaders)
+            {
+                if (string.Equals(kv.Key, name, StringComparison.OrdinalIgnoreCase)) return kv.Value;
+            }
+            return null;
+        }
+
+        public Dictionary<string, string> GetResponseHeaders() => m_ResponseHeaders;
+
+        public UnityWebRequestAsyncOperation SendWebRequest()
+        {
+            if (m_Op != null)
+            {
+                throw new InvalidOperationException("UnityWebRequest has already been sent; its field cannot be altered");
+            }
+            m_Op = new UnityWebRequestAsyncOperation { webRequest = this };
+            m_Cancel = new CancellationTokenSource();
+            string u = url ?? "";
+            if (u.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || u.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
+            {
+                CancellationToken token = m_Cancel.Token;
+                Task.Run(() => FetchHttp(u, token));
+            }
+            else if (u.StartsWith("file:", StringComparison.OrdinalIgnoreCase) || !u.Contains("://"))
+            {
+                // Local reads finish at once, so the frame they complete on does not depend on timing.
+                ReadFile(u);
+            }
+            else
+            {
+                Finish(null, 0, "Unsupported Protocol", Result.ConnectionError);
+            }
+            EngineHost.AddTimer(0f, null, null, Poll);
+            return m_Op;
+        }
+
+        private void ReadFile(string u)
+        {
+            string path = u;
+            try
+            {
+                if (u.StartsWith("file:", StringComparison.OrdinalIgnoreCase))
+                {
+                    path = new Uri(u).LocalPath;
+                }
+                Finish(File.ReadAllBytes(path), 200, null, Result.Success);
+            }
+            catch (Exception)
+            {
+                Finish(null, 0, "Cannot connect to destination host", Result.ConnectionError);
+            }
+        }
+
+        private async Task FetchHttp(string u, CancellationToken token)
+        {
+            CancellationTokenSource cts = CancellationTokenSource.CreateLinkedTokenSource(token);
+            if (timeout > 0)
+            {
+                cts.CancelAfter(TimeSpan.FromSeconds(timeout));
+            }
+            try
+            {
+                HttpRequestMessage req = new HttpRequestMessage(new HttpMethod(method ?? kHttpVerbGET), u);
+                foreach (KeyValuePair<string, string> kv in m_RequestHeaders)
+                {
+                    req.Headers.TryAddWithoutValidation(kv.Key, kv.Value);
+                }
+                using (HttpResponseMessage res = await s_Http.SendAsync(req, cts.Token).ConfigureAwait(false))
+                {
+                    byte[] body = await res.Content.ReadAsByteArrayAsync(cts.Token).ConfigureAwait(false);
+                    Dictionary<string, string> headers = new Dictionary<string, string>();
+                    foreach (var h in res.Headers) headers[h.Key] = string.Join(", ", h.Value);
+                    foreach (var h in res.Content.Headers) headers[h.Key] = string.Join(", ", h.Value);
+                    m_ResponseHeaders = headers;
+                    int code = (int)res.StatusCode;
+                    if (code >= 400)
+                    {
+                        Finish(body, code, "HTTP/1.1 " + code + " " + res.ReasonPhrase, Result.ProtocolError);
+                    }
+                    else
+                    {
+                        Finish(body, code, null, Result.Success);
+                    }
+                }
+            }
+            catch (OperationCanceledException)
+            {
+                Finish(null, 0, token.IsCancellationRequested ? "Request aborted" : "Request timeout", Result.ConnectionError);
+            }
+            catch (HttpRequestException e)
+            {
+                SocketError se = (e.InnerException as SocketException)?.SocketErrorCode ?? SocketError.SocketError;
+                bool dns = se == SocketError.HostNotFound || se == SocketError.TryAgain || se == SocketError.NoData;
+                Finish(null, 0, dns ? "Cannot resolve destination host" : "Cannot connect to destination host", Result.ConnectionError);
+            }
+            catch (Exception e)
+            {
+                Finish(null, 0, e.Message, Result.ConnectionError);
+            }
+            finally
+            {
+                cts.Dispose();
+            }
+        }
+
+        /// <summary>Records the outcome (first one wins); the frame loop publishes it.</summary>
+        private void Finish(byte[] data, long code, string err, Result r)
+        {
+            lock (m_RequestHeaders)
+            {
+                if (m_Ready) return;
+                m_Data = data;
+                m_Code = code;
+                m_Error = err;
+                m_Result = r;
+                m_Ready = true;
+            }
+        }
+
+        private void Poll()
+        {
+            if (!m_Ready)
+            {
+                EngineHost.AddTimer(0f, null, null, Poll);
+                return;
+            }
+            try
+            {
+                if (m_Result == Result.Success || m_Result == Result.ProtocolError)
+                {
+                    downloadHandler?.Receive(m_Data ?? new byte[0]);
+                }
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
+            isDone = true;
+            m_Op.progress = 1f;
+            m_Op.isDone = true;
+        }
+
+        public void Abort()
+        {
+            if (m_Op == null || isDone) return;
+            Finish(null, 0, "Request aborted", Result.ConnectionError);
+            m_Cancel?.Cancel();
+        }
+
+        public void Dispose()
+        {
+            Abort();
+            if (disposeDownloadHandlerOnDispose)
+            {
+                downloadHandler?.Dispose();
+            }
+        }
+    }
+
+    public static class UnityWebRequestTexture
+    {
+        public static UnityWebRequest GetTexture(string uri) => new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerTexture(true), null);
+        public static UnityWebRequest GetTexture(string uri, bool nonReadable) => new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerTexture(!nonReadable), null);
+    }
+
+    public static class UnityWebRequestMultimedia
+    {
+        public static UnityWebRequest GetAudioClip(string uri, AudioType audioType) => new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerAudioClip(uri, audioType), null);
+    }
+
+    public static class UnityWebRequestAssetBundle
+    {
+        public static UnityWebRequest GetAssetBundle(string uri) => GetAssetBundle(uri, 0u);
+        public static UnityWebRequest GetAssetBundle(string uri, uint crc) => new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerAssetBundle(uri, crc), null);
+    }
+}
