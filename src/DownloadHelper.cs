@@ -47,11 +47,12 @@ public class DownloadHelper : MonoSingleton<DownloadHelper>
         req.SendWebRequest();
         // The caller registers its callbacks after StartDownload returns, so the first report
         // comes a frame later.
-        do
+        yield return null;
+        while (!req.isDone)
         {
-            yield return null;
             handler.OnProgress(req.downloadProgress);
-        } while (!req.isDone);
+            yield return null;
+        }
 
         running.Remove(url);
         coroutines.Remove(url);

@@ -24,7 +24,7 @@ namespace PririTo
             var writer = new JsonWriter { PrettyPrint = true };
             JsonMapper.ToJson(data, writer);
             PathUtils.CheckPath(path);
-            File.WriteAllText(path + ".tmp", writer.ToString());
+            File.WriteAllText(path + ".tmp", writer.ToString().TrimStart());
             File.Move(path + ".tmp", path, true);
         }
 
