@@ -158,7 +158,7 @@ public static class Program
             Visit(child, path + "/" + child.name, visit);
     }
 
-    /// <summary>Each active panel under the UI root, with its active buttons and the texts it shows.</summary>
+    /// <summary>Each active panel under the UI root, with its active buttons, the texts it shows and its leaf images; then the sounds playing.</summary>
     static void Show()
     {
         var uiRoot = EngineHost.RootObjects().Select(r => r.transform.Find("UIRoot")).FirstOrDefault(t => t != null);
@@ -181,7 +181,12 @@ public static class Program
                 var text = t.GetComponent<Text>();
                 if (text != null && !string.IsNullOrEmpty(text.text))
                     Console.WriteLine("  [text] " + path + ": " + text.text.Replace("\n", " "));
+                // Images that are neither buttons nor containers: badges, masks, on/off marks, skins.
+                if (button == null && t.GetComponent<Image>() != null && t.Cast<Transform>().All(c => !c.gameObject.activeSelf))
+                    Console.WriteLine("  [image] " + path);
             });
         }
+        foreach (var a in UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying))
+            Console.WriteLine("[audio] " + a.name + " volume " + a.volume.ToString(CultureInfo.InvariantCulture));
     }
 }

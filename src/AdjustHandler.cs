@@ -2,7 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// InitAnalytics and both Event overloads do nothing; only GetEvtName has behaviour.
+/// InitAnalytics does nothing. There is no Adjust SDK here, so the Event overloads log what they
+/// would send ("[Adjust] name value").
 /// </summary>
 public class AdjustHandler : BaseAnalytics
 {
@@ -10,12 +11,12 @@ public class AdjustHandler : BaseAnalytics
     public override void InitAnalytics (string appId,string channelId,Action<eInstallRef,string> installCb) {
     }
     public override void Event(string s1){
-       
+       Debug.Log ("[Adjust] " + s1);
     }
 
 	public override void Event(string s1, string s2)
 	{
-		
+		Debug.Log ("[Adjust] " + s1 + " " + s2);
 	}
     /// <summary>
     /// Maps known game event names to tracking tokens. Any other name is returned unchanged.

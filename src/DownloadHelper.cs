@@ -65,14 +65,15 @@ public class DownloadHelper : MonoSingleton<DownloadHelper>
         }
         else
         {
-            // The load manager takes no error callback: the failure is logged and the broken
-            // file removed, so a later update check fetches it again.
-            Debug.LogError("Download failed: " + url + " " + req.error);
+            // The broken file is removed, so a later update check fetches it again.
+            string error = "Download failed: " + url + " " + req.error;
+            Debug.LogError(error);
             req.Dispose();
             if (File.Exists(savePath))
             {
                 File.Delete(savePath);
             }
+            handler.OnError(error);
         }
     }
 }

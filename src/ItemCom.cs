@@ -160,7 +160,7 @@ public class ItemCom : MonoBehaviour
     {
         go.transform.Find("Opened").gameObject.SetActive(hasGot);
         go.transform.Find("GetBtn").gameObject.SetActive(!hasGot);
-        var btn = go.transform.Find("GetBtn").GetComponentInChildren<Button>();
+        var btn = go.transform.Find("GetBtn").GetComponent<Button>();
         btn.interactable = unlocked;
         btn.onClick.AddListener(() => { OnClickGetGift(int.Parse(go.name)); });
     }

@@ -97,13 +97,10 @@ class FullScreenAdInteractionListener : IFullScreenVideoAdInteractionListener {
 		}
 
 		/// <summary>
-		/// Clears the stored ad. No close event is raised for full-screen ads.
+		/// No close event is raised for full-screen ads.
 		/// </summary>
 		public void OnAdClose () {
 			Debug.Log ("fullScreenVideoAd close");
-			if (unionPlatformAD.fullScreenVideoAd != null) {
-				unionPlatformAD.fullScreenVideoAd = null;
-			}
 		}
 
 		public void OnVideoComplete () {

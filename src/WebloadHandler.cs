@@ -1,13 +1,14 @@
 using System;
 
 /// <summary>
-/// Progress and completion callbacks of one download run by DownloadHelper.
+/// Progress, completion and error callbacks of one download run by DownloadHelper.
 /// </summary>
 public class WebloadHandler
 {
     private Action<float> progressCb;
     private Action<int> totalLengthCb;
     private Action<string> completeCb;
+    private Action<string> errorCb;
 
     /// <summary>
     /// Progress from 0 to 1.
@@ -33,6 +34,14 @@ public class WebloadHandler
         completeCb = cb;
     }
 
+    /// <summary>
+    /// Called with the error when the download fails.
+    /// </summary>
+    public void RegisteErrorBack(Action<string> cb)
+    {
+        errorCb = cb;
+    }
+
     public void OnProgress(float p)
     {
         if (progressCb != null)
@@ -54,6 +63,14 @@ public class WebloadHandler
         if (completeCb != null)
         {
             completeCb(savePath);
+        }
+    }
+
+    public void OnError(string error)
+    {
+        if (errorCb != null)
+        {
+            errorCb(error);
         }
     }
 }

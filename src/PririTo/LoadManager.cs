@@ -35,6 +35,12 @@ namespace PririTo {
                 allWebReqs[url].OnComplete (path);
                 allWebReqs.Remove (url);
             };
+            // A failed download is dropped before its callers hear of it, so they can try again.
+            Action<string> onError = delegate (string e) {
+                NetReq req = allWebReqs[url];
+                allWebReqs.Remove (url);
+                req.OnError (e);
+            };
 
             if (!allWebReqs.ContainsKey (url)) {
                 WebloadHandler handler = DownloadHelper.inst.StartDownload (url, savePath);
@@ -45,6 +51,7 @@ namespace PririTo {
                     handler.RegisteProgressBack (allWebReqs[url].OnProgress);
                     handler.RegisteReceiveTotalLengthBack (allWebReqs[url].OnTotal);
                     handler.RegisteCompleteBack (cb);
+                    handler.RegisteErrorBack (onError);
                 }
             } else {
                 //已经在加载

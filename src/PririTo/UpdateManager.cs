@@ -51,9 +51,7 @@ namespace PririTo {
 
                         }
                     }, s=> {
-                        // For example, with 1 of 4 files done and s at 0.5, this reports 0.25 +
-                        // 0.25 * 0.5 = 0.375.
-                        progressCb((float)fileUpdated / fileCount + (float)fileUpdated / fileCount * s);
+                        progressCb((float)fileUpdated / fileCount + s / fileCount);
                     }, errorCb);
                 }
             }, errorCb);
