@@ -158,7 +158,7 @@ public static class Program
             Visit(child, path + "/" + child.name, visit);
     }
 
-    /// <summary>Each active panel under the UI root, with its active buttons, the texts it shows and its leaf images; then the sounds playing.</summary>
+    /// <summary>Each active panel under the UI root, with its active buttons, the texts it shows and its leaf images, where play objects stand; then the time scale if not 1 and the sounds playing.</summary>
     static void Show()
     {
         var uiRoot = EngineHost.RootObjects().Select(r => r.transform.Find("UIRoot")).FirstOrDefault(t => t != null);
@@ -184,8 +184,13 @@ public static class Program
                 // Images that are neither buttons nor containers: badges, masks, on/off marks, skins.
                 if (button == null && t.GetComponent<Image>() != null && t.Cast<Transform>().All(c => !c.gameObject.activeSelf))
                     Console.WriteLine("  [image] " + path);
+                // Where each plane, enemy and chest in play stands (local to the layer).
+                if (t.parent.name == "ObjectsLayer")
+                    Console.WriteLine(FormattableString.Invariant($"  [at] {path} {t.localPosition.x:0},{t.localPosition.y:0}"));
             });
         }
+        if (Time.timeScale != 1f)
+            Console.WriteLine("[time] scale " + Time.timeScale.ToString("0.##", CultureInfo.InvariantCulture));
         foreach (var a in UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying))
             Console.WriteLine("[audio] " + a.name + " volume " + a.volume.ToString(CultureInfo.InvariantCulture));
     }

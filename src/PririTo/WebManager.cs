@@ -27,7 +27,7 @@ namespace PririTo {
         }
 
         public void SendWebRequest(string url, Action<string> cb, Action<string> errCb) {
-            UnityWebRequest req = new UnityWebRequest(url);
+            UnityWebRequest req = UnityWebRequest.Get(url);
                      
             SupportBehavior.inst.StartCoroutine(this.SendReq(req, cb, errCb));
         }

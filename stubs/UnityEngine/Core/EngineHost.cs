@@ -102,7 +102,7 @@ namespace UnityEngine
                 Step();
         }
 
-        /// <summary>One frame: time, input, scene loads, FixedUpdate, physics, WaitForFixedUpdate, Start, Update, coroutines, Invoke, LateUpdate, Destroy.</summary>
+        /// <summary>One frame: time, input, scene loads, Start, FixedUpdate, physics, WaitForFixedUpdate, Update, coroutines, Invoke, LateUpdate, Destroy.</summary>
         public static void Step()
         {
             Time.Advance(FrameTime);
@@ -115,10 +115,20 @@ namespace UnityEngine
                 l.op.progress = 1f;
                 l.op.isDone = true;
             }
+            // Start runs before the first physics step and Update of a new component, as in Unity.
+            int n = s_ticked.Count;
+            for (int i = 0; i < n; i++)
+            {
+                Component c = s_ticked[i];
+                if (c.m_on && !c.m_started && !c.m_destroyed)
+                {
+                    c.m_started = true;
+                    Call(c, Msgs(c).Start, null);
+                }
+            }
             if (Time.timeScale > 0f)
             {
-                int nf = s_ticked.Count;
-                for (int i = 0; i < nf; i++)
+                for (int i = 0; i < n; i++)
                     Tick(s_ticked[i], m => m.FixedUpdate);
                 try
                 {
@@ -129,16 +139,6 @@ namespace UnityEngine
                     Debug.LogException(e);
                 }
                 RunRoutines(true);
-            }
-            int n = s_ticked.Count;
-            for (int i = 0; i < n; i++)
-            {
-                Component c = s_ticked[i];
-                if (c.m_on && !c.m_started && !c.m_destroyed)
-                {
-                    c.m_started = true;
-                    Call(c, Msgs(c).Start, null);
-                }
             }
             for (int i = 0; i < n; i++)
                 Tick(s_ticked[i], m => m.Update);

@@ -44,7 +44,6 @@ namespace UnityEngine.Networking
         {
             this.url = url;
             this.method = method;
-            downloadHandler = new DownloadHandlerBuffer();
         }
 
         public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, object uploadHandler)
@@ -54,7 +53,7 @@ namespace UnityEngine.Networking
             this.downloadHandler = downloadHandler;
         }
 
-        public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, kHttpVerbGET);
+        public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
 
         public string url { get; set; }
         public string method { get; set; }
