@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using LunarConsolePlugin;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -28,6 +29,13 @@ public static class Program
         {
             new GameObject("S1_GameScene").AddComponent<S1_GameScene>();
             new GameObject("TestMode").AddComponent<TestMode>();
+        });
+        // Logs each enemy the player kills with what dealt the last blow (eHitComType: a bullet or a plane skill).
+        var hitBy = typeof(EnemyCom).GetField("beHitComFrom", BindingFlags.NonPublic | BindingFlags.Instance);
+        EvtDispatcher.AddListener(Events.OnEnemyDead, a =>
+        {
+            if ((bool)a[1] && a[0] is EnemyCom e)
+                Console.WriteLine("[kill] " + e.name + " " + e.GetColor() + " by " + hitBy.GetValue(e));
         });
         EngineHost.LoadFirstScene("S0_InitScene");
         EngineHost.SendFocus(true);
@@ -158,7 +166,7 @@ public static class Program
             Visit(child, path + "/" + child.name, visit);
     }
 
-    /// <summary>Each active panel under the UI root, with its active buttons, the texts it shows and its leaf images, where play objects stand; then the time scale if not 1 and the sounds playing.</summary>
+    /// <summary>Each active panel under the UI root, with its active buttons, the texts it shows and its leaf images (with the fill of filled ones), where play objects and colour zones stand; then the time scale if not 1 and the sounds playing.</summary>
     static void Show()
     {
         var uiRoot = EngineHost.RootObjects().Select(r => r.transform.Find("UIRoot")).FirstOrDefault(t => t != null);
@@ -182,11 +190,12 @@ public static class Program
                 if (text != null && !string.IsNullOrEmpty(text.text))
                     Console.WriteLine("  [text] " + path + ": " + text.text.Replace("\n", " "));
                 // Images that are neither buttons nor containers: badges, masks, on/off marks, skins.
-                if (button == null && t.GetComponent<Image>() != null && t.Cast<Transform>().All(c => !c.gameObject.activeSelf))
-                    Console.WriteLine("  [image] " + path);
-                // Where each plane, enemy and chest in play stands (local to the layer).
-                if (t.parent.name == "ObjectsLayer")
-                    Console.WriteLine(FormattableString.Invariant($"  [at] {path} {t.localPosition.x:0},{t.localPosition.y:0}"));
+                var image = t.GetComponent<Image>();
+                if (button == null && image != null && t.Cast<Transform>().All(c => !c.gameObject.activeSelf))
+                    Console.WriteLine("  [image] " + path + (image.type == Image.Type.Filled ? " fill " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) : ""));
+                // Where each plane, enemy, chest and colour zone in play stands (from the screen centre).
+                if (t.parent.name == "ObjectsLayer" || t.GetComponent<Collider2DTriggerCom>() != null)
+                    Console.WriteLine(FormattableString.Invariant($"  [at] {path} {t.position.x:0},{t.position.y:0}"));
             });
         }
         if (Time.timeScale != 1f)

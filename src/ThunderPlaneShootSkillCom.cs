@@ -69,7 +69,7 @@ public class ThunderPlaneShootSkillCom : PlaneSkillCom
     }
     void Update()
     {
-        if (isFiringSkill)
+        if (isFiringSkill && skillWeapon != null)
         {
             if (TimeScaleStatic.inst.GetGameTime() - startSkillTime <= SKILL_DURATION)
             {
