@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using System.Text.RegularExpressions;
-using ByteDance.Union;
 using PririTo;
 using UnityEngine;
 using Xunit;
@@ -19,45 +17,19 @@ public class AdTests
         Assert.Contains("[Adjust] ADUpgradeVideo", output);
         Assert.Contains("[Adjust] ADShopRewardVideo", output);
         Assert.DoesNotContain("[Error]", output);
-        Assert.Equal(2, HostRun.Save<PlayerInfo>(dir, "playerinfo").bulletAtkLv);
-        Assert.Equal(2, HostRun.Save<PlayerRecordInfo>(dir, "playerrecord").rewardVideoWatchedNum);
+        Assert.Equal(2, HostRun.Player(dir).bulletAtkLv);
+        Assert.Equal(2, HostRun.Record(dir).rewardVideoWatchedNum);
     }
 }
 
 /// <summary>Ad and analytics rules on the game booted in-process (Pangle stand-in with or without fill).</summary>
 [Collection("game")]
-public class AdRuleTests : GameSave, IDisposable
+public class AdRuleTests : InProcessGame
 {
-    readonly StringWriter log = new StringWriter();
-    readonly TextWriter stdout = Console.Out;
-
-    public AdRuleTests()
-    {
-        Reset();
-        Console.SetOut(log);
-    }
-
-    /// <summary>A boot in this process leaves pools of destroyed objects behind.</summary>
-    static void Reset()
-    {
-        EngineHost.Reset();
-        Singleton<PoolManager>.inst.pools.Clear();
-    }
-
-    public new void Dispose()
-    {
-        Reset();
-        Console.SetOut(stdout);
-        SDK.SetFillForTest(true);
-        base.Dispose();
-    }
-
     void Boot(bool fill, int chapter)
     {
         Edit<PlayerInfo>(p => p.currentChapterId = chapter);
-        SDK.SetFillForTest(fill);
-        EngineHost.LoadFirstScene("S0_InitScene");
-        EngineHost.Run(3);
+        BootFor(3, fill);
     }
 
     int Count(string line) => Regex.Matches(log.ToString(), "^" + Regex.Escape(line) + "\r?$", RegexOptions.Multiline).Count;

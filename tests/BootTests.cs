@@ -22,6 +22,6 @@ public class BootTests
         var second = HostRun.Run(dir, "wait 3", "show");
         Assert.Contains("[panel] SlideToStartPanel", second);
         Assert.DoesNotContain("[Error]", second);
-        Assert.Equal(1005, HostRun.Save<PlayerInfo>(dir, "playerinfo").coin);
+        Assert.Equal(1005, HostRun.Player(dir).coin);
     }
 }

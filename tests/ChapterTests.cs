@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
-using ByteDance.Union;
 using PririTo;
 using UnityEngine;
 using UnityEngine.UI;
@@ -15,25 +13,13 @@ using Xunit;
 public class ChapterTests
 {
     /// <summary>A save at this chapter and fire levels, signed in today.</summary>
-    static string Saved(int chapter, int lv = 1)
-    {
-        var dir = HostRun.NewSaveFolder();
-        var p = new PlayerInfo();
-        p.InitDefault();
-        (p.currentChapterId, p.bulletAtkLv, p.bulletPerSecLv) = (chapter, lv, lv);
-        IOHelper.SetData(Path.Combine(dir, "playerinfo.sav"), p);
-        var r = new PlayerRecordInfo();
-        r.InitDefault();
-        r.lastSignupDate = TimeUtils.GetDateTimeStr();
-        IOHelper.SetData(Path.Combine(dir, "playerrecord.sav"), r);
-        return dir;
-    }
+    static string Saved(int chapter, int lv = 1) =>
+        HostRun.Saved(p => (p.currentChapterId, p.bulletAtkLv, p.bulletPerSecLv) = (chapter, lv, lv), HostRun.SignedInToday);
 
-    static PlayerInfo Player(string dir) => HostRun.Save<PlayerInfo>(dir, "playerinfo");
-    static int Videos(string dir) => HostRun.Save<PlayerRecordInfo>(dir, "playerrecord").rewardVideoWatchedNum;
+    static int Videos(string dir) => HostRun.Record(dir).rewardVideoWatchedNum;
 
     static string[] Shows(int chapter, params string[] commands) =>
-        HostRun.Run(Saved(chapter), commands.Prepend("wait 1.5").Prepend("click NormalModeBtn").Prepend("wait 1").ToArray()).Split("> show\n")[1..];
+        HostRun.Shows(HostRun.Run(Saved(chapter), commands.Prepend("wait 1.5").Prepend("click NormalModeBtn").Prepend("wait 1").ToArray()));
 
     [Fact]
     public void HoldStartsTheFlightDragMovesInsideTheScreenIdleSlowsTime()
@@ -208,7 +194,7 @@ public class ChapterTests
             game.Begin();
             var s = game.PlayUntil(x => x.Has("[panel] ChapterEndPanel"));
             Assert.Contains("WinImg\n  [text] MiddleRoot/MiddleRoot/MiddleRoot/TitleTxt: Level Complete!", s.Text);
-            Assert.Equal(chapter + 1, Player(dir).currentChapterId);   // saved on the win
+            Assert.Equal(chapter + 1, HostRun.Player(dir).currentChapterId);   // saved on the win
             // Base coin 5 * 1.135^id + 5..20 + id, all of it at 100 %.
             int coin = int.Parse(s["RewardNumTxt"]), times = int.Parse(s["MutiTxt"][1..]), low = (int)Math.Round(5 * Math.Pow(1.135, chapter)) + chapter;
             Assert.InRange(coin, low + 5, low + 20);
@@ -221,7 +207,7 @@ public class ChapterTests
             Assert.Contains("[image] ui_coin", flown);
             paid += chapter == 1 ? coin : coin * times;
             Assert.Contains($"CurChapterIdTxt: {chapter + 2}\n", game.Do("wait 3", "show"));
-            Assert.Equal(paid, Player(dir).coin);
+            Assert.Equal(paid, HostRun.Player(dir).coin);
         }
         Assert.Equal(videos + 1, Videos(dir));
         // Giving up or letting the revive offer run out loses: the chapter stays; the 3rd collect brings an interstitial.
@@ -233,7 +219,7 @@ public class ChapterTests
             Assert.Contains("FailImg\n  [text] MiddleRoot/MiddleRoot/MiddleRoot/TitleTxt: Level Failed", s.Text);
             paid += int.Parse(s["RewardNumTxt"]);
             Assert.Equal(i == 3, game.Do("click PassBtn", "wait 3").Contains("show full-screen video"));
-            Assert.Equal((3, paid), (Player(dir).currentChapterId, (int)Player(dir).coin));
+            Assert.Equal((3, paid), (HostRun.Player(dir).currentChapterId, (int)HostRun.Player(dir).coin));
         }
     }
 }
@@ -259,40 +245,17 @@ public class ChapterSpawnRuleTests : GameSave
 
 /// <summary>Rules of play on chapter 1 booted in this process; the plane idles unless flown.</summary>
 [Collection("game")]
-public class ChapterPlayRuleTests : GameSave, IDisposable
+public class ChapterPlayRuleTests : InProcessGame
 {
-    readonly TextWriter stdout = Console.Out;
     ChapterCom chapter;
     PlaneCom plane;
     readonly List<Events> heard = new List<Events>();
 
-    public ChapterPlayRuleTests()
-    {
-        Reset();
-        Console.SetOut(TextWriter.Null);
-    }
-
-    static void Reset()
-    {
-        EngineHost.Reset();
-        Singleton<PoolManager>.inst.pools.Clear();
-    }
-
-    public new void Dispose()
-    {
-        Reset();
-        Console.SetOut(stdout);
-        SDK.SetFillForTest(true);
-        base.Dispose();
-    }
-
     void Boot(bool fill = true)
     {
         Edit<PlayerInfo>(p => p.currentChapterId = 1);
-        Edit<PlayerRecordInfo>(r => r.lastSignupDate = TimeUtils.GetDateTimeStr());
-        SDK.SetFillForTest(fill);
-        EngineHost.LoadFirstScene("S0_InitScene");
-        EngineHost.Run(2);
+        Edit<PlayerRecordInfo>(HostRun.SignedInToday);
+        BootFor(2, fill);
         Mgr.uiMgr.Get<SlideToStartPanel>().m_panel.NormalModeBtn.onClick.Invoke();
         EngineHost.Run(1.5f);
         chapter = Mgr.uiMgr.Get<GamePanel>().chapterCom;

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -11,22 +10,11 @@ using Xunit;
 public class ChapterTypeTests
 {
     /// <summary>A save at the chapter given, flying the plane given with that attack level, signed in today.</summary>
-    static string Saved(int chapter, int plane = 0, int atkLv = 1, long best = 0)
+    static string Saved(int chapter, int plane = 0, int atkLv = 1, long best = 0) => HostRun.Saved(p =>
     {
-        var dir = HostRun.NewSaveFolder();
-        var p = new PlayerInfo();
-        p.InitDefault();
         (p.currentChapterId, p.currentPlaneId, p.bulletAtkLv, p.highestScore) = (chapter, plane, atkLv, best);
         p.unlockedPlanes.Add(plane);
-        IOHelper.SetData(Path.Combine(dir, "playerinfo.sav"), p);
-        var r = new PlayerRecordInfo();
-        r.InitDefault();
-        r.lastSignupDate = TimeUtils.GetDateTimeStr();
-        IOHelper.SetData(Path.Combine(dir, "playerrecord.sav"), r);
-        return dir;
-    }
-
-    static PlayerInfo Player(string dir) => HostRun.Save<PlayerInfo>(dir, "playerinfo");
+    }, HostRun.SignedInToday);
 
     /// <summary>Starts the chapter from the menu, holds the start area, then holds still, showing every 2 s.</summary>
     static string[] Play(string dir, string button, int shows, params string[] after) => Play(dir, button, shows, 0, after);
@@ -37,7 +25,7 @@ public class ChapterTypeTests
             .Concat(Enumerable.Repeat(new[] { "drag 0 0 2", "show" }, shows).SelectMany(c => c)).Concat(after);
         var output = HostRun.Run(dir, cmds.ToArray());
         Assert.True(Regex.Matches(output, "Exception").Count <= exceptions, output);
-        return output.Split("> show").Skip(1).Select(s => s.Split("\n> ")[0]).ToArray();
+        return HostRun.Shows(output);
     }
 
     static int[] Ints(string show, string pattern) =>
@@ -53,7 +41,7 @@ public class ChapterTypeTests
             "drag 0 100 0.5", "wait 2", "show", "click OKBtn", "drag 0 -50 10", "drag 50 0 10", "show",
             "click WatchVideoBtn(Clone)", "wait 2", "show");
         Assert.DoesNotContain("Exception", output);
-        var s = output.Split("> show").Skip(1).ToArray();
+        var s = HostRun.Shows(output);
         Assert.Contains("Tutorial1/Text", s[0]);
         Assert.Contains("[button] OtherStuff/OKBtn", s[0]);
         Assert.Contains("[time] scale 0", s[0]);
@@ -75,9 +63,9 @@ public class ChapterTypeTests
         Assert.Contains("[Analytics] TutorialFinish", output);
         Assert.Contains("[Analytics] AchievedLevel 0", output);
         Assert.DoesNotContain("DoubleChapterRewardVideo", output);
-        var p = Player(dir);
+        var p = HostRun.Player(dir);
         Assert.Equal((60L, 1), (p.coin, p.currentChapterId));
-        Assert.Equal(1, HostRun.Save<PlayerRecordInfo>(dir, "playerrecord").rewardVideoWatchedNum);
+        Assert.Equal(1, HostRun.Record(dir).rewardVideoWatchedNum);
     }
 
     [Fact]
@@ -100,7 +88,7 @@ public class ChapterTypeTests
         var won = Array.FindIndex(s, x => x.Contains("Level Complete!"));
         Assert.DoesNotContain("boss1(Clone)", s[won]);
         var reward = Ints(s[won], @"PassBtn/RewardNumTxt: (\d+)")[0];
-        var p = Player(dir);
+        var p = HostRun.Player(dir);
         Assert.Equal((10, (long)reward), (p.currentChapterId, p.coin));
     }
 
@@ -126,7 +114,7 @@ public class ChapterTypeTests
         var output = HostRun.Run(dir, new[] { "wait 3", "click NormalModeBtn", "wait 2", "press TouchStartBtn", "wait 0.3", "drag -250 -400 1", "drag 0 0 3" }
             .Concat(Enumerable.Repeat(new[] { "drag 0 0 2", "show" }, 10).SelectMany(c => c)).ToArray());
         Assert.DoesNotContain("Exception", output);
-        var s = output.Split("> show").Skip(1).ToArray();
+        var s = HostRun.Shows(output);
         var balls = s.Select(x => Count(x, "[at] MiddleRoot/ObjectsLayer/boss3StopBall(Clone)")).ToArray();
         Assert.Equal(1, balls[0]);
         Assert.Contains(6, balls);
@@ -158,7 +146,7 @@ public class ChapterTypeTests
         Assert.InRange(left.Last(), 0f, 2f);
         Assert.Contains("Level Complete!", s[end]);
         var reward = Ints(s[end], @"PassBtn/RewardNumTxt: (\d+)")[0];
-        var p = Player(dir);
+        var p = HostRun.Player(dir);
         Assert.Equal((15, (long)reward), (p.currentChapterId, p.coin));
     }
 
@@ -177,7 +165,7 @@ public class ChapterTypeTests
         Assert.Contains("ScoreText/ScoreText: " + score, end);
         var reward = Ints(end, @"RewardNumTxt: (\d+)")[0];
         Assert.Contains("HighScoreTxt: " + score, s.Last());
-        var p = Player(dir);
+        var p = HostRun.Player(dir);
         Assert.Equal(((long)score, (long)reward), (p.highestScore, p.coin));
     }
 
@@ -191,32 +179,21 @@ public class ChapterTypeTests
         Assert.Contains("HighestScoreText: 100", end);
         Assert.Matches(@"Score/ScoreText: \d+\n", end);
         Assert.Contains("[panel] SlideToStartPanel", s.Last());
-        var p = Player(dir);
+        var p = HostRun.Player(dir);
         Assert.Equal((100L, 0L), (p.highestScore, p.coin));
     }
 }
 
 /// <summary>Rules of the endless and reward chapters on the game booted in-process and started from its menu.</summary>
-public class ChapterTypeRuleTests : GameSave, IDisposable
+public class ChapterTypeRuleTests : InProcessGame
 {
     static readonly Vector2 centre = new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f);
-
-    void IDisposable.Dispose()
-    {
-        EngineHost.Quit();
-        EngineHost.Reset();
-        Singleton<PoolManager>.inst.pools.Clear();
-        foreach (var f in typeof(Mgr).GetFields(BindingFlags.Public | BindingFlags.Static))
-            f.SetValue(null, null);
-        base.Dispose();
-    }
 
     /// <summary>Boots at the chapter given, starts the mode, holds the start area and keeps the finger down.</summary>
     static T Start<T>(int chapter, bool endless) where T : ChapterCom
     {
         Edit<PlayerInfo>(p => (p.currentChapterId, p.bulletAtkLv) = (chapter, 2));
-        EngineHost.LoadFirstScene("S0_InitScene");
-        EngineHost.Run(1.5f);
+        BootFor(1.5f);
         var menu = Mgr.uiMgr.Get<SlideToStartPanel>().m_panel;
         (endless ? menu.EndlessModeBtn : menu.NormalModeBtn).onClick.Invoke();
         EngineHost.Run(2f);

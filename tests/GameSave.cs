@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Reflection;
+using BillingStandIn;
+using ByteDance.Union;
 using PririTo;
 using UnityEngine;
 using Xunit;
@@ -38,10 +41,52 @@ public abstract class GameSave : IDisposable
         Mgr.saveMgr.Save(data);
     }
 
-    public void Dispose()
+    public virtual void Dispose()
     {
         EvtDispatcher.RemoveAllListener();
         Mgr.saveMgr = null;
         Directory.Delete(dir, true);
+    }
+}
+
+/// <summary>Base of rule tests that boot the game in this process: the engine starts clean, the console goes to
+/// <see cref="log"/>, and after the test all a boot leaves behind (objects, pools, managers, test hooks) is undone.</summary>
+public abstract class InProcessGame : GameSave
+{
+    /// <summary>What the game printed during the test.</summary>
+    protected readonly StringWriter log = new StringWriter();
+    readonly TextWriter stdout = Console.Out;
+
+    protected InProcessGame()
+    {
+        ClearEngine();
+        Console.SetOut(log);
+    }
+
+    /// <summary>Loads the first scene, with or without video fill, and runs it for the seconds given.</summary>
+    protected static void BootFor(float seconds, bool videoFill = true)
+    {
+        SDK.SetFillForTest(videoFill);
+        EngineHost.LoadFirstScene("S0_InitScene");
+        EngineHost.Run(seconds);
+    }
+
+    /// <summary>A boot in this process leaves pools of destroyed objects behind.</summary>
+    static void ClearEngine()
+    {
+        EngineHost.Reset();
+        Singleton<PoolManager>.inst.pools.Clear();
+    }
+
+    public override void Dispose()
+    {
+        EngineHost.Quit();
+        ClearEngine();
+        Console.SetOut(stdout);
+        SDK.SetFillForTest(true);
+        AppStore.ApproveForTest(false);
+        foreach (var f in typeof(Mgr).GetFields(BindingFlags.Public | BindingFlags.Static))
+            f.SetValue(null, null);
+        base.Dispose();
     }
 }

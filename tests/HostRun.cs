@@ -1,12 +1,35 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using PririTo;
 
 /// <summary>Runs the real start (host/) with a command script and a save folder of its own, and reads what it saved.</summary>
 public static class HostRun
 {
     public static string NewSaveFolder() => Directory.CreateTempSubdirectory("colorshoot-").FullName;
+
+    /// <summary>A new save folder holding the three save files as the game writes them: defaults, edited as given.</summary>
+    public static string Saved(Action<PlayerInfo> player, Action<PlayerRecordInfo> record = null, Action<SettingInfo> setting = null)
+    {
+        var saveDir = NewSaveFolder();
+        Write(saveDir, player);
+        Write(saveDir, record);
+        Write(saveDir, setting);
+        return saveDir;
+    }
+
+    /// <summary>Writes the save file of type T (over any there): defaults, edited as given.</summary>
+    public static void Write<T>(string saveDir, Action<T> edit) where T : BaseSaveInfo, new()
+    {
+        var data = new T();
+        data.InitDefault();
+        edit?.Invoke(data);
+        IOHelper.SetData(Path.Combine(saveDir, FileName<T>()), data);
+    }
+
+    public static void SignedInToday(PlayerRecordInfo record) => record.lastSignupDate = TimeUtils.GetDateTimeStr();
 
     /// <summary>Starts the host, sends the commands and `quit`, and returns all it printed.</summary>
     public static string Run(string saveDir, params string[] commands)
@@ -34,10 +57,21 @@ public static class HostRun
         return output.Result + errors.Result;
     }
 
-    /// <summary>A save file (playerinfo, setting, playerrecord) as the game reads it.</summary>
-    public static T Save<T>(string saveDir, string file)
+    /// <summary>What each `show` printed, in order: its lines, up to the next command.</summary>
+    public static string[] Shows(string output) =>
+        Regex.Matches(output, @"^> show\n((?:(?!> ).*\n)*)", RegexOptions.Multiline).Select(m => m.Groups[1].Value).ToArray();
+
+    /// <summary>A save file of type T as the game reads it.</summary>
+    public static T Read<T>(string saveDir)
     {
         JsonExtension.RegisterImporters();
-        return IOHelper.GetData<T>(Path.Combine(saveDir, file + ".sav"));
+        return IOHelper.GetData<T>(Path.Combine(saveDir, FileName<T>()));
     }
+
+    public static PlayerInfo Player(string saveDir) => Read<PlayerInfo>(saveDir);
+
+    public static PlayerRecordInfo Record(string saveDir) => Read<PlayerRecordInfo>(saveDir);
+
+    /// <summary>The game's file name for a save type (SaveFactory's).</summary>
+    static string FileName<T>() => Path.GetFileName(new SaveFactory().GetPath<T>());
 }

@@ -1,41 +1,17 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using PririTo;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static HostRun;
 
 /// <summary>Meta panels as a player uses them through the host: sign-in, offline earnings, rate-us, AD shop, guide, purchases.</summary>
 public class MetaJobTests
 {
     static readonly string now = TimeUtils.GetDateTimeStr(DateTime.Now);
-
-    /// <summary>A save folder with the given player and record files (defaults otherwise).</summary>
-    static string Save(Action<PlayerInfo> player, Action<PlayerRecordInfo> record = null)
-    {
-        var dir = HostRun.NewSaveFolder();
-        Put(dir, player);
-        Put(dir, record);
-        return dir;
-    }
-
-    static void Put<T>(string dir, Action<T> edit) where T : BaseSaveInfo, new()
-    {
-        var data = new T();
-        data.InitDefault();
-        edit?.Invoke(data);
-        IOHelper.SetData(Path.Combine(dir, typeof(T) == typeof(PlayerInfo) ? "playerinfo.sav" : "playerrecord.sav"), data);
-    }
-
-    /// <summary>What each `show` printed, in order.</summary>
-    static string[] Shows(string output) => output.Split("> show").Skip(1).Select(s => s.Split("\n> ")[0]).ToArray();
-
-    static PlayerInfo Player(string dir) => HostRun.Save<PlayerInfo>(dir, "playerinfo");
-    static PlayerRecordInfo Record(string dir) => HostRun.Save<PlayerRecordInfo>(dir, "playerrecord");
 
     static void NearNow(string date, double hours) =>
         Assert.InRange((TimeUtils.GetDateTime(date) - DateTime.Now).TotalHours, hours - 0.05, hours + 0.01);
@@ -43,7 +19,7 @@ public class MetaJobTests
     [Fact]
     public void DailySignInPaysTheDayOnceADay()
     {
-        var dir = Save(p => p.currentChapterId = 1);
+        var dir = Saved(p => p.currentChapterId = 1);
         var run = HostRun.Run(dir, "wait 1", "show", "click CollectBtn", "wait 1.5", "show");
         var s = Shows(run);
         Assert.Contains("[panel] SignupPanel", s[0]);
@@ -63,7 +39,7 @@ public class MetaJobTests
     public void OfflineEarningsAfterThreeHoursAwayPayOnCollect()
     {
         // Sign-in is due, so the offline counter starts when it closes, with the video loaded by then.
-        var dir = Save(p => p.currentChapterId = 1,
+        var dir = Saved(p => p.currentChapterId = 1,
                        r => r.lastLeaveGameDate = TimeUtils.GetDateTimeStr(DateTime.Now.AddMinutes(-190)));
         var run = HostRun.Run(dir, "wait 1", "click CancelBtn", "wait 0.3", "show", "click PassBtn", "wait 0.3", "show",
                               "wait 3", "show", "focus false", "focus true", "wait 1", "show");
@@ -89,7 +65,7 @@ public class MetaJobTests
     public void RateUsAfterAnUpgradePastChapterNine()
     {
         var due = TimeUtils.GetDateTimeStr(DateTime.Now.AddMinutes(-1));
-        var dir = Save(p => (p.currentChapterId, p.coin, p.rewardLv) = (10, 1000, 2),
+        var dir = Saved(p => (p.currentChapterId, p.coin, p.rewardLv) = (10, 1000, 2),
                        r => (r.lastSignupDate, r.nextRateUsDate) = (now, due));
         var run = HostRun.Run(dir, "wait 1", "click UpgradeBtn", "wait 0.2", "show", "click RateBtn", "wait 0.6", "show",
                               "click CancelBtn", "wait 0.2", "click UpgradeBtn", "wait 0.2", "show");
@@ -109,7 +85,7 @@ public class MetaJobTests
 
         foreach (var (star, url) in new[] { ("Star5", "OpenURL: market://details?id="), ("Star2", "OpenURL: mailto:feedback@game-studio.example") })
         {
-            Put<PlayerRecordInfo>(dir, r => (r.lastSignupDate, r.nextRateUsDate) = (now, due));
+            Write<PlayerRecordInfo>(dir, r => (r.lastSignupDate, r.nextRateUsDate) = (now, due));
             run = HostRun.Run(dir, "wait 1", "click UpgradeBtn", "wait 0.2", "click " + star, "click RateBtn", "wait 0.2", "show");
             Assert.Contains(url, run);
             Assert.DoesNotContain("RateusPanel", Shows(run)[0]);
@@ -120,7 +96,7 @@ public class MetaJobTests
     [Fact]
     public void AdShopSelectsWatchesOpensGiftsAndClaimsAPlane()
     {
-        var dir = Save(p => (p.currentChapterId, p.unlockedPlanes) = (1, new List<int> { 0, 1 }), r => (r.lastSignupDate, r.rewardVideoWatchedNum) = (now, 5));
+        var dir = Saved(p => (p.currentChapterId, p.unlockedPlanes) = (1, new List<int> { 0, 1 }), r => (r.lastSignupDate, r.rewardVideoWatchedNum) = (now, 5));
         var run = HostRun.Run(dir, "wait 1", "click ADShopBtn", "wait 0.7", "show",
                               "click SelectBtn", "click FreeBtn", "wait 2", "show",
                               "click 4/GetBtn", "wait 0.2", "show", "click PassBtn",
@@ -162,7 +138,7 @@ public class MetaJobTests
     [Fact]
     public void AdShopGuidePointsAtTheFirstGiftOnce()
     {
-        var dir = Save(p => p.currentChapterId = 1, r => (r.lastSignupDate, r.rewardVideoWatchedNum) = (now, 1));
+        var dir = Saved(p => p.currentChapterId = 1, r => (r.lastSignupDate, r.rewardVideoWatchedNum) = (now, 1));
         var run = HostRun.Run(dir, "wait 1", "click ADShopBtn", "wait 0.3", "show", "click 1(Clone)", "wait 0.2", "show",
                               "click PassBtn", "wait 0.3", "click Up/BackBtn", "wait 0.3", "click ADShopBtn", "wait 0.3", "show");
         var s = Shows(run);
@@ -183,7 +159,7 @@ public class MetaJobTests
     [Fact]
     public void NoAdsPurchaseUnpaidGrantsNothingAndTheShopStaysUsable()
     {
-        var dir = Save(p => p.currentChapterId = 1, r => r.lastSignupDate = now);
+        var dir = Saved(p => p.currentChapterId = 1, r => r.lastSignupDate = now);
         var run = HostRun.Run(dir, "wait 1", "click ADShopBtn", "wait 0.7", "click NoADBtn", "wait 0.2", "show", "click FreeBtn", "wait 2");
         Assert.Contains("[Billing] noad not bought", run);
         Assert.Contains("[panel] ADShopPanel", Shows(run)[0]);
@@ -196,35 +172,18 @@ public class MetaJobTests
 }
 
 /// <summary>Rules of the meta panels on the game booted in-process to its menu.</summary>
-public class MetaRuleTests : GameSave, IDisposable
+public class MetaRuleTests : InProcessGame
 {
-    static void Boot()
-    {
-        EngineHost.LoadFirstScene("S0_InitScene");
-        EngineHost.Run(1.5f);
-    }
-
     static void Click(Button b)
     {
         b.onClick.Invoke();
         EngineHost.Step();
     }
 
-    void IDisposable.Dispose()
-    {
-        EngineHost.Quit();
-        EngineHost.Reset();
-        BillingStandIn.AppStore.ApproveForTest(false);
-        Singleton<PoolManager>.inst.pools.Clear();
-        foreach (var f in typeof(Mgr).GetFields(BindingFlags.Public | BindingFlags.Static))
-            f.SetValue(null, null);
-        Dispose();
-    }
-
     [Fact]
     public void ShopCountsReachedPlanesNotYetUnlocked()
     {
-        Boot();
+        BootFor(1.5f);
         List<int> got = null;
         var counter = new RewardADCounter(l => got = l);
         // Shop planes: plane 1 at 3 videos, 2 at 6, 3 at 9; gifts between them never count.
@@ -249,7 +208,7 @@ public class MetaRuleTests : GameSave, IDisposable
     public void OfflineHoursCountWholeAndClampOneToTenWhileTheGamePauses(int days, int hours, int minutes, int paid)
     {
         Edit<PlayerInfo>(p => (p.bulletPerSecLv, p.bulletAtkLv, p.skillLv, p.rewardLv) = (2, 3, 3, 5));
-        Boot();
+        BootFor(1.5f);
         var panel = Mgr.uiMgr.Add<OfflineRewardPanel>();
         panel.ShowReward(new TimeSpan(days, hours, minutes, 0));
         Assert.True(TimeScaleStatic.IsGamePause());
@@ -267,7 +226,7 @@ public class MetaRuleTests : GameSave, IDisposable
     {
         Edit<PlayerInfo>(p => p.currentChapterId = 1);
         Edit<PlayerRecordInfo>(r => (r.signupDays, r.lastSignupDate) = (8, TimeUtils.GetDateTimeStr(DateTime.Now.AddDays(-1))));
-        Boot();
+        BootFor(1.5f);
         // The panel opened at start, before the video loaded: no double button; a new one has it.
         Assert.False(Mgr.uiMgr.Get<SignupPanel>().m_panel.DoubleBtn.gameObject.activeSelf);
         Click(Mgr.uiMgr.Get<SignupPanel>().m_panel.CancelBtn);
@@ -300,8 +259,8 @@ public class MetaRuleTests : GameSave, IDisposable
     public void ApprovedPurchasesGrantNoAdsAndVipWhichSurviveARestart()
     {
         Edit<PlayerInfo>(p => p.currentChapterId = 1);
-        Edit<PlayerRecordInfo>(r => r.lastSignupDate = TimeUtils.GetDateTimeStr());
-        Boot();
+        Edit<PlayerRecordInfo>(SignedInToday);
+        BootFor(1.5f);
         var vip = Mgr.uiMgr.Add<BigSellPanel>();
         Click(vip.m_panel.BuyBtn);
         EngineHost.Run(0.2f);
@@ -329,7 +288,7 @@ public class MetaRuleTests : GameSave, IDisposable
 
         EngineHost.Quit();
         EngineHost.Reset();
-        Boot();
+        BootFor(1.5f);
         Assert.True(SaveStatic.IsNoAD());
     }
 }

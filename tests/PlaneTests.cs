@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using PririTo;
 using Xunit;
 
 /// <summary>
@@ -33,19 +31,14 @@ public class PlaneTests
     [InlineData(9, "BulletLayer/normalPlaneSkill(Clone)", "by LightWave")]
     public void PlaneChargesFiresAndKillsWithItsSkill(int planeId, string fired, string kill)
     {
-        var dir = HostRun.NewSaveFolder();
-        var player = new PlayerInfo();
-        player.InitDefault();
-        player.currentPlaneId = planeId;
-        player.unlockedPlanes.Add(planeId);
-        player.currentChapterId = 1;
-        player.bulletPerSecLv = 20;
-        player.skillLv = 10;
-        IOHelper.SetData(Path.Combine(dir, "playerinfo.sav"), player);
-        var record = new PlayerRecordInfo();
-        record.InitDefault();
-        record.lastSignupDate = TimeUtils.GetDateTimeStr();
-        IOHelper.SetData(Path.Combine(dir, "playerrecord.sav"), record);
+        var dir = HostRun.Saved(player =>
+        {
+            player.currentPlaneId = planeId;
+            player.unlockedPlanes.Add(planeId);
+            player.currentChapterId = 1;
+            player.bulletPerSecLv = 20;
+            player.skillLv = 10;
+        }, HostRun.SignedInToday);
 
         // Start, fly into the Yellow zone and back up, then keep the finger moving (no slow motion) with a look every 0.5 s.
         var commands = new List<string> { "wait 1", "click NormalModeBtn", "wait 1.5", "press TouchStartBtn",
@@ -53,7 +46,7 @@ public class PlaneTests
         for (int i = 0; i < 14; i++)
             commands.AddRange(new[] { "drag 0 5 0.5", "show" });
         var output = HostRun.Run(dir, commands.ToArray());
-        var shows = output.Split("> show\n")[1..];
+        var shows = HostRun.Shows(output);
 
         Assert.DoesNotContain("[Error]", output);
         Assert.Contains($"ObjectsLayer/{Prefabs[planeId]}(Clone)/skillProgress(Clone)/Bar1", shows[0]);
