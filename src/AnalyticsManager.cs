@@ -39,7 +39,7 @@ public class AnalyticsManager : IMgr
         Debug.Log("[Analytics] " + evt);
         for (int i = 0; i < handlers.Count; i++)
         {
-            handlers[i].Event(GetEvtName(handlers[i], evt));
+            handlers[i].Event(handlers[i].GetEvtName(evt));
         }
     }
 
@@ -48,7 +48,7 @@ public class AnalyticsManager : IMgr
         Debug.Log("[Analytics] " + evt + " " + value);
         for (int i = 0; i < handlers.Count; i++)
         {
-            handlers[i].Event(GetEvtName(handlers[i], evt), value);
+            handlers[i].Event(handlers[i].GetEvtName(evt), value);
         }
     }
 
@@ -75,14 +75,5 @@ public class AnalyticsManager : IMgr
     public void Rate(int stars)
     {
         Event("Rate", stars.ToString());
-    }
-
-    /// <summary>
-    /// The back end's own name for the event; names it does not map are sent as they are.
-    /// </summary>
-    private static string GetEvtName(BaseAnalytics handler, string evt)
-    {
-        var name = handler.GetEvtName(evt);
-        return string.IsNullOrEmpty(name) ? evt : name;
     }
 }

@@ -103,7 +103,7 @@ public class EnemyCom : BaseFSMCom, IHitable
         base.Update();
         // Recomputed every frame from endInvicTime; Invincible only moves the end time.
         invicible = MonoSingleton<TimeScaleStatic>.inst.GetEnemyTime() < endInvicTime;
-        // For 0.2s after a hit the enemy slows to 0.7 speed from attacks or 0.4 from the wheel;
+        // For 0.2s after a hit the enemy slows to 0.7 speed from bullets or 0.4 from the wheel;
         // other sources keep the previous multiplier.
         if(MonoSingleton<TimeScaleStatic>.inst.GetEnemyTime() - lastBeHitTime > 0.2f)
         {
@@ -435,7 +435,7 @@ public class EnemyCom : BaseFSMCom, IHitable
 
     protected void PlayBeHitEffect(eHitComType comFrom, Vector3 pos, Transform t)
     {
-        // Only Attack hits spawn particles, tinted to the enemy colour.
+        // Only Bullet hits spawn particles, tinted to the enemy colour.
         if (eftCom != null && comFrom == eHitComType.Bullet)
             eftCom.PlayBeHitEffect(pos, t, GetColor());
     }

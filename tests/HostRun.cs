@@ -8,7 +8,20 @@ using PririTo;
 /// <summary>Runs the real start (host/) with a command script and a save folder of its own, and reads what it saved.</summary>
 public static class HostRun
 {
-    public static string NewSaveFolder() => Directory.CreateTempSubdirectory("colorshoot-").FullName;
+    /// <summary>One folder for this test run's save folders, removed when the run ends.</summary>
+    static readonly string SaveRoot = CreateSaveRoot();
+
+    static string CreateSaveRoot()
+    {
+        var root = Directory.CreateTempSubdirectory("colorshoot-").FullName;
+        AppDomain.CurrentDomain.ProcessExit += (_, _) =>
+        {
+            try { Directory.Delete(root, true); } catch (IOException) { }
+        };
+        return root;
+    }
+
+    public static string NewSaveFolder() => Directory.CreateDirectory(Path.Combine(SaveRoot, Guid.NewGuid().ToString("N"))).FullName;
 
     /// <summary>A new save folder holding the three save files as the game writes them: defaults, edited as given.</summary>
     public static string Saved(Action<PlayerInfo> player, Action<PlayerRecordInfo> record = null, Action<SettingInfo> setting = null)

@@ -59,23 +59,21 @@ namespace ByteDance.Union
 
     public sealed class AdSlot
     {
-        internal string codeId, rewardName, userId, mediaExtra;
-        internal int rewardAmount, width, height;
-        internal bool deepLink;
-        internal AdOrientation orientation;
+        internal string codeId, rewardName;
+        internal int rewardAmount;
 
         public sealed class Builder
         {
             readonly AdSlot slot = new AdSlot();
 
             public Builder SetCodeId(string codeId) { slot.codeId = codeId; return this; }
-            public Builder SetSupportDeepLink(bool support) { slot.deepLink = support; return this; }
-            public Builder SetImageAcceptedSize(int width, int height) { slot.width = width; slot.height = height; return this; }
+            public Builder SetSupportDeepLink(bool support) { return this; }
+            public Builder SetImageAcceptedSize(int width, int height) { return this; }
             public Builder SetRewardName(string name) { slot.rewardName = name; return this; }
             public Builder SetRewardAmount(int amount) { slot.rewardAmount = amount; return this; }
-            public Builder SetUserID(string id) { slot.userId = id; return this; }
-            public Builder SetMediaExtra(string extra) { slot.mediaExtra = extra; return this; }
-            public Builder SetOrientation(AdOrientation orientation) { slot.orientation = orientation; return this; }
+            public Builder SetUserID(string id) { return this; }
+            public Builder SetMediaExtra(string extra) { return this; }
+            public Builder SetOrientation(AdOrientation orientation) { return this; }
             public AdSlot Build() { return slot; }
         }
     }

@@ -18,11 +18,6 @@ namespace DG.Tweening
                 new Vector3(0, endValue, 0), duration, false, snapping);
         }
 
-        public static Tweener DOMove(this Transform t, Vector3 endValue, float duration, bool snapping = false)
-        {
-            return V3(t, () => t.position, v => t.position = v, endValue, duration, false, snapping);
-        }
-
         /// <summary>Fast: shortest way per axis; FastBeyond360: the full euler difference; *AxisAdd: endValue is added.</summary>
         public static Tweener DOLocalRotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
@@ -172,11 +167,6 @@ namespace DG.Tweening
             t.active = false;
         }
 
-        public static void Complete(this Tween t)
-        {
-            t?.Finish();
-        }
-
         public static T Play<T>(this T t) where T : Tween
         {
             if (t != null && t.active && !t.isComplete)
@@ -212,16 +202,6 @@ namespace DG.Tweening
             return t.isComplete;
         }
 
-        public static bool IsPlaying(this Tween t)
-        {
-            return t.active && t.isPlaying && !t.isComplete;
-        }
-
-        public static bool IsActive(this Tween t)
-        {
-            return t != null && t.active;
-        }
-
         public static int CompletedLoops(this Tween t)
         {
             return t.completedLoops;
@@ -254,18 +234,6 @@ namespace DG.Tweening
         public static T SetDelay<T>(this T t, float delay) where T : Tween
         {
             t.delay = t.delayLeft = delay;
-            return t;
-        }
-
-        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween
-        {
-            t.autoKill = autoKillOnCompletion;
-            return t;
-        }
-
-        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
-        {
-            t.onComplete = action;
             return t;
         }
     }

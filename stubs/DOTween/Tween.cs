@@ -25,8 +25,6 @@ namespace DG.Tweening
         /// <summary>Fires once, at the natural end (not on Kill).</summary>
         public TweenCallback onComplete;
         public object target;
-        public bool isBackwards;
-
         internal float duration, delay, delayLeft;
         internal int loops = 1, completedLoops;
         internal LoopType loopType;
@@ -156,25 +154,6 @@ namespace DG.Tweening
 
     public class Tweener : Tween
     {
-    }
-
-    /// <summary>DOTween's static entry point (only what is used).</summary>
-    public static class DOTween
-    {
-        /// <summary>Kills every tween whose target is <paramref name="target"/>; returns how many.</summary>
-        public static int Kill(object target, bool complete = false)
-        {
-            int n = 0;
-            foreach (var t in TweenManager.tweens)
-            {
-                if (t.active && Equals(t.target, target))
-                {
-                    t.Kill(complete);
-                    n++;
-                }
-            }
-            return n;
-        }
     }
 
     /// <summary>Holds the live tweens and ticks them from a hidden "[DOTween]" MonoBehaviour.</summary>

@@ -27,11 +27,6 @@ namespace UnityEngine
             return m_go.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return m_go.GetComponent(type);
-        }
-
         public T[] GetComponents<T>()
         {
             return m_go.GetComponents<T>();
@@ -45,31 +40,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             return m_go.GetComponentsInChildren<T>(includeInactive);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            return m_go.GetComponentInParent<T>();
-        }
-
-        public void SendMessage(string methodName)
-        {
-            m_go.SendMessage(methodName);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            m_go.SendMessage(methodName, value);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            m_go.SendMessage(methodName, options);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            m_go.SendMessage(methodName, value, options);
         }
     }
 
@@ -135,11 +105,6 @@ namespace UnityEngine
         public void CancelInvoke()
         {
             EngineHost.CancelTimers(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            EngineHost.CancelTimers(this, methodName);
         }
 
         public static void print(object message)

@@ -29,10 +29,6 @@ namespace UnityEngine
     {
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
     public sealed class WaitForSeconds : YieldInstruction
     {
         internal float m_seconds;
@@ -61,10 +57,6 @@ namespace UnityEngine
         }
 
         public float progress { get; internal set; }
-
-        public bool allowSceneActivation { get; set; } = true;
-
-        public int priority { get; set; }
 
         public event Action<AsyncOperation> completed;
     }

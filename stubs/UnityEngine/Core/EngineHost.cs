@@ -57,12 +57,6 @@ namespace UnityEngine
         /// <summary>Exceptions thrown by game callbacks (logged and swallowed, as Unity does).</summary>
         public static int ExceptionCount { get; internal set; }
 
-        public static void SetScreen(int width, int height)
-        {
-            Screen.width = width;
-            Screen.height = height;
-        }
-
         public static void RegisterScene(string name, Action build)
         {
             s_scenes[name] = build;

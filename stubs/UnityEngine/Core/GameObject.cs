@@ -30,12 +30,6 @@ namespace UnityEngine
                 EngineHost.s_roots.Add(t);
         }
 
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components)
-                AddComponent(t);
-        }
-
         public GameObject gameObject { get { return this; } }
 
         public Transform transform { get { return m_transform; } }
@@ -107,14 +101,8 @@ namespace UnityEngine
             if (type == typeof(RectTransform))
                 return ToRect();
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type req in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (req != null && GetComponent(req) == null)
-                        AddComponent(req);
-            if (type.IsDefined(typeof(DisallowMultipleComponent), true) && GetComponent(type) != null)
-            {
-                Debug.LogWarning("Can't add component '" + type.Name + "' to " + name + " because it already has one");
-                return null;
-            }
+                if (r.m_Type0 != null && GetComponent(r.m_Type0) == null)
+                    AddComponent(r.m_Type0);
             Component c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
             EngineHost.Sync(c);
@@ -182,29 +170,6 @@ namespace UnityEngine
                     c.m_go.Collect(r, includeInactive);
         }
 
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = m_transform; t != null; t = t.m_parent)
-            {
-                if (!t.m_go.m_inHier)
-                    continue;
-                T r = t.m_go.GetComponent<T>();
-                if (r != null)
-                    return r;
-            }
-            return default(T);
-        }
-
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
         public void SendMessage(string methodName, SendMessageOptions options)
         {
             SendMessage(methodName, null, options);
@@ -268,12 +233,6 @@ namespace UnityEngine
                 if (root.m_go.m_inHier)
                     CollectTag(root, tag, r);
             return r.ToArray();
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            GameObject[] all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
         }
 
         static void CollectTag(Transform t, string tag, List<GameObject> r)

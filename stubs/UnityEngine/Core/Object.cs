@@ -70,14 +70,6 @@ namespace UnityEngine
             EngineHost.DestroyLater(obj);
         }
 
-        public static void Destroy(Object obj, float t)
-        {
-            if (t <= 0f)
-                EngineHost.DestroyLater(obj);
-            else
-                EngineHost.AddTimer(t, null, null, () => EngineHost.DestroyLater(obj));
-        }
-
         public static void DestroyImmediate(Object obj)
         {
             EngineHost.DestroyNow(obj);
@@ -100,25 +92,9 @@ namespace UnityEngine
             return (T)EngineHost.Clone(original, parent, false);
         }
 
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)EngineHost.Clone(original, parent, worldPositionStays);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T o = (T)EngineHost.Clone(original, null, false, true, position, rotation);
-            return o;
-        }
-
         public static Object Instantiate(Object original)
         {
             return EngineHost.Clone(original, null, false);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return EngineHost.Clone(original, parent, false);
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object
@@ -137,53 +113,23 @@ namespace UnityEngine
                     return t;
             return null;
         }
-
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            List<Object> r = new List<Object>();
-            foreach (Component c in EngineHost.LiveComponents())
-                if (type.IsInstanceOfType(c))
-                    r.Add(c);
-            return r.ToArray();
-        }
-
-        public static Object FindObjectOfType(Type type)
-        {
-            Object[] all = FindObjectsOfType(type);
-            return all.Length > 0 ? all[0] : null;
-        }
     }
 
     public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 
     public enum Space { World = 0, Self = 1 }
 
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+    public enum LogType { Error = 0 }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0;
 
         public RequireComponent(Type requiredComponent)
         {
             m_Type0 = requiredComponent;
         }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent)
-        {
-            m_Type1 = requiredComponent2;
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2)
-        {
-            m_Type2 = requiredComponent3;
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Class, Inherited = false)]
-    public sealed class DisallowMultipleComponent : Attribute
-    {
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -193,11 +139,6 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class HideInInspector : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute
     {
     }
 
@@ -215,30 +156,10 @@ namespace UnityEngine
             this.header = header;
         }
     }
-
-    public sealed class TooltipAttribute : PropertyAttribute
-    {
-        public readonly string tooltip;
-
-        public TooltipAttribute(string tooltip)
-        {
-            this.tooltip = tooltip;
-        }
-    }
-
-    public sealed class RangeAttribute : PropertyAttribute
-    {
-        public readonly float min, max;
-
-        public RangeAttribute(float min, float max)
-        {
-            this.min = min;
-            this.max = max;
-        }
-    }
 }
 
 namespace UnityEngine.Rendering
 {
-    public enum ShadowCastingMode { Off = 0, On = 1, TwoSided = 2, ShadowsOnly = 3 }
+    // The game's scripts import this namespace (using UnityEngine.Rendering), so it keeps one type.
+    public enum ShadowCastingMode { Off = 0 }
 }

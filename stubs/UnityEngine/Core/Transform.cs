@@ -51,8 +51,6 @@ namespace UnityEngine
 
         public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
 
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
-
         public Transform parent { get { return m_parent; } set { SetParent(value, true); } }
 
         public Transform root
@@ -187,24 +185,9 @@ namespace UnityEngine
             return Div(Quaternion.Inverse(m_rot) * (p - m_pos), m_scale);
         }
 
-        public Vector3 TransformDirection(Vector3 d)
-        {
-            return rotation * d;
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 d)
-        {
-            return Quaternion.Inverse(rotation) * d;
-        }
-
         public void Rotate(Vector3 eulers)
         {
             Rotate(eulers, Space.Self);
-        }
-
-        public void Rotate(float x, float y, float z)
-        {
-            Rotate(new Vector3(x, y, z), Space.Self);
         }
 
         public void Rotate(Vector3 eulers, Space relativeTo)
@@ -258,12 +241,6 @@ namespace UnityEngine
                 offsetMin = r.offsetMin;
                 offsetMax = r.offsetMax;
             }
-        }
-
-        public Vector2 anchoredPosition
-        {
-            get { return new Vector2(m_pos.x, m_pos.y); }
-            set { m_pos = new Vector3(value.x, value.y, m_pos.z); }
         }
 
         public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }

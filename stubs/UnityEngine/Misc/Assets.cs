@@ -5,7 +5,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum AudioType { UNKNOWN = 0, ACC = 1, AIFF = 2, IT = 10, MOD = 12, MPEG = 13, OGGVORBIS = 14, S3M = 17, WAV = 20, XM = 21 }
+    public enum AudioType { UNKNOWN = 0, WAV = 20 }
 
     public class Texture : Object
     {
@@ -63,15 +63,6 @@ namespace UnityEngine
             for (int k = 0; k < n; k++) v = (v << 8) | d[at + k];
             return v;
         }
-
-        public void Apply() { }
-    }
-
-    public static class ImageConversion
-    {
-        /// <summary>Takes the size from the image header; no pixels are decoded.</summary>
-        public static bool LoadImage(this Texture2D tex, byte[] data) => tex.ReadSize(data);
-        public static bool LoadImage(this Texture2D tex, byte[] data, bool markNonReadable) => tex.ReadSize(data);
     }
 
     public sealed class Sprite : Object
@@ -83,8 +74,6 @@ namespace UnityEngine
         /// <summary>In pixels from the rect's bottom-left corner, like Unity.</summary>
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; }
-        public Bounds bounds => new Bounds(new Vector3((rect.width / 2f - pivot.x) / pixelsPerUnit, (rect.height / 2f - pivot.y) / pixelsPerUnit, 0f), new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f));
-
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
@@ -100,8 +89,6 @@ namespace UnityEngine
 
         public TextAsset() : this("") { }
         public TextAsset(string text) { m_Text = text ?? ""; }
-        internal TextAsset(byte[] bytes) { m_Bytes = bytes ?? new byte[0]; }
-
         /// <summary>The bytes decoded as UTF-8 (a byte-order mark is honoured and dropped).</summary>
         public string text
         {
@@ -115,17 +102,12 @@ namespace UnityEngine
             }
         }
 
-        public byte[] bytes => m_Bytes ?? (m_Bytes = Encoding.UTF8.GetBytes(m_Text));
-        public long dataSize => bytes.LongLength;
         public override string ToString() => text;
     }
 
     public sealed class Font : Object
     {
         public Font() { }
-        public Font(string name) { this.name = name; }
-        public int fontSize => 0;
-        public bool dynamic => true;
     }
 
     /// <summary>Length and format only; nothing is decoded or played.</summary>
@@ -195,18 +177,6 @@ namespace UnityEngine
 
         public static AssetBundle LoadFromMemory(byte[] binary) => Load(binary, "AssetBundle");
 
-        public static AssetBundle LoadFromMemory(byte[] binary, uint crc) => Load(binary, "AssetBundle");
-
-        public static AssetBundle LoadFromFile(string path)
-        {
-            if (!File.Exists(path))
-            {
-                Debug.LogError("Unable to open archive file: " + path);
-                return null;
-            }
-            return Load(File.ReadAllBytes(path), path);
-        }
-
         private static AssetBundle Load(byte[] binary, string source)
         {
             try
@@ -226,14 +196,6 @@ namespace UnityEngine
 
         /// <summary>The root, when the name (ignoring case, folder and extension) matches it or it is the only asset (always, here).</summary>
         public Object LoadAsset(string name) => m_Root;
-
-        public Object LoadAsset(string name, Type type) => type != null && type.IsInstanceOfType(m_Root) ? m_Root : null;
-
-        public T LoadAsset<T>(string name) where T : Object => m_Root as T;
-
-        public bool Contains(string name) => m_Root != null && string.Equals(Path.GetFileNameWithoutExtension(name ?? ""), m_Root.name, StringComparison.OrdinalIgnoreCase);
-
-        public string[] GetAllAssetNames() => m_Root != null ? new[] { m_Root.name } : new string[0];
 
         /// <summary>With true the loaded root is destroyed too.</summary>
         public void Unload(bool unloadAllLoadedObjects)

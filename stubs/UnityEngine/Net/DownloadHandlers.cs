@@ -66,10 +66,6 @@ namespace UnityEngine.Networking
         private AudioClip m_Clip;
 
         public DownloadHandlerAudioClip(string url, AudioType audioType) { m_Name = NameOf(url); }
-        public DownloadHandlerAudioClip(Uri uri, AudioType audioType) : this(uri?.ToString(), audioType) { }
-
-        public bool streamAudio { get; set; }
-        public bool compressed { get; set; }
         public AudioClip audioClip => m_Clip ?? (m_Clip = data != null ? AudioClip.FromWav(data, m_Name) : null);
 
         internal static string NameOf(string url) => string.IsNullOrEmpty(url) ? "" : Path.GetFileNameWithoutExtension(url.Split('?')[0]);
@@ -88,8 +84,6 @@ namespace UnityEngine.Networking
         private AssetBundle m_Bundle;
 
         public DownloadHandlerAssetBundle(string url, uint crc) { }
-        public DownloadHandlerAssetBundle(string url, uint version, uint crc) { }
-
         /// <summary>The bundle parsed from the body (see AssetBundle), once.</summary>
         public AssetBundle assetBundle => m_Bundle ?? (m_Bundle = data != null ? AssetBundle.LoadFromMemory(data) : null);
 
@@ -109,34 +103,12 @@ namespace UnityEngine.Networking
 
         public DownloadHandlerFile(string path) { m_Path = path; }
 
-        public bool removeFileOnAbort { get; set; }
-
         internal override void Receive(byte[] body)
         {
             string dir = Path.GetDirectoryName(m_Path);
             if (!string.IsNullOrEmpty(dir)) Directory.CreateDirectory(dir);
             File.WriteAllBytes(m_Path, body);
             base.Receive(body);
-        }
-    }
-
-    /// <summary>Script hooks, called once on completion: length, the whole body, then CompleteContent.</summary>
-    public class DownloadHandlerScript : DownloadHandler
-    {
-        public DownloadHandlerScript() { }
-        public DownloadHandlerScript(byte[] preallocatedBuffer) { }
-
-        protected virtual bool ReceiveData(byte[] data, int dataLength) => true;
-        protected virtual void ReceiveContentLengthHeader(ulong contentLength) { }
-        protected virtual void CompleteContent() { }
-        protected virtual float GetProgress() => isDone ? 1f : 0f;
-
-        internal override void Receive(byte[] body)
-        {
-            ReceiveContentLengthHeader((ulong)body.Length);
-            if (body.Length > 0) ReceiveData(body, body.Length);
-            base.Receive(body);
-            CompleteContent();
         }
     }
 }
@@ -159,14 +131,8 @@ namespace UnityEngine
         public bool isDone => m_Request.isDone;
         public override bool keepWaiting => !isDone;
         public float progress => isDone ? 1f : 0f;
-        public string error => m_Request.error;
         public byte[] bytes => isDone ? m_Request.downloadHandler.data ?? new byte[0] : new byte[0];
         public string text => isDone ? m_Request.downloadHandler.text ?? "" : "";
-        public int bytesDownloaded => bytes.Length;
-        public Texture2D texture => Texture2D.FromImage(bytes, "");
-        public AssetBundle assetBundle => AssetBundle.LoadFromMemory(bytes);
-        public AudioClip GetAudioClip() => AudioClip.FromWav(bytes, DownloadHandlerAudioClip.NameOf(url));
-
         public void Dispose() => m_Request.Dispose();
     }
 }

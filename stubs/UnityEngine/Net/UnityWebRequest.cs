@@ -20,11 +20,9 @@ namespace UnityEngine.Networking
     /// </summary>
     public class UnityWebRequest : IDisposable
     {
-        public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
+        public enum Result { InProgress, Success, ConnectionError, ProtocolError }
 
         public const string kHttpVerbGET = "GET";
-        public const string kHttpVerbPOST = "POST";
-
         private static readonly HttpClient s_Http = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
 
         private readonly Dictionary<string, string> m_RequestHeaders = new Dictionary<string, string>();
@@ -64,26 +62,8 @@ namespace UnityEngine.Networking
         public bool isDone { get; private set; }
         public string error => isDone ? m_Error : null;
         public long responseCode => isDone ? m_Code : 0;
-        public Result result => isDone ? m_Result : Result.InProgress;
-        public bool isNetworkError => result == Result.ConnectionError;
-        public bool isHttpError => result == Result.ProtocolError;
-        public bool isModifiable => m_Op == null;
         public float downloadProgress => isDone ? 1f : m_Op == null ? -1f : 0f;
         public ulong downloadedBytes => isDone && m_Data != null ? (ulong)m_Data.Length : 0UL;
-
-        public void SetRequestHeader(string name, string value) => m_RequestHeaders[name] = value;
-
-        public string GetResponseHeader(string name)
-        {
-            if (m_ResponseHeaders == null) return null;
-            foreach (KeyValuePair<string, string> kv in m_ResponseHeaders)
-            {
-                if (string.Equals(kv.Key, name, StringComparison.OrdinalIgnoreCase)) return kv.Value;
-            }
-            return null;
-        }
-
-        public Dictionary<string, string> GetResponseHeaders() => m_ResponseHeaders;
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
@@ -238,7 +218,6 @@ namespace UnityEngine.Networking
     public static class UnityWebRequestTexture
     {
         public static UnityWebRequest GetTexture(string uri) => new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerTexture(true), null);
-        public static UnityWebRequest GetTexture(string uri, bool nonReadable) => new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerTexture(!nonReadable), null);
     }
 
     public static class UnityWebRequestMultimedia

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public enum ForceMode2D { Force = 0, Impulse = 1 }
 
-    public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
+    public enum RigidbodyType2D { Dynamic = 0, Static = 2 }
 
     /// <summary>Base 2D collider. Shapes are placed in world space each physics step (boxes as axis-aligned bounds).</summary>
     public class Collider2D : Behaviour
@@ -20,9 +20,6 @@ namespace UnityEngine
         {
             PhysicsWorld2D.colliders.Add(this);
         }
-
-        /// <summary>The Rigidbody2D on this object or its nearest ancestor (null if none).</summary>
-        public Rigidbody2D attachedRigidbody { get { return PhysicsWorld2D.BodyOf(this); } }
 
         /// <summary>World-space axis-aligned bounds.</summary>
         public Bounds bounds
@@ -99,12 +96,6 @@ namespace UnityEngine
             PhysicsWorld2D.bodies.Add(this);
         }
 
-        public bool isKinematic
-        {
-            get { return bodyType == RigidbodyType2D.Kinematic; }
-            set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-        }
-
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
             if (mode == ForceMode2D.Impulse)
@@ -121,8 +112,6 @@ namespace UnityEngine
         public Collider2D otherCollider { get; internal set; }
         public Rigidbody2D rigidbody { get; internal set; }
         public Rigidbody2D otherRigidbody { get; internal set; }
-        public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
 
     /// <summary>Called once per frame by the frame loop: moves bodies, then finds overlaps and sends Enter/Stay/Exit messages.</summary>

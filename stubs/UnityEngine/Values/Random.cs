@@ -36,16 +36,5 @@ namespace UnityEngine
                 return new Vector2((float)(Math.Cos(a) * r), (float)(Math.Sin(a) * r));
             }
         }
-
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                double z = rng.NextDouble() * 2.0 - 1.0, a = rng.NextDouble() * Math.PI * 2.0, r = Math.Sqrt(1.0 - z * z);
-                return new Vector3((float)(Math.Cos(a) * r), (float)(Math.Sin(a) * r), (float)z);
-            }
-        }
-
-        public static Vector3 insideUnitSphere => onUnitSphere * (float)Math.Pow(rng.NextDouble(), 1.0 / 3.0);
     }
 }
