@@ -73,6 +73,8 @@ public class ChapterEndPanel : UIObject {
         
 
     void OnClickPass() {
+		m_panel.WatchVideoBtn.interactable = false;
+		m_panel.PassBtn.interactable = false;
         Mgr.audioMgr.PlayClick();
         Mgr.audioMgr.PlayGetCoins();
 		// coinStart is null only on the first pass, so the interstitial is tried once. After the

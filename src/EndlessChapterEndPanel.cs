@@ -71,6 +71,8 @@ public class EndlessChapterEndPanel : UIObject {
 
 
     void OnClickPass() {
+		m_panel.WatchVideoBtn.interactable = false;
+		m_panel.PassBtn.interactable = false;
         Mgr.audioMgr.PlayClick();
         Mgr.audioMgr.PlayGetCoins();
 		if (coinStart == null) {

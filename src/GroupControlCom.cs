@@ -14,7 +14,7 @@ public class GroupControlCom : BaseFSMCom
     public Dictionary<int, List<RewardChapterBallCom>> rewardChapterBallCom;
     public Dictionary<int, List<Transform>> rewardEnemyGroup;
 
-    public List<RewardStopBallCom> stopBallComList;
+    public List<RewardStopBallCom> stopBallComList = new List<RewardStopBallCom>();
 
     protected override void Awake()
     {

@@ -43,7 +43,7 @@ public class SignupPanel : UIObject {
     }
 
     private void RefreshDatas() {
-        todayIndex = PlayerStatic.GetSignupDays();
+        todayIndex = PlayerStatic.GetSignupDays() % signupRewards.Length;
         var flag = PlayerStatic.CanSignup();
         for (int i = 0; i < signs.Count; i++) {
             // Days before todayIndex show as signed; today shows as claimable only while signing

@@ -147,9 +147,8 @@ public class Tutorial1ChapterStartState: BaseState
         chapter.AddPlane(planeId, new Vector3(0, -300f, 0f));
 
         chapter.planeCom.Idle();
-    	// The craft starts blue and the first station holds only red, so the switch check in
-    	// Execute can pass only after the station recolours the craft and the player switches back
-    	// to blue.
+    	// The craft starts blue and the first station holds only red, so the check in Execute
+    	// passes once the station has recoloured the craft red.
     	chapter.planeCom.SetColor(eColor.Blue);
     }
 
@@ -169,7 +168,7 @@ public class Tutorial1ChapterStartState: BaseState
         {
             if (currentTutorial == 1)
             {
-                if (chapter.planeCom.GetColor() == eColor.Blue)
+                if (chapter.planeCom.GetColor() == eColor.Red)
                 {
                     // Setting -1 guards against scheduling StartTutorial2 again on every frame
                     // during the one-second wait.

@@ -203,7 +203,8 @@ public class ChapterTests
             Assert.Contains($"NextChapterIdTxt: {chapter + 3}\n", game.Do("wait 0.6", "show"));   // the pass animation relabels
             videos = Videos(dir);
             // The first chapter is collected, the second multiplied by a video.
-            var flown = chapter == 1 ? game.Do("click PassBtn", "wait 0.5", "show") : game.Do("click WatchVideoBtn", "wait 1.5", "show");
+            // A second tap on Collect is refused: it pays once.
+            var flown = chapter == 1 ? game.Do("click PassBtn", "wait 0.2", "click PassBtn", "wait 0.3", "show") : game.Do("click WatchVideoBtn", "wait 1.5", "show");
             Assert.Contains("[image] ui_coin", flown);
             paid += chapter == 1 ? coin : coin * times;
             Assert.Contains($"CurChapterIdTxt: {chapter + 2}\n", game.Do("wait 3", "show"));

@@ -17,14 +17,12 @@ public class ChapterTypeTests
     }, HostRun.SignedInToday);
 
     /// <summary>Starts the chapter from the menu, holds the start area, then holds still, showing every 2 s.</summary>
-    static string[] Play(string dir, string button, int shows, params string[] after) => Play(dir, button, shows, 0, after);
-
-    static string[] Play(string dir, string button, int shows, int exceptions, params string[] after)
+    static string[] Play(string dir, string button, int shows, params string[] after)
     {
         var cmds = new[] { "wait 3", "click " + button, "wait 2", "show", "press TouchStartBtn", "wait 0.3", "show" }
             .Concat(Enumerable.Repeat(new[] { "drag 0 0 2", "show" }, shows).SelectMany(c => c)).Concat(after);
         var output = HostRun.Run(dir, cmds.ToArray());
-        Assert.True(Regex.Matches(output, "Exception").Count <= exceptions, output);
+        Assert.DoesNotContain("Exception", output);
         return HostRun.Shows(output);
     }
 
@@ -37,8 +35,8 @@ public class ChapterTypeTests
     public void TutorialTeachesColoursThenPaysTheGuidedDoubleReward()
     {
         var dir = HostRun.NewSaveFolder();
-        var output = HostRun.Run(dir, "wait 3", "click NormalModeBtn", "wait 2", "show", "click OKBtn", "wait 0.5", "show",
-            "drag 0 100 0.5", "wait 2", "show", "click OKBtn", "drag 0 -50 10", "drag 50 0 10", "show",
+        var output = HostRun.Run(dir, "wait 3", "click NormalModeBtn", "wait 2", "show", "click OKBtn", "wait 25", "show",
+            "drag 0 -130 0.5", "show", "wait 2", "show", "click OKBtn", "drag 0 -50 10", "drag 50 0 10", "show",
             "click WatchVideoBtn(Clone)", "wait 2", "show");
         Assert.DoesNotContain("Exception", output);
         var s = HostRun.Shows(output);
@@ -50,16 +48,21 @@ public class ChapterTypeTests
         Assert.DoesNotContain("ColorStation/Blue/Zone", s[0]);
         Assert.Contains("HandTutorial/Text", s[1]);
         Assert.DoesNotContain("OKBtn", s[1]);
-        Assert.Contains("Tutorial2/Text", s[2]);
-        Assert.Contains("ColorStation/Blue/Zone", s[2]);
-        Assert.Equal(10, Count(s[2], "[at] MiddleRoot/ObjectsLayer/enemy_small(Clone)"));
-        Assert.DoesNotContain("[panel] ColorTutorialPanel", s[3]);
-        Assert.Contains("Level Complete!", s[3]);
-        Assert.Contains("[panel] GuidePanel", s[3]);
-        Assert.Contains("WatchVideoBtn(Clone)/Reward/BGImg/TextShadow/TextNum: X2", s[3]);
-        Assert.Contains("GuideTxt: Watch a video to double your reward!", s[3]);
-        Assert.Contains("PassBtn/RewardNumTxt: 30", s[3]);
-        Assert.Contains("[panel] SlideToStartPanel", s[4]);
+        // Step 1 waits, untouched in slow motion, till a touch hides the hint and the plane is flown into the red zone.
+        Assert.Contains("plane_normal(Clone)/Skins/Blue", s[1]);
+        Assert.DoesNotContain("Tutorial2", s[1]);
+        Assert.DoesNotContain("HandTutorial", s[2]);
+        Assert.Contains("plane_normal(Clone)/Skins/Red", s[2]);
+        Assert.Contains("Tutorial2/Text", s[3]);
+        Assert.Contains("ColorStation/Blue/Zone", s[3]);
+        Assert.Equal(10, Count(s[3], "[at] MiddleRoot/ObjectsLayer/enemy_small(Clone)"));
+        Assert.DoesNotContain("[panel] ColorTutorialPanel", s[4]);
+        Assert.Contains("Level Complete!", s[4]);
+        Assert.Contains("[panel] GuidePanel", s[4]);
+        Assert.Contains("WatchVideoBtn(Clone)/Reward/BGImg/TextShadow/TextNum: X2", s[4]);
+        Assert.Contains("GuideTxt: Watch a video to double your reward!", s[4]);
+        Assert.Contains("PassBtn/RewardNumTxt: 30", s[4]);
+        Assert.Contains("[panel] SlideToStartPanel", s[5]);
         Assert.Contains("[Analytics] TutorialFinish", output);
         Assert.Contains("[Analytics] AchievedLevel 0", output);
         Assert.DoesNotContain("DoubleChapterRewardVideo", output);
@@ -130,8 +133,7 @@ public class ChapterTypeTests
     public void RewardChapterPaysKillsUntilTheTwentySecondsAreUp()
     {
         var dir = Saved(14, 0, 1000);
-        // The frame the formations are built throws once: their stop balls are listed in their Start, next frame.
-        var s = Play(dir, "NormalModeBtn", 12, 1, "click PassBtn", "wait 3");
+        var s = Play(dir, "NormalModeBtn", 12, "click PassBtn", "wait 3");
         Assert.Contains("[image] MiddleRoot/RewardContainer", s[1]);
         var left = s.SelectMany(x => Regex.Matches(x, @"RewardTimeText: (\d+\.\d\d)s")).Select(m => float.Parse(m.Groups[1].Value)).ToArray();
         Assert.Equal(left.OrderByDescending(v => v), left);
@@ -154,7 +156,7 @@ public class ChapterTypeTests
     public void EndlessBestBeatenOffersCoinsAndSavesTheBest()
     {
         var dir = Saved(10, 0, 1000);
-        var s = Play(dir, "EndlessModeBtn", 8, "click PassBtn", "wait 3", "show");
+        var s = Play(dir, "EndlessModeBtn", 8, "click PassBtn", "wait 0.2", "click PassBtn", "wait 3", "show");   // the second tap is refused
         Assert.Contains("HighestScoreText: 0", s[0]);
         Assert.Contains("NoticeTxt: Hold to start", s[0]);
         Assert.Contains("EndlessContainer/WarnningTxt: Endless Mode", s[1]);

@@ -94,10 +94,11 @@ public class MenuTests
         Assert.Contains("[Analytics] ForceUpgrade", output);
         Assert.Contains("CoinNumLbTxt: 50", s[0]);
         Assert.Contains("[image] UpgradeMask", s[0]);
-        Assert.Contains("[image] Arrow", s[0]);
+        Assert.Contains("[image] UpgradeMask/Arrow", s[0]);
         Assert.DoesNotContain("SignupPanel", output);
         Assert.DoesNotContain("OfflineRewardPanel", output);
         Assert.DoesNotContain("UpgradeMask", s[1]);
+        Assert.DoesNotContain("Arrow", s[1]);
         var p = Player(dir);
         Assert.Equal((44L, 2, false), (p.coin, p.bulletPerSecLv, p.firstOpenShop));
         Assert.Equal(opened, Record(dir).lastOpenGameDate);

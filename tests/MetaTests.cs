@@ -33,6 +33,13 @@ public class MetaJobTests
         Assert.Equal(1, Record(dir).signupDays);
 
         Assert.DoesNotContain("SignupPanel", HostRun.Run(dir, "wait 1", "show"));
+
+        // Day 17 starts the calendar again: day 1 is today and pays 100.
+        dir = Saved(p => p.currentChapterId = 1, r => (r.signupDays, r.lastSignupDate) = (16, TimeUtils.GetDateTimeStr(DateTime.Now.AddDays(-1))));
+        run = HostRun.Run(dir, "wait 1", "click CollectBtn", "wait 1.5", "show");
+        Assert.DoesNotContain("SignupPanel", Shows(run)[0]);
+        Assert.DoesNotContain("[Error]", run);
+        Assert.Equal((100L, 17), (Player(dir).coin, Record(dir).signupDays));
     }
 
     [Fact]
