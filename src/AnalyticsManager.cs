@@ -12,10 +12,7 @@ public class AnalyticsManager : IMgr
     public void Init()
     {
         var adjust = new AdjustHandler();
-        adjust.InitAnalytics(Const.ADJUST_ID, "", (installRef, info) =>
-        {
-            Debug.Log("[Analytics] Install " + installRef + " " + info);
-        });
+        adjust.InitAnalytics(Const.ADJUST_ID, "", null);
         handlers.Add(adjust);
     }
 

@@ -1,6 +1,5 @@
 using System;
 using PririTo;
-using UnityEngine;
 
 /// <summary>
 /// In-app purchases, handed to the app store. onFinish gets true only for a completed purchase,
@@ -15,13 +14,6 @@ public class BillingManager : Singleton<BillingManager>
 
     public void BuyProduct(string productId, Action<bool> onFinish)
     {
-        BillingStandIn.AppStore.Purchase(productId, (bought) =>
-        {
-            Debug.Log("[Billing] " + productId + " " + (bought ? "bought" : "not bought"));
-            if (onFinish != null)
-            {
-                onFinish(bought);
-            }
-        });
+        BillingStandIn.AppStore.Purchase(productId, onFinish);
     }
 }

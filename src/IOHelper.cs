@@ -15,17 +15,12 @@ namespace PririTo
             return File.Exists(path);
         }
 
-        /// <summary>
-        /// Writes a temporary file first, then moves it over the old one, so a crash mid-write
-        /// cannot leave a half-written save.
-        /// </summary>
         public static void SetData<T>(string path, T data)
         {
             var writer = new JsonWriter { PrettyPrint = true };
             JsonMapper.ToJson(data, writer);
             PathUtils.CheckPath(path);
-            File.WriteAllText(path + ".tmp", writer.ToString().TrimStart());
-            File.Move(path + ".tmp", path, true);
+            File.WriteAllText(path, writer.ToString().TrimStart());
         }
 
         public static T GetData<T>(string path)

@@ -20,15 +20,8 @@ public class Mgr : MonoSingleton<Mgr>
     public static ISceneManager sceneMgr;
     public static ICacheManager cacheMgr;
 
-    /// <summary>
-    /// A warning names the managers still not ready after this many seconds.
-    /// </summary>
-    private const float SLOW_INIT_SEC = 10f;
-
     private List<IMgr> mgrs = new List<IMgr>();
     private Action onAllInited;
-    private float startTime;
-    private bool warned;
 
     public void Init(Action onAllInited)
     {
@@ -63,8 +56,6 @@ public class Mgr : MonoSingleton<Mgr>
             mgrs[i].Init();
         }
 
-        startTime = Time.unscaledTime;
-        warned = false;
         SupportBehavior.inst.m_onUpdate.Add(CheckInited);
     }
 
@@ -79,14 +70,8 @@ public class Mgr : MonoSingleton<Mgr>
     /// </summary>
     private void CheckInited()
     {
-        var pending = mgrs.FindAll(m => !m.CanSkip() && !m.IsInited());
-        if (pending.Count > 0)
+        if (mgrs.Exists(m => !m.CanSkip() && !m.IsInited()))
         {
-            if (!warned && Time.unscaledTime - startTime > SLOW_INIT_SEC)
-            {
-                warned = true;
-                Debug.LogWarning("Managers not ready yet: " + string.Join(", ", pending.ConvertAll(m => m.GetType().Name)));
-            }
             return;
         }
 

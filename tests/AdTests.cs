@@ -4,24 +4,6 @@ using PririTo;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job: with fill, the upgrade and AD shop video buttons play a video, then pay and count it.</summary>
-public class AdTests
-{
-    [Fact]
-    public void UpgradeAndShopVideosPayAfterTheVideo()
-    {
-        var dir = HostRun.NewSaveFolder();
-        HostRun.Run(dir, "wait 3", "action Pass Level");
-        var output = HostRun.Run(dir, "wait 3", "click CancelBtn", "click DamLevelUpBtn", "click AdUpgradeBtn", "wait 2",
-            "click ADShopBtn", "wait 1", "click FreeBtn", "wait 2");
-        Assert.Contains("[Adjust] ADUpgradeVideo", output);
-        Assert.Contains("[Adjust] ADShopRewardVideo", output);
-        Assert.DoesNotContain("[Error]", output);
-        Assert.Equal(2, HostRun.Player(dir).bulletAtkLv);
-        Assert.Equal(2, HostRun.Record(dir).rewardVideoWatchedNum);
-    }
-}
-
 /// <summary>Ad and analytics rules on the game booted in-process (Pangle stand-in with or without fill).</summary>
 [Collection("game")]
 public class AdRuleTests : InProcessGame
@@ -67,36 +49,6 @@ public class AdRuleTests : InProcessGame
         Assert.False(played);
         Assert.Equal(0, SaveStatic.GetRewardVideoWatchedNum());
         Assert.Equal(0, Count("[Adjust] ADShopRewardVideo"));
-        Assert.DoesNotContain("[Error]", log.ToString());
-    }
-
-    [Fact]
-    public void VideoPaysOnlyAfterTheRewardIsVerified()
-    {
-        Boot(true, 0);
-        var signup = Mgr.uiMgr.Add<SignupPanel>().m_panel;
-        Assert.True(signup.DoubleBtn.gameObject.activeSelf);
-        signup.DoubleBtn.onClick.Invoke();
-        bool second = false;
-        Mgr.adMgr.ShowRAD(f => second = true, "DoubleADShopVideo");
-        EngineHost.Run(0.95f);   // shown and playing, not yet verified
-        Assert.Equal((0L, 0), (SaveStatic.GetCoin(), SaveStatic.GetRewardVideoWatchedNum()));
-        EngineHost.Run(0.5f);
-        Assert.Equal((200L, 1), (SaveStatic.GetCoin(), SaveStatic.GetRewardVideoWatchedNum()));
-        Assert.Equal(1, Count("[Adjust] SignupDoubleVideo"));
-        Assert.False(second);   // one video at a time
-
-        EngineHost.Run(1);
-        var end = Mgr.uiMgr.Add<ChapterEndPanel>();
-        long paid = 0;
-        end.InitDatas(c => paid = c);
-        end.ShowEndPanel(40);
-        end.m_panel.WatchVideoBtn.onClick.Invoke();
-        EngineHost.Run(0.95f);
-        Assert.Equal(0, paid);
-        EngineHost.Run(3);
-        Assert.Contains(paid / 40, new long[] { 3, 5, 10, 100 });
-        Assert.Equal(1, Count("[Adjust] DoubleChapterRewardVideo"));
         Assert.DoesNotContain("[Error]", log.ToString());
     }
 

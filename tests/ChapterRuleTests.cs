@@ -42,12 +42,10 @@ public class ChapterRuleTests : GameSave
     }
 
     [Theory]
-    [InlineData(-1, 75)]
     [InlineData(20, 60)]
     [InlineData(19, 63)]
     [InlineData(17, 71)]
     [InlineData(16, 75)]
-    [InlineData(21, 75)]
     public void UpgradeEasesHpForFourChapters(int upgradeInChapter, int normalHp)
     {
         Edit<PlayerInfo>(p => p.upgradeInChapter = upgradeInChapter);

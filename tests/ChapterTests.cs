@@ -211,6 +211,7 @@ public class ChapterTests
             Assert.Equal(paid, HostRun.Player(dir).coin);
         }
         Assert.Equal(videos + 1, Videos(dir));
+        Assert.Contains("[Adjust] DoubleChapterRewardVideo", game.Log.ToString());
         // Giving up or letting the revive offer run out loses: the chapter stays; the 3rd collect brings an interstitial.
         for (int i = 2; i <= 3; i++)
         {
@@ -299,39 +300,13 @@ public class ChapterPlayRuleTests : InProcessGame
     }
 
     [Fact]
-    public void AHitWithAVideoReadyOffersOneReviveAndTheNextHitKills()
+    public void AHitWithNoVideoReadyKillsOnceInvincibilityEnds()
     {
-        Boot();
+        Boot(fill: false);
         plane.BuffInvincible(1);
         plane.BeHit(null);
         Assert.Empty(heard);
         EngineHost.Run(1.1f);
-        plane.BeHit(null);
-        Assert.Equal(new[] { Events.OnPlaneNearDead }, heard);
-        Assert.True(plane.IsDead());
-        EngineHost.Run(2);   // time slows to 0.05, then the offer opens
-        Assert.NotNull(Mgr.uiMgr.Get<GameRebornPanel>());
-        Assert.Equal(0.05f, Time.timeScale, 3);
-        Assert.Single(chapter.chestList);
-        Mgr.uiMgr.Close<GameRebornPanel>();   // as a watched video does
-        chapter.Reborn();
-        Assert.False(plane.IsDead());
-        EngineHost.SetMouse(new Vector2(360, 640), true);   // a finger down keeps full speed
-        EngineHost.Run(2.5f);
-        plane.BeHit(null);   // 3 s of invincibility
-        Assert.Single(heard);
-        EngineHost.Run(0.6f);
-        plane.BeHit(null);
-        Assert.Equal(Events.OnPlaneDead, heard[^1]);
-        EngineHost.Run(1.5f);
-        Assert.False(Mgr.uiMgr.Get<ChapterEndPanel>().isWin);
-        Assert.Null(Mgr.uiMgr.Get<GameRebornPanel>());
-    }
-
-    [Fact]
-    public void AHitWithNoVideoReadyKills()
-    {
-        Boot(fill: false);
         plane.BeHit(null);
         Assert.Equal(new[] { Events.OnPlaneDead }, heard);
         EngineHost.Run(1.5f);

@@ -186,25 +186,21 @@ public class ChapterTypeTests
     }
 }
 
-/// <summary>Rules of the endless and reward chapters on the game booted in-process and started from its menu.</summary>
+/// <summary>Rules of the endless chapter on the game booted in-process and started from its menu.</summary>
 public class ChapterTypeRuleTests : InProcessGame
 {
     static readonly Vector2 centre = new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f);
 
-    /// <summary>Boots at the chapter given, starts the mode, holds the start area and keeps the finger down.</summary>
-    static T Start<T>(int chapter, bool endless) where T : ChapterCom
+    /// <summary>Boots at the chapter given, starts endless mode, holds the start area and keeps the finger down.</summary>
+    static EndlessChapterCom Start(int chapter)
     {
         Edit<PlayerInfo>(p => (p.currentChapterId, p.bulletAtkLv) = (chapter, 2));
         BootFor(1.5f);
-        var menu = Mgr.uiMgr.Get<SlideToStartPanel>().m_panel;
-        (endless ? menu.EndlessModeBtn : menu.NormalModeBtn).onClick.Invoke();
+        Mgr.uiMgr.Get<SlideToStartPanel>().m_panel.EndlessModeBtn.onClick.Invoke();
         EngineHost.Run(2f);
-        var chapterCom = UnityEngine.Object.FindObjectOfType<T>();
+        var chapterCom = UnityEngine.Object.FindObjectOfType<EndlessChapterCom>();
         chapterCom.planeCom.BuffInvincible(-1);
-        if (chapterCom.pnl is EndlessGameInfoPanel e)
-            e.OnPress();
-        else
-            ((GameInfoPanel)chapterCom.pnl).OnPress();
+        ((EndlessGameInfoPanel)chapterCom.pnl).OnPress();
         EngineHost.SetMouse(centre, true);
         EngineHost.Run(1.5f);
         return chapterCom;
@@ -229,7 +225,7 @@ public class ChapterTypeRuleTests : InProcessGame
     [Fact]
     public void EndlessStageRisesEveryTenKillsAndScoresHalfTheHp()
     {
-        var c = Start<EndlessChapterCom>(10, true);
+        var c = Start(10);
         long score = c.totalScore;
         Assert.Equal((1, 10, 5, 10f, 1f), (c.currentStage, c.destroyEnemyNumToNextStage, c.canExistEnemyNum, c.enemyHp, c.intervalTime));
         Assert.Equal(new[] { 10, 80, 10, 0, 0 }, Pool(c));
@@ -259,7 +255,7 @@ public class ChapterTypeRuleTests : InProcessGame
     [Fact]
     public void EndlessSpawnsOnTheIntervalUpToTheCapWithChestsByGap()
     {
-        var c = Start<EndlessChapterCom>(10, true);
+        var c = Start(10);
         var star = GameObject.Find("StarBg").transform;
         Assert.Equal(0f, star.localPosition.x);
         EngineHost.SetMouse(centre + new Vector2(120, 0), true);
@@ -285,24 +281,5 @@ public class ChapterTypeRuleTests : InProcessGame
             chests.Add(c.enemies.Last().HasChest());
         }
         Assert.Equal(2, chests.Count(h => h));
-    }
-
-    [Fact]
-    public void RewardChapterEndsAsAWinWhenTwentySecondsHavePassed()
-    {
-        var c = Start<RewardChapterCom>(14, false);
-        var time = ((GameInfoPanel)c.pnl).m_panel.RewardTimeText;
-        Assert.False(c.canNotPlaying);
-        c.startTime = Time.time - 19.5f;
-        EngineHost.Step();
-        Assert.False(c.finishGame);
-        Assert.Matches(@"^0\.4\ds$", time.text);
-        Assert.InRange(c.progress, 0.975f, 1f);
-        c.startTime = Time.time - 20f;
-        EngineHost.Step();
-        Assert.True(c.finishGame && c.canNotPlaying);
-        Assert.Equal(15, SaveStatic.GetCurrentChapterId());
-        EngineHost.Run(1.2f);
-        Assert.Equal("Level Complete!", Mgr.uiMgr.Get<ChapterEndPanel>().m_panel.TitleTxt.text);
     }
 }

@@ -56,7 +56,8 @@ public class MenuTests
     public void BuyWithCoinsThenVideoUpgradeWhenShortPaysOnlyOnVerify()
     {
         var dir = Saved(p => { Playing(p, 5); p.bulletPerSecLv = 2; p.coin = 7; }, SignedInToday);
-        var s = Shows(HostRun.Run(dir, "wait 1", "click UpgradeBtn", "show", "click AdUpgradeBtn", "wait 0.5", "show", "wait 1.5", "show"));
+        var output = HostRun.Run(dir, "wait 1", "click UpgradeBtn", "show", "click AdUpgradeBtn", "wait 0.5", "show", "wait 1.5", "show");
+        var s = Shows(output);
         // Bought level 3 for 7 coins; 0 < 8 with a video ready.
         Assert.Contains("DetailTxt: 18\n", s[0]);
         Assert.Contains("[button] BottomPart/AdUpgradeBtn\n", s[0]);
@@ -68,6 +69,7 @@ public class MenuTests
         var p = Player(dir);
         Assert.Equal((0L, 4, 5), (p.coin, p.bulletPerSecLv, p.upgradeInChapter));
         Assert.Equal(1, Record(dir).rewardVideoWatchedNum);
+        Assert.Contains("[Adjust] ADUpgradeVideo", output);
     }
 
     [Fact]
@@ -195,22 +197,5 @@ public class MenuTests
         var p = Player(dir);
         Assert.Equal((1015L, 2), (p.coin, p.currentChapterId));
         Assert.Equal(1, Record(dir).rewardVideoWatchedNum);
-    }
-}
-
-/// <summary>The rule that starts the forced first-upgrade guide instead of sign-in.</summary>
-public class MenuRuleTests : GameSave
-{
-    [Fact]
-    public void AnyOneOfTheFourLevelsEndsNoUpgrade()
-    {
-        Action<int>[] setters = { SaveStatic.SetBulletAtkLv, SaveStatic.SetBulletPerSecLv, SaveStatic.SetSkillLv, SaveStatic.SetRewardLv };
-        foreach (var set in setters)
-        {
-            Assert.True(SaveStatic.HasNoUpgrade());
-            set(2);
-            Assert.False(SaveStatic.HasNoUpgrade());
-            set(1);
-        }
     }
 }

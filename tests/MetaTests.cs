@@ -168,7 +168,7 @@ public class MetaJobTests
     {
         var dir = Saved(p => p.currentChapterId = 1, r => r.lastSignupDate = now);
         var run = HostRun.Run(dir, "wait 1", "click ADShopBtn", "wait 0.7", "click NoADBtn", "wait 0.2", "show", "click FreeBtn", "wait 2");
-        Assert.Contains("[Billing] noad not bought", run);
+        Assert.Contains("[Store stand-in] purchase noad: unpaid", run);
         Assert.Contains("[panel] ADShopPanel", Shows(run)[0]);
         Assert.Contains("[Analytics] ADShopRewardVideo", run);
         var p = Player(dir);
@@ -252,9 +252,15 @@ public class MetaRuleTests : InProcessGame
         Assert.True(cells[8].bigCoinActive.activeSelf);
         Assert.True(cells[7].middleCoinUnactive.activeSelf && !cells[7].middleCoinActive.activeSelf);
 
-        // Day 9 is 2000 coins, doubled; a collect after it pays nothing.
+        // Day 9 is 2000 coins, doubled once the video is verified, one video at a time; a collect after it pays nothing.
         Click(panel.m_panel.DoubleBtn);
-        EngineHost.Run(1.5f);
+        bool second = false;
+        Mgr.adMgr.ShowRAD(f => second = true, "DoubleADShopVideo");
+        EngineHost.Run(0.95f);
+        Assert.Equal((0L, 0), (SaveStatic.GetCoin(), SaveStatic.GetRewardVideoWatchedNum()));
+        EngineHost.Run(0.55f);
+        Assert.False(second);
+        Assert.Contains("[Adjust] SignupDoubleVideo", log.ToString());
         Click(panel.m_panel.CollectBtn);
         Assert.Equal(4000, SaveStatic.GetCoin());
         Assert.Equal(9, PlayerStatic.GetSignupDays());
