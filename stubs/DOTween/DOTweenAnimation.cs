@@ -5,37 +5,25 @@ using UnityEngine.UI;
 
 namespace DG.Tweening
 {
-    public abstract class ABSAnimationComponent : MonoBehaviour
-    {
-        [NonSerialized] public Tween tween;
-
-        public abstract void DOPlay();
-        public abstract void DOPause();
-        public abstract void DORestart();
-        public abstract void DOKill();
-    }
-
     /// <summary>
-    /// Tweens its own transform (or its Graphic for Color/Fade). With autoPlay it starts on Start unless
+    /// Tweens its own transform (or its Graphic's alpha for Fade). With autoPlay it starts on Start unless
     /// DOPlay/DOPause/DORestart/DOKill was called first.
     /// </summary>
-    public class DOTweenAnimation : ABSAnimationComponent
+    public class DOTweenAnimation : MonoBehaviour
     {
-        public enum AnimType { None, LocalMove, Move, LocalRotate, Scale, Color, Fade, PunchScale, PunchPosition }
+        public enum AnimType { LocalRotate = 3, Scale = 4, Fade = 6, PunchScale = 7 }
 
         public AnimType animationType;
         public Vector3 endValueV3;
         public float endValueFloat;
-        public Color endValueColor = Color.white;
         public float duration = 1;
-        public float delay;
         public int loops = 1;
         public LoopType loopType;
         public Ease easeType = Ease.OutQuad;
         public string id = "";
         public bool autoPlay = true;
-        public bool isRelative;
 
+        [NonSerialized] Tween tween;
         [NonSerialized] bool controlled, haveStart;
         [NonSerialized] Vector3 startV3;
         [NonSerialized] Color startColor;
@@ -49,7 +37,7 @@ namespace DG.Tweening
         }
 
         /// <summary>Resumes a paused tween, or creates a new one (from the current value) if none is live.</summary>
-        public override void DOPlay()
+        public void DOPlay()
         {
             controlled = true;
             if (Live() && !tween.isComplete)
@@ -62,7 +50,7 @@ namespace DG.Tweening
             }
         }
 
-        public override void DOPause()
+        public void DOPause()
         {
             controlled = true;
             if (Live())
@@ -72,7 +60,7 @@ namespace DG.Tweening
         }
 
         /// <summary>Replays from the value the first play started from.</summary>
-        public override void DORestart()
+        public void DORestart()
         {
             controlled = true;
             if (Live())
@@ -94,14 +82,6 @@ namespace DG.Tweening
                 {
                     transform.localEulerAngles = startV3;
                 }
-                else if (animationType == AnimType.Move)
-                {
-                    transform.position = startV3;
-                }
-                else if (animationType == AnimType.LocalMove || animationType == AnimType.PunchPosition)
-                {
-                    transform.localPosition = startV3;
-                }
                 else
                 {
                     transform.localScale = startV3;
@@ -110,7 +90,7 @@ namespace DG.Tweening
             Create();
         }
 
-        public override void DOKill()
+        public void DOKill()
         {
             controlled = true;
             if (tween != null)
@@ -134,7 +114,7 @@ namespace DG.Tweening
 
         bool IsColor
         {
-            get { return animationType == AnimType.Color || animationType == AnimType.Fade; }
+            get { return animationType == AnimType.Fade; }
         }
 
         /// <summary>A live tween of this component (a copied reference from a cloned original doesn't count).</summary>
@@ -156,47 +136,33 @@ namespace DG.Tweening
             {
                 haveStart = true;
                 startColor = g != null ? g.color : Color.white;
-                startV3 = animationType == AnimType.LocalRotate ? t.localEulerAngles
-                    : animationType == AnimType.Move ? t.position
-                    : animationType == AnimType.LocalMove || animationType == AnimType.PunchPosition ? t.localPosition : t.localScale;
+                startV3 = animationType == AnimType.LocalRotate ? t.localEulerAngles : t.localScale;
             }
             Tweener tw = null;
             switch (animationType)
             {
-                case AnimType.LocalMove:
-                    tw = ShortcutExtensions.V3(t, () => t.localPosition, v => t.localPosition = v, endValueV3, duration, isRelative, false);
-                    break;
-                case AnimType.Move:
-                    tw = ShortcutExtensions.V3(t, () => t.position, v => t.position = v, endValueV3, duration, isRelative, false);
-                    break;
                 case AnimType.LocalRotate:
-                    tw = t.DOLocalRotate(endValueV3, duration, isRelative ? RotateMode.LocalAxisAdd : RotateMode.FastBeyond360);
+                    tw = t.DOLocalRotate(endValueV3, duration, RotateMode.FastBeyond360);
                     break;
                 case AnimType.Scale:
-                    tw = ShortcutExtensions.V3(t, () => t.localScale, v => t.localScale = v, endValueV3, duration, isRelative, false);
-                    break;
-                case AnimType.Color:
-                    tw = g == null ? null : DOTweenModuleUI.Col(g, endValueColor, duration, false, isRelative);
+                    tw = t.DOScale(endValueV3, duration);
                     break;
                 case AnimType.Fade:
-                    tw = g == null ? null : DOTweenModuleUI.Col(g, new Color(0, 0, 0, endValueFloat), duration, true, isRelative);
+                    tw = g == null ? null : DOTweenModuleUI.Col(g, new Color(0, 0, 0, endValueFloat), duration, true);
                     break;
                 case AnimType.PunchScale:
                     tw = t.DOPunchScale(endValueV3, duration);
-                    break;
-                case AnimType.PunchPosition:
-                    tw = t.DOPunchPosition(endValueV3, duration);
                     break;
             }
             if (tw == null)
             {
                 return;
             }
-            if (animationType != AnimType.PunchScale && animationType != AnimType.PunchPosition)
+            if (animationType != AnimType.PunchScale)
             {
                 tw.SetEase(easeType);
             }
-            tween = tw.SetDelay(delay).SetLoops(loops, loopType);
+            tween = tw.SetLoops(loops, loopType);
         }
     }
 }

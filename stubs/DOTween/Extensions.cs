@@ -9,39 +9,28 @@ namespace DG.Tweening
     {
         public static Tweener DOLocalMove(this Transform t, Vector3 endValue, float duration, bool snapping = false)
         {
-            return V3(t, () => t.localPosition, v => t.localPosition = v, endValue, duration, false, snapping);
+            return V3(t, () => t.localPosition, v => t.localPosition = v, endValue, duration, snapping);
         }
 
         public static Tweener DOLocalMoveY(this Transform t, float endValue, float duration, bool snapping = false)
         {
             return V3(t, () => t.localPosition, v => { var p = t.localPosition; p.y = v.y; t.localPosition = p; },
-                new Vector3(0, endValue, 0), duration, false, snapping);
+                new Vector3(0, endValue, 0), duration, snapping);
         }
 
-        /// <summary>Fast: shortest way per axis; FastBeyond360: the full euler difference; *AxisAdd: endValue is added.</summary>
-        public static Tweener DOLocalRotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        /// <summary>FastBeyond360 (the only mode here): the full euler difference.</summary>
+        public static Tweener DOLocalRotate(this Transform t, Vector3 endValue, float duration, RotateMode mode)
         {
             Vector3 s = default, e = endValue;
             var tw = TweenManager.Add(new Tweener(), t, duration);
-            tw.startup = () =>
-            {
-                s = t.localEulerAngles;
-                if (mode == RotateMode.Fast)
-                {
-                    e = new Vector3(s.x + Shortest(endValue.x - s.x), s.y + Shortest(endValue.y - s.y), s.z + Shortest(endValue.z - s.z));
-                }
-                else if (mode != RotateMode.FastBeyond360)
-                {
-                    e = s + endValue;
-                }
-            };
+            tw.startup = () => s = t.localEulerAngles;
             tw.setter = p => t.localEulerAngles = s + (e - s) * p;
             return tw;
         }
 
         public static Tweener DOScale(this Transform t, Vector3 endValue, float duration)
         {
-            return V3(t, () => t.localScale, v => t.localScale = v, endValue, duration, false, false);
+            return V3(t, () => t.localScale, v => t.localScale = v, endValue, duration, false);
         }
 
         public static Tweener DOScale(this Transform t, float endValue, float duration)
@@ -52,7 +41,7 @@ namespace DG.Tweening
         public static Tweener DOScaleY(this Transform t, float endValue, float duration)
         {
             return V3(t, () => t.localScale, v => { var s = t.localScale; s.y = v.y; t.localScale = s; },
-                new Vector3(0, endValue, 0), duration, false, false);
+                new Vector3(0, endValue, 0), duration, false);
         }
 
         /// <summary>Shakes localPosition around its start (decaying) and ends back at it.</summary>
@@ -67,15 +56,11 @@ namespace DG.Tweening
             return Punch(t, () => t.localScale, v => t.localScale = v, punch, duration, vibrato, elasticity, false);
         }
 
-        internal static Tweener V3(object target, Func<Vector3> get, Action<Vector3> set, Vector3 endValue, float duration, bool relative, bool snapping)
+        internal static Tweener V3(object target, Func<Vector3> get, Action<Vector3> set, Vector3 endValue, float duration, bool snapping)
         {
             Vector3 s = default, e = endValue;
             var tw = TweenManager.Add(new Tweener(), target, duration);
-            tw.startup = () =>
-            {
-                s = get();
-                e = relative ? s + endValue : endValue;
-            };
+            tw.startup = () => s = get();
             tw.setter = p =>
             {
                 Vector3 v = s + (e - s) * p;
@@ -103,44 +88,26 @@ namespace DG.Tweening
             };
             return tw;
         }
-
-        static float Shortest(float d)
-        {
-            d %= 360f;
-            if (d > 180f)
-            {
-                d -= 360f;
-            }
-            else if (d < -180f)
-            {
-                d += 360f;
-            }
-            return d;
-        }
     }
 
     public static class DOTweenModuleUI
     {
         public static Tweener DOColor(this Image target, Color endValue, float duration)
         {
-            return Col(target, endValue, duration, false, false);
+            return Col(target, endValue, duration, false);
         }
 
         public static Tweener DOFade(this Image target, float endValue, float duration)
         {
-            return Col(target, new Color(0, 0, 0, endValue), duration, true, false);
+            return Col(target, new Color(0, 0, 0, endValue), duration, true);
         }
 
         /// <summary>Tweens Graphic.color (only its alpha when alphaOnly).</summary>
-        internal static Tweener Col(Graphic g, Color endValue, float duration, bool alphaOnly, bool relative)
+        internal static Tweener Col(Graphic g, Color endValue, float duration, bool alphaOnly)
         {
             Color s = default, e = endValue;
             var tw = TweenManager.Add(new Tweener(), g, duration);
-            tw.startup = () =>
-            {
-                s = g.color;
-                e = relative ? new Color(s.r + endValue.r, s.g + endValue.g, s.b + endValue.b, s.a + endValue.a) : endValue;
-            };
+            tw.startup = () => s = g.color;
             tw.setter = p =>
             {
                 Color c = alphaOnly ? g.color : new Color(s.r + (e.r - s.r) * p, s.g + (e.g - s.g) * p, s.b + (e.b - s.b) * p);
@@ -185,15 +152,11 @@ namespace DG.Tweening
             return t;
         }
 
-        public static void Restart(this Tween t, bool includeDelay = true)
+        public static void Restart(this Tween t)
         {
             if (t != null && t.active)
             {
                 t.Rewind(true);
-                if (!includeDelay)
-                {
-                    t.delayLeft = 0;
-                }
             }
         }
 
@@ -228,12 +191,6 @@ namespace DG.Tweening
         public static T SetEase<T>(this T t, Ease ease) where T : Tween
         {
             t.ease = ease;
-            return t;
-        }
-
-        public static T SetDelay<T>(this T t, float delay) where T : Tween
-        {
-            t.delay = t.delayLeft = delay;
             return t;
         }
     }

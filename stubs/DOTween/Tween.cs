@@ -7,32 +7,32 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum LoopType { Restart, Yoyo, Incremental }
+    public enum LoopType { Restart, Yoyo }
 
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+    public enum RotateMode { FastBeyond360 }
 
-    public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic }
+    public enum Ease { Linear, OutQuad }
 
     /// <summary>A running interpolation. Created by the shortcuts; ticked once per frame by the [DOTween] runner.</summary>
     public abstract class Tween
     {
         /// <summary>True from creation until killed (or auto-killed on completion).</summary>
         public bool active = true;
-        /// <summary>True once the tween has played (after any delay).</summary>
+        /// <summary>True once the tween has played.</summary>
         public bool playedOnce;
         /// <summary>Elapsed time within the current loop.</summary>
         public float position;
         /// <summary>Fires once, at the natural end (not on Kill).</summary>
         public TweenCallback onComplete;
         public object target;
-        internal float duration, delay, delayLeft;
+        internal float duration;
         internal int loops = 1, completedLoops;
         internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
         internal bool autoKill = true, isPlaying = true, isComplete, unscaled, started;
-        /// <summary>Captures the start value (first tick after the delay).</summary>
+        /// <summary>Captures the start value (first tick).</summary>
         internal Action startup;
-        /// <summary>Applies the eased progress (0..1; beyond 1 for Incremental loops).</summary>
+        /// <summary>Applies the eased progress (0..1).</summary>
         internal Action<float> setter;
 
         internal void Advance(float dt)
@@ -45,16 +45,6 @@ namespace DG.Tweening
             if (!isPlaying || isComplete || dt <= 0f)
             {
                 return;
-            }
-            if (delayLeft > 0)
-            {
-                delayLeft -= dt;
-                if (delayLeft > 0)
-                {
-                    return;
-                }
-                dt = -delayLeft;
-                delayLeft = 0;
             }
             Begin();
             position += dt;
@@ -92,12 +82,7 @@ namespace DG.Tweening
             {
                 f = 1f - f;
             }
-            float p = Evaluate(ease, f);
-            if (loopType == LoopType.Incremental)
-            {
-                p += li;
-            }
-            setter?.Invoke(p);
+            setter?.Invoke(Evaluate(ease, f));
         }
 
         /// <summary>Jumps to the end, fires onComplete once, auto-kills.</summary>
@@ -126,7 +111,6 @@ namespace DG.Tweening
             position = 0;
             completedLoops = 0;
             isComplete = false;
-            delayLeft = delay;
             isPlaying = play;
             if (started)
             {
@@ -136,19 +120,7 @@ namespace DG.Tweening
 
         internal static float Evaluate(Ease e, float t)
         {
-            switch (e)
-            {
-                case Ease.Linear: return t;
-                case Ease.InSine: return 1f - MathF.Cos(t * MathF.PI / 2f);
-                case Ease.OutSine: return MathF.Sin(t * MathF.PI / 2f);
-                case Ease.InOutSine: return 0.5f * (1f - MathF.Cos(MathF.PI * t));
-                case Ease.InQuad: return t * t;
-                case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
-                case Ease.InCubic: return t * t * t;
-                case Ease.OutCubic: return 1f - (1f - t) * (1f - t) * (1f - t);
-                case Ease.InOutCubic: return t < 0.5f ? 4f * t * t * t : 1f - 4f * (1f - t) * (1f - t) * (1f - t);
-                default: return t * (2f - t);
-            }
+            return e == Ease.Linear ? t : t * (2f - t);
         }
     }
 

@@ -1,23 +1,17 @@
-// Stand-in for UnityEngine coroutine types: YieldInstruction, Coroutine, AsyncOperation, CustomYieldInstruction, WaitFor* (engine stand-in run headless by host/).
-using System;
+// Stand-in for UnityEngine coroutine types: Coroutine, AsyncOperation, CustomYieldInstruction, WaitForFixedUpdate (engine stand-in run headless by host/).
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class YieldInstruction
-    {
-    }
-
     /// <summary>A running coroutine; yielding it waits until it ends.</summary>
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour m_owner;
         internal IEnumerator m_root;
         internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
         internal object m_wait;
         internal int m_frame;
-        internal float m_until;
         internal bool m_done;
 
         internal Coroutine()
@@ -25,40 +19,16 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
+    public sealed class WaitForFixedUpdate
     {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal float m_seconds;
-
-        public WaitForSeconds(float seconds)
-        {
-            m_seconds = seconds;
-        }
     }
 
     /// <summary>Coroutines yielding this wait until isDone.</summary>
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
-        bool m_done;
-
-        public bool isDone
-        {
-            get { return m_done; }
-            internal set
-            {
-                bool was = m_done;
-                m_done = value;
-                if (value && !was && completed != null)
-                    completed(this);
-            }
-        }
+        public bool isDone { get; internal set; }
 
         public float progress { get; internal set; }
-
-        public event Action<AsyncOperation> completed;
     }
 
     /// <summary>Coroutines yielding this wait while keepWaiting is true.</summary>

@@ -30,7 +30,6 @@ namespace UnityEngine
         public static string DataPath
         {
             get { return s_dataPath ?? (s_dataPath = Path.Combine(AppContext.BaseDirectory, "Assets")); }
-            set { s_dataPath = value; Resources.ClearCache(); }
         }
 
         public static string PersistentDataPath
@@ -49,13 +48,8 @@ namespace UnityEngine
             set { s_persistentPath = value; }
         }
 
-        /// <summary>Unscaled seconds per Step (default 1/60).</summary>
-        public static float FrameTime { get; set; } = 1f / 60f;
-
-        public static SystemLanguage Language { get; set; } = SystemLanguage.English;
-
-        /// <summary>Exceptions thrown by game callbacks (logged and swallowed, as Unity does).</summary>
-        public static int ExceptionCount { get; internal set; }
+        /// <summary>Unscaled seconds per Step (1/60).</summary>
+        public static float FrameTime { get; } = 1f / 60f;
 
         public static void RegisterScene(string name, Action build)
         {
@@ -253,7 +247,7 @@ namespace UnityEngine
         }
 
         /// <summary>SendMessage target: a 1-parameter method accepting the value, else a 0-parameter one.</summary>
-        internal static bool CallMessage(Component c, string name, object value)
+        internal static void CallMessage(Component c, string name, object value)
         {
             MethodInfo best = null;
             foreach (MethodInfo m in Named(c.GetType(), name))
@@ -268,9 +262,8 @@ namespace UnityEngine
                     best = m;
             }
             if (best == null)
-                return false;
+                return;
             Call(c, best, best.GetParameters().Length == 1 ? new[] { value } : null);
-            return true;
         }
 
         internal static void Register(Component c)
@@ -662,8 +655,6 @@ namespace UnityEngine
                 }
                 co.m_wait = y;
                 co.m_frame = Time.frameCount;
-                if (y is WaitForSeconds w)
-                    co.m_until = Time.time + w.m_seconds;
                 return;
             }
         }
@@ -684,7 +675,7 @@ namespace UnityEngine
                 object w = co.m_wait;
                 if (Time.frameCount <= co.m_frame || (w is WaitForFixedUpdate) != fixedPhase)
                     continue;
-                if (w is WaitForSeconds && Time.time < co.m_until || w is AsyncOperation op && !op.isDone || w is Coroutine c && !c.m_done)
+                if (w is AsyncOperation op && !op.isDone || w is Coroutine c && !c.m_done)
                     continue;
                 Advance(co);
             }

@@ -178,13 +178,10 @@ namespace UnityEngine
         /// <summary>Calls the method of that name (0 or 1 parameter, any access) on every MonoBehaviour, enabled or not; not on inactive objects.</summary>
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
-            bool found = false;
             if (m_inHier && !m_destroyed)
                 foreach (Component c in m_comps.ToArray())
-                    if (c is MonoBehaviour && !c.m_destroyed && EngineHost.CallMessage(c, methodName, value))
-                        found = true;
-            if (!found && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+                    if (c is MonoBehaviour && !c.m_destroyed)
+                        EngineHost.CallMessage(c, methodName, value);
         }
 
         public static GameObject Find(string name)

@@ -115,11 +115,11 @@ namespace UnityEngine
         }
     }
 
-    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+    public enum SendMessageOptions { DontRequireReceiver = 1 }
 
     public enum Space { World = 0, Self = 1 }
 
-    public enum LogType { Error = 0 }
+    public enum LogType { }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public sealed class RequireComponent : Attribute
@@ -143,23 +143,16 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class PropertyAttribute : Attribute
+    public sealed class HeaderAttribute : Attribute
     {
-    }
-
-    public sealed class HeaderAttribute : PropertyAttribute
-    {
-        public readonly string header;
-
         public HeaderAttribute(string header)
         {
-            this.header = header;
         }
     }
 }
 
 namespace UnityEngine.Rendering
 {
-    // The game's scripts import this namespace (using UnityEngine.Rendering), so it keeps one type.
-    public enum ShadowCastingMode { Off = 0 }
+    // The game's scripts import this namespace (using UnityEngine.Rendering), so it keeps one (empty) type.
+    public enum ShadowCastingMode { }
 }

@@ -12,7 +12,7 @@
 // - Field values (set by reflection on a public/non-public instance field, else a settable property, searched up the type hierarchy;
 //   an unknown name throws with file:line):
 //   number `12`, `-1.5`; bool `true`/`false`; enum member name `Filled`; string: a bare token, or `"quoted text"`;
-//   Vector2/3/4 `x,y[,z[,w]]` (no spaces); Color `#RRGGBB` or `#RRGGBBAA`;
+//   Vector2/3 `x,y[,z]` (no spaces); Color `#RRGGBB` or `#RRGGBBAA`;
 //   reference inside the prefab `@path/from/root` (`@` alone = the root): the field's type picks what is set — GameObject → the object,
 //   Transform/RectTransform → its transform, any other Component or interface → that object's component of that type;
 //   a Resources asset `$Folder/name` (Resources.Load with the field's type); list or array `[v1;v2;v3]` (`[]` empty).
@@ -272,7 +272,7 @@ namespace UnityEngine
                 return Convert.ChangeType(s, t, inv);
             if (t == typeof(Color))
                 return ParseColor(s);
-            float[] v = t == typeof(Vector2) || t == typeof(Vector3) || t == typeof(Vector4) || t == typeof(Quaternion)
+            float[] v = t == typeof(Vector2) || t == typeof(Vector3) || t == typeof(Quaternion)
                 ? s.Split(',').Select(x => float.Parse(x, NumberStyles.Float, inv)).ToArray() : null;
             if (v != null && (v.Length < 2 || v.Length > 4))
                 throw new FormatException("expected 2 to 4 numbers");
@@ -281,8 +281,6 @@ namespace UnityEngine
                 return new Vector2(v[0], v[1]);
             if (t == typeof(Vector3))
                 return new Vector3(v[0], v[1], Z(2));
-            if (t == typeof(Vector4))
-                return new Vector4(v[0], v[1], Z(2), Z(3));
             if (t == typeof(Quaternion))
                 return v.Length == 4 ? new Quaternion(v[0], v[1], v[2], v[3]) : Quaternion.Euler(v[0], v[1], Z(2));
             foreach (MethodInfo m in t.GetMethods(BindingFlags.Static | BindingFlags.Public))

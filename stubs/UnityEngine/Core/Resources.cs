@@ -30,30 +30,17 @@ namespace UnityEngine
             return Load(path, typeof(T)) as T;
         }
 
-        /// <summary>.prefab → GameObject, .txt/.bytes/.json → TextAsset, .png/.jpg → Sprite (Texture2D when asked), .wav → AudioClip; missing or wrong type → null.</summary>
+        /// <summary>.prefab → GameObject, .txt/.bytes/.json → TextAsset, .png/.jpg → Sprite, .wav → AudioClip; missing or wrong type → null.</summary>
         public static Object Load(string path, Type type)
         {
-            bool wantTex = type != typeof(Object) && type.IsAssignableFrom(typeof(Texture2D));
-            string[] exts = type == typeof(GameObject) ? s_prefab : typeof(Sprite).IsAssignableFrom(type) || wantTex ? s_image
+            string[] exts = type == typeof(GameObject) ? s_prefab : typeof(Sprite).IsAssignableFrom(type) ? s_image
                 : typeof(TextAsset).IsAssignableFrom(type) ? s_text : typeof(AudioClip).IsAssignableFrom(type) ? s_audio : s_any;
             string file = Locate(path, exts);
             if (file == null)
                 return null;
             string ext = Path.GetExtension(file).ToLowerInvariant();
             string name = Path.GetFileNameWithoutExtension(file);
-            Object a;
-            if (ext == ".png" || ext == ".jpg")
-            {
-                Texture2D tex = (Texture2D)Cached(file + "|tex", () => ReadTexture(file, name));
-                a = wantTex ? tex : Cached(file, () =>
-                {
-                    Sprite s = Sprite.Create(tex, new Rect(0f, 0f, tex.width, tex.height), new Vector2(0.5f, 0.5f));
-                    s.name = name;
-                    return s;
-                });
-            }
-            else
-                a = Cached(file, () => LoadFile(file, ext, name));
+            Object a = Cached(file, () => LoadFile(file, ext, name));
             return a != null && type.IsInstanceOfType(a) ? a : null;
         }
 
@@ -80,26 +67,14 @@ namespace UnityEngine
             Object a;
             if (ext == ".prefab")
                 a = PrefabLoader.Load(file);
+            else if (ext == ".png" || ext == ".jpg")
+                a = new Sprite();
             else if (ext == ".wav")
                 a = AudioClip.FromWav(File.ReadAllBytes(file), name);
             else
                 a = new TextAsset(File.ReadAllText(file));
             a.name = name;
             return a;
-        }
-
-        static Texture2D ReadTexture(string file, string name)
-        {
-            byte[] b = File.ReadAllBytes(file);
-            int w = 64, h = 64;
-            if (b.Length >= 24 && b[0] == 0x89 && b[1] == (byte)'P')
-            {
-                w = b[16] << 24 | b[17] << 16 | b[18] << 8 | b[19];
-                h = b[20] << 24 | b[21] << 16 | b[22] << 8 | b[23];
-            }
-            Texture2D t = new Texture2D(w, h);
-            t.name = name;
-            return t;
         }
 
         static string Locate(string path, string[] exts)

@@ -13,9 +13,7 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float fixedTime { get; private set; }
         public static float fixedUnscaledTime { get; private set; }
-        public static float realtimeSinceStartup { get; private set; }
         public static int frameCount { get; private set; }
 
         public static float timeScale
@@ -29,16 +27,14 @@ namespace UnityEngine
             frameCount++;
             unscaledDeltaTime = dt;
             unscaledTime += dt;
-            realtimeSinceStartup += dt;
             deltaTime = dt * s_timeScale;
             time += deltaTime;
-            fixedTime = time;
             fixedUnscaledTime = unscaledTime;
         }
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = fixedTime = fixedUnscaledTime = realtimeSinceStartup = 0f;
+            time = deltaTime = unscaledTime = unscaledDeltaTime = fixedUnscaledTime = 0f;
             frameCount = 0;
             s_timeScale = 1f;
         }
@@ -83,7 +79,7 @@ namespace UnityEngine
 
     public enum SystemLanguage
     {
-        Afrikaans = 0, Chinese = 6, English = 10, ChineseSimplified = 40, ChineseTraditional = 41,
+        Chinese = 6, English = 10, ChineseSimplified = 40, ChineseTraditional = 41,
     }
 
     public static class Application
@@ -92,7 +88,7 @@ namespace UnityEngine
         public static string persistentDataPath { get { return EngineHost.PersistentDataPath; } }
         public static int targetFrameRate { get; set; } = -1;
         public static string identifier { get { return "com.pririto.colorshoot"; } }
-        public static SystemLanguage systemLanguage { get { return EngineHost.Language; } }
+        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
         public static void OpenURL(string url)
         {
             Console.Out.WriteLine("OpenURL: " + url);
@@ -130,10 +126,8 @@ namespace UnityEngine
             Console.Out.WriteLine("[Error] " + Text(message));
         }
 
-        /// <summary>Also counted in EngineHost.ExceptionCount.</summary>
         public static void LogException(Exception exception)
         {
-            EngineHost.ExceptionCount++;
             Console.Out.WriteLine("[Error] " + exception);
         }
     }

@@ -49,7 +49,7 @@ namespace UnityEngine
 
         public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
 
-        public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
+        public Vector3 right { get { return rotation * Vector3.right; } }
 
         public Transform parent { get { return m_parent; } set { SetParent(value, true); } }
 
@@ -216,14 +216,12 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Anchors are not modelled: rect = (-pivot * sizeDelta, sizeDelta), anchoredPosition = localPosition.xy.</summary>
+    /// <summary>Anchors are not modelled: rect is sizeDelta in size.</summary>
     public sealed class RectTransform : Transform
     {
         public Vector2 sizeDelta = new Vector2(100f, 100f);
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
-        public Vector2 offsetMin, offsetMax;
+        public Vector2 offsetMin;
 
         internal RectTransform()
         {
@@ -236,14 +234,11 @@ namespace UnityEngine
             {
                 sizeDelta = r.sizeDelta;
                 pivot = r.pivot;
-                anchorMin = r.anchorMin;
-                anchorMax = r.anchorMax;
                 offsetMin = r.offsetMin;
-                offsetMax = r.offsetMax;
             }
         }
 
-        public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
+        public Rect rect { get { return new Rect(sizeDelta.x, sizeDelta.y); } }
     }
 
     public static class RectTransformUtility

@@ -1,11 +1,8 @@
 // Stand-in for UnityEngine.AndroidJavaObject: inert, no Java here (engine stand-in run headless by host/).
-using System;
-
 namespace UnityEngine
 {
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         public void Call(string methodName, params object[] args) { }
-        public void Dispose() { }
     }
 }

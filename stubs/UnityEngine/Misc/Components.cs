@@ -3,9 +3,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2 }
+    public enum CameraClearFlags { SolidColor = 2 }
 
-    /// <summary>Stores settings; isPlaying is true from Play until Stop or Pause. No sound.</summary>
+    /// <summary>Stores settings; isPlaying is true from Play until Stop. No sound.</summary>
     public class AudioSource : Behaviour
     {
         private float m_Volume = 1f;
@@ -14,10 +14,9 @@ namespace UnityEngine
         public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public float time { get; set; }
         public bool isPlaying { get; private set; }
 
-        public void Play() { isPlaying = true; time = 0f; }
+        public void Play() { isPlaying = true; }
         public void Stop() => isPlaying = false;
     }
 
@@ -25,20 +24,15 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>Stores its main-module settings and a play state; no particles are simulated.</summary>
+    /// <summary>Stores its main-module start colour; no particles are simulated.</summary>
     public class ParticleSystem : Component
     {
-        internal MinMaxGradient m_StartColor = new MinMaxGradient(Color.white);
-        internal float m_Duration = 5f;
+        internal MinMaxGradient m_StartColor = Color.white;
         public struct MinMaxGradient
         {
-            public ParticleSystemGradientMode mode;
-            public Color colorMin;
-            public Color colorMax;
             public Color color;
 
-            public MinMaxGradient(Color color) { mode = ParticleSystemGradientMode.Color; this.color = color; colorMin = color; colorMax = color; }
-            public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient(color);
+            public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient { color = color };
         }
 
         /// <summary>A view on its ParticleSystem: setters write through to the owner, as in Unity.</summary>
@@ -49,18 +43,14 @@ namespace UnityEngine
             internal MainModule(ParticleSystem ps) { m_PS = ps; }
 
             public MinMaxGradient startColor { get => m_PS.m_StartColor; set => m_PS.m_StartColor = value; }
-            public float duration { get => m_PS.m_Duration; set => m_PS.m_Duration = value; }
         }
 
         public MainModule main => new MainModule(this);
     }
 
-    public enum ParticleSystemGradientMode { Color = 0 }
-
     public class Light : Behaviour
     {
         public float intensity { get; set; } = 1f;
-        public Color color { get; set; } = Color.white;
     }
 
     public class Renderer : Component
@@ -93,7 +83,7 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public int cullingMask { get; set; } = -1;
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
+        public CameraClearFlags clearFlags { get; set; }
         public Color backgroundColor { get; set; } = new Color(0.192f, 0.302f, 0.475f, 0f);
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;

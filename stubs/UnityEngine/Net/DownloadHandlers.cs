@@ -11,23 +11,20 @@ namespace UnityEngine.Networking
     {
         private byte[] m_Data;
 
-        public bool isDone { get; private set; }
-        public byte[] data => GetData();
-        public string text => GetText();
+        public byte[] data => m_Data;
 
-        protected virtual byte[] GetData() => m_Data;
-
-        protected virtual string GetText()
+        public string text
         {
-            byte[] d = GetData();
-            if (d == null) return null;
-            using (StreamReader r = new StreamReader(new MemoryStream(d), Encoding.UTF8, true)) return r.ReadToEnd();
+            get
+            {
+                if (m_Data == null) return null;
+                using (StreamReader r = new StreamReader(new MemoryStream(m_Data), Encoding.UTF8, true)) return r.ReadToEnd();
+            }
         }
 
         internal virtual void Receive(byte[] body)
         {
             m_Data = body;
-            isDone = true;
         }
 
         public virtual void Dispose() { }
@@ -45,18 +42,17 @@ namespace UnityEngine.Networking
     {
         private Texture2D m_Texture;
 
-        public DownloadHandlerTexture() { }
         public DownloadHandlerTexture(bool readable) { }
 
-        /// <summary>A blank texture sized from the image header.</summary>
-        public Texture2D texture => m_Texture ?? (m_Texture = data != null ? Texture2D.FromImage(data, "") : null);
+        /// <summary>A blank texture.</summary>
+        public Texture2D texture => m_Texture ?? (m_Texture = data != null ? new Texture2D() : null);
 
         public static Texture2D GetContent(UnityWebRequest www)
         {
             DownloadHandlerTexture h = Of<DownloadHandlerTexture>(www);
             if (h != null) return h.texture;
             byte[] d = DataOf(www);
-            return d != null ? Texture2D.FromImage(d, "") : null;
+            return d != null ? new Texture2D() : null;
         }
     }
 
@@ -116,23 +112,19 @@ namespace UnityEngine.Networking
 namespace UnityEngine
 {
     /// <summary>Legacy loader over a UnityWebRequest; coroutines yielding it wait until isDone.</summary>
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         private readonly UnityWebRequest m_Request;
 
         public WWW(string url)
         {
-            this.url = url;
             m_Request = UnityWebRequest.Get(url);
             m_Request.SendWebRequest();
         }
 
-        public string url { get; private set; }
         public bool isDone => m_Request.isDone;
         public override bool keepWaiting => !isDone;
         public float progress => isDone ? 1f : 0f;
         public byte[] bytes => isDone ? m_Request.downloadHandler.data ?? new byte[0] : new byte[0];
-        public string text => isDone ? m_Request.downloadHandler.text ?? "" : "";
-        public void Dispose() => m_Request.Dispose();
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Networking.UnityWebRequest and its async operation (engine stand-in run headless by host/).
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Net.Sockets;
@@ -11,7 +10,6 @@ namespace UnityEngine.Networking
 {
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        public UnityWebRequest webRequest { get; internal set; }
     }
 
     /// <summary>
@@ -25,8 +23,7 @@ namespace UnityEngine.Networking
         public const string kHttpVerbGET = "GET";
         private static readonly HttpClient s_Http = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
 
-        private readonly Dictionary<string, string> m_RequestHeaders = new Dictionary<string, string>();
-        private Dictionary<string, string> m_ResponseHeaders;
+        private readonly object m_Lock = new object();
         private CancellationTokenSource m_Cancel;
         private UnityWebRequestAsyncOperation m_Op;
         private volatile bool m_Ready;
@@ -35,13 +32,10 @@ namespace UnityEngine.Networking
         private string m_Error;
         private Result m_Result = Result.InProgress;
 
-        public UnityWebRequest() : this(null, kHttpVerbGET) { }
-        public UnityWebRequest(string url) : this(url, kHttpVerbGET) { }
-
-        public UnityWebRequest(string url, string method)
+        public UnityWebRequest(string url)
         {
             this.url = url;
-            this.method = method;
+            method = kHttpVerbGET;
         }
 
         public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, object uploadHandler)
@@ -53,12 +47,9 @@ namespace UnityEngine.Networking
 
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
 
-        public string url { get; set; }
-        public string method { get; set; }
+        public string url { get; }
+        public string method { get; }
         public DownloadHandler downloadHandler { get; set; }
-        /// <summary>Seconds; 0 means no timeout.</summary>
-        public int timeout { get; set; }
-        public bool disposeDownloadHandlerOnDispose { get; set; } = true;
         public bool isDone { get; private set; }
         public string error => isDone ? m_Error : null;
         public long responseCode => isDone ? m_Code : 0;
@@ -71,7 +62,7 @@ namespace UnityEngine.Networking
             {
                 throw new InvalidOperationException("UnityWebRequest has already been sent; its field cannot be altered");
             }
-            m_Op = new UnityWebRequestAsyncOperation { webRequest = this };
+            m_Op = new UnityWebRequestAsyncOperation();
             m_Cancel = new CancellationTokenSource();
             string u = url ?? "";
             if (u.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || u.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
@@ -111,25 +102,12 @@ namespace UnityEngine.Networking
 
         private async Task FetchHttp(string u, CancellationToken token)
         {
-            CancellationTokenSource cts = CancellationTokenSource.CreateLinkedTokenSource(token);
-            if (timeout > 0)
-            {
-                cts.CancelAfter(TimeSpan.FromSeconds(timeout));
-            }
             try
             {
                 HttpRequestMessage req = new HttpRequestMessage(new HttpMethod(method ?? kHttpVerbGET), u);
-                foreach (KeyValuePair<string, string> kv in m_RequestHeaders)
+                using (HttpResponseMessage res = await s_Http.SendAsync(req, token).ConfigureAwait(false))
                 {
-                    req.Headers.TryAddWithoutValidation(kv.Key, kv.Value);
-                }
-                using (HttpResponseMessage res = await s_Http.SendAsync(req, cts.Token).ConfigureAwait(false))
-                {
-                    byte[] body = await res.Content.ReadAsByteArrayAsync(cts.Token).ConfigureAwait(false);
-                    Dictionary<string, string> headers = new Dictionary<string, string>();
-                    foreach (var h in res.Headers) headers[h.Key] = string.Join(", ", h.Value);
-                    foreach (var h in res.Content.Headers) headers[h.Key] = string.Join(", ", h.Value);
-                    m_ResponseHeaders = headers;
+                    byte[] body = await res.Content.ReadAsByteArrayAsync(token).ConfigureAwait(false);
                     int code = (int)res.StatusCode;
                     if (code >= 400)
                     {
@@ -155,16 +133,12 @@ namespace UnityEngine.Networking
             {
                 Finish(null, 0, e.Message, Result.ConnectionError);
             }
-            finally
-            {
-                cts.Dispose();
-            }
         }
 
         /// <summary>Records the outcome (first one wins); the frame loop publishes it.</summary>
         private void Finish(byte[] data, long code, string err, Result r)
         {
-            lock (m_RequestHeaders)
+            lock (m_Lock)
             {
                 if (m_Ready) return;
                 m_Data = data;
@@ -208,10 +182,7 @@ namespace UnityEngine.Networking
         public void Dispose()
         {
             Abort();
-            if (disposeDownloadHandlerOnDispose)
-            {
-                downloadHandler?.Dispose();
-            }
+            downloadHandler?.Dispose();
         }
     }
 
@@ -227,7 +198,6 @@ namespace UnityEngine.Networking
 
     public static class UnityWebRequestAssetBundle
     {
-        public static UnityWebRequest GetAssetBundle(string uri) => GetAssetBundle(uri, 0u);
-        public static UnityWebRequest GetAssetBundle(string uri, uint crc) => new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerAssetBundle(uri, crc), null);
+        public static UnityWebRequest GetAssetBundle(string uri) => new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerAssetBundle(uri, 0u), null);
     }
 }

@@ -4,15 +4,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode2D { Force = 0, Impulse = 1 }
-
-    public enum RigidbodyType2D { Dynamic = 0, Static = 2 }
+    public enum ForceMode2D { Force = 0 }
 
     /// <summary>Base 2D collider. Shapes are placed in world space each physics step (boxes as axis-aligned bounds).</summary>
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
         [NonSerialized] internal float cx, cy, ex, ey, wr;   // world centre, AABB half extents, world radius (< 0: box)
         [NonSerialized] internal Rigidbody2D body;
 
@@ -21,20 +18,20 @@ namespace UnityEngine
             PhysicsWorld2D.colliders.Add(this);
         }
 
-        /// <summary>World-space axis-aligned bounds.</summary>
+        /// <summary>World-space axis-aligned bounds (size only).</summary>
         public Bounds bounds
         {
             get
             {
                 Place();
-                return new Bounds(new Vector3(cx, cy, transform.position.z), new Vector3(2f * ex, 2f * ey, 0f));
+                return new Bounds(new Vector3(2f * ex, 2f * ey, 0f));
             }
         }
 
         internal void Place()
         {
             Transform t = transform;
-            Vector3 c = t.TransformPoint(offset);
+            Vector3 c = t.position;
             Vector3 s = t.lossyScale;
             cx = c.x;
             cy = c.y;
@@ -80,16 +77,11 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
     }
 
-    /// <summary>Simple body: velocity integration, gravity (-981 units/s² × gravityScale), AddForce applied at the next step.</summary>
+    /// <summary>Simple dynamic body of mass 1: velocity integration, gravity (-981 units/s²), AddForce applied at the next step.</summary>
     public sealed class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float angularVelocity;
-        public float gravityScale = 1f;
-        public float mass = 1f;
-        public RigidbodyType2D bodyType;
-        public bool simulated = true;
-        [NonSerialized] internal Vector2 force, impulse;
+        [NonSerialized] internal Vector2 force;
 
         public Rigidbody2D()
         {
@@ -98,20 +90,13 @@ namespace UnityEngine
 
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
-            if (mode == ForceMode2D.Impulse)
-                impulse += force;
-            else
-                this.force += force;
+            this.force += force;
         }
     }
 
-    /// <summary>Collision details as seen by one side: collider/gameObject/rigidbody/transform are the OTHER side's.</summary>
+    /// <summary>The argument of the OnCollision*2D messages; it carries no details here (the game reads none).</summary>
     public class Collision2D
     {
-        public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
-        public Rigidbody2D rigidbody { get; internal set; }
-        public Rigidbody2D otherRigidbody { get; internal set; }
     }
 
     /// <summary>Called once per frame by the frame loop: moves bodies, then finds overlaps and sends Enter/Stay/Exit messages.</summary>
@@ -228,19 +213,13 @@ namespace UnityEngine
             bodies.RemoveAll(b => b.m_destroyed);
             foreach (Rigidbody2D rb in bodies.ToArray())
             {
-                if (!Live(rb) || !rb.simulated || rb.bodyType == RigidbodyType2D.Static)
+                if (!Live(rb))
                     continue;
-                if (rb.bodyType == RigidbodyType2D.Dynamic)
-                {
-                    float m = rb.mass > 0f ? rb.mass : 1f;
-                    rb.velocity += (rb.force * dt + rb.impulse) / m;
-                    rb.velocity.y += Gravity * rb.gravityScale * dt;
-                }
-                rb.force = rb.impulse = Vector2.zero;
+                rb.velocity += rb.force * dt;
+                rb.velocity.y += Gravity * dt;
+                rb.force = Vector2.zero;
                 Transform t = rb.transform;
                 t.position += (Vector3)(rb.velocity * dt);
-                if (rb.angularVelocity != 0f)
-                    t.Rotate(new Vector3(0f, 0f, rb.angularVelocity * dt));
             }
         }
 
@@ -266,11 +245,11 @@ namespace UnityEngine
             return b.transform.IsChildOf(a.transform) || a.transform.IsChildOf(b.transform);
         }
 
-        /// <summary>Minimal contact: a dynamic body is pushed out of a non-dynamic solid along the shallower axis, and stops moving into it.</summary>
+        /// <summary>Minimal contact: a body is pushed out of a body-less solid along the shallower axis, and stops moving into it.</summary>
         static void Resolve(Collider2D a, Collider2D b)
         {
-            bool da = a.body != null && a.body.bodyType == RigidbodyType2D.Dynamic;
-            bool db = b.body != null && b.body.bodyType == RigidbodyType2D.Dynamic;
+            bool da = a.body != null;
+            bool db = b.body != null;
             if (da == db)
                 return;
             Collider2D mover = da ? a : b, solid = da ? b : a;
@@ -306,8 +285,8 @@ namespace UnityEngine
             else
             {
                 string msg = "OnCollision" + phase + "2D";
-                Deliver(p.a, msg, new Collision2D { collider = p.b, otherCollider = p.a, rigidbody = p.b.body, otherRigidbody = p.a.body });
-                Deliver(p.b, msg, new Collision2D { collider = p.a, otherCollider = p.b, rigidbody = p.a.body, otherRigidbody = p.b.body });
+                Deliver(p.a, msg, new Collision2D());
+                Deliver(p.b, msg, new Collision2D());
             }
         }
 

@@ -7,7 +7,7 @@ namespace UnityEngine.UI
 {
     /// <summary>Stores colour and raycast flag; nothing is drawn.</summary>
     [RequireComponent(typeof(RectTransform))]
-    public abstract class Graphic : UIBehaviour
+    public abstract class Graphic : MonoBehaviour
     {
         protected Color m_Color = Color.white;
         private bool m_RaycastTarget = true;
@@ -17,50 +17,36 @@ namespace UnityEngine.UI
         public RectTransform rectTransform => transform as RectTransform;
     }
 
-    public abstract class MaskableGraphic : Graphic
+    public class Image : Graphic
     {
-    }
+        public enum Type { Simple, Filled }
+        public enum FillMethod { Horizontal }
 
-    public class Image : MaskableGraphic
-    {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
-
-        private Sprite m_Sprite;
         [NonSerialized] private Sprite m_OverrideSprite;
         private Type m_Type = Type.Simple;
-        private FillMethod m_FillMethod = FillMethod.Radial360;
+        private FillMethod m_FillMethod;
         private float m_FillAmount = 1f;
-        /// <summary>Reads back the sprite shown: the override if set, else <see cref="sprite"/>.</summary>
-        public Sprite overrideSprite { get => m_OverrideSprite != null ? m_OverrideSprite : m_Sprite; set => m_OverrideSprite = value; }
+        /// <summary>Reads back what was set.</summary>
+        public Sprite overrideSprite { get => m_OverrideSprite; set => m_OverrideSprite = value; }
         public Type type { get => m_Type; set => m_Type = value; }
         public FillMethod fillMethod { get => m_FillMethod; set => m_FillMethod = value; }
         public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
     }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         protected string m_Text = "";
         public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
     }
 
     [RequireComponent(typeof(RectTransform))]
-    public class Selectable : UIBehaviour
+    public class Selectable : MonoBehaviour
     {
         private bool m_Interactable = true;
-        private Graphic m_TargetGraphic;
 
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
-        /// <summary>The target graphic if it is an Image, else the Image on this object.</summary>
-        public Image image
-        {
-            get
-            {
-                Image i = m_TargetGraphic as Image;
-                return i != null ? i : GetComponent<Image>();
-            }
-            set => m_TargetGraphic = value;
-        }
+        /// <summary>The Image on this object.</summary>
+        public Image image => GetComponent<Image>();
 
         public virtual bool IsInteractable() => m_Interactable;
     }
@@ -73,15 +59,11 @@ namespace UnityEngine.UI
 
         private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
-        public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
+        public ButtonClickedEvent onClick => m_OnClick;
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData != null && eventData.button != PointerEventData.InputButton.Left)
-            {
-                return;
-            }
-            if (IsActive() && IsInteractable())
+            if (isActiveAndEnabled && IsInteractable())
             {
                 m_OnClick.Invoke();
             }
