@@ -37,7 +37,7 @@ public class FLM : LinkedList<FLMTask>
     /// </summary>
     System.Action onFinishCb;
 
-    float startTime;
+    float startTime = -1f;
 
     public FLM() : base()
     {
@@ -135,7 +135,7 @@ public class FLM : LinkedList<FLMTask>
     /// </summary>
     public void Start()
     {
-        // Start must be called before Update does anything; until then startTime is 0 and
+        // Start must be called before Update does anything; until then startTime is -1 and
         // currentTask is null.
         startTime = Time.time;
         currentTask = First;
@@ -165,7 +165,7 @@ public class FLM : LinkedList<FLMTask>
                         break;
                 }
             }
-            else if (startTime != 0)
+            else if (startTime >= 0)
             {
                 // Finishing is only reported when the last node executed is the list's final node.
                 if (lastTask == Last)

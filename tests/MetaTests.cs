@@ -269,6 +269,42 @@ public class MetaRuleTests : InProcessGame
     }
 
     [Fact]
+    public void ClosingTheTopMaskedPanelPutsTheMaskUnderTheOneLeft()
+    {
+        Edit<PlayerInfo>(p => p.currentChapterId = 1);
+        Edit<PlayerRecordInfo>(SignedInToday);
+        BootFor(1.5f);
+        var signup = Mgr.uiMgr.Add<SignupPanel>();
+        var offline = Mgr.uiMgr.Add<OfflineRewardPanel>();
+        var mask = ((UIManager)Mgr.uiMgr).mask.GetComponent<Canvas>();
+        Assert.Equal(offline.GetCurrentSortLayer() - 1, mask.sortingOrder);
+        Mgr.uiMgr.Close<OfflineRewardPanel>();
+        Assert.Equal(signup.GetCurrentSortLayer() - 1, mask.sortingOrder);
+    }
+
+    [Fact]
+    public void AUIManagerFindingTheBuiltRootReusesIt()
+    {
+        BootFor(1.5f);
+        var again = new UIManager(Mgr.assetMgr, Mgr.cacheMgr, Const.UITYPE, Const.UIMATCH);
+        again.Init();
+        Assert.True(again.IsInited());
+        Assert.Same(Mgr.uiMgr.GetUICam(), again.GetUICam());
+    }
+
+    [Fact]
+    public void TutorialFinishIsSavedAndALateFinishEventIsIgnored()
+    {
+        var tutorials = new TutorialManager(Mgr.saveMgr);
+        tutorials.AddTutorial(new BaseTutorial(false));
+        EvtDispatcher.Trigger(Events.OnTutorial, 0);
+        EvtDispatcher.Trigger(Events.OnTutorialFinish);
+        EvtDispatcher.Trigger(Events.OnTutorialFinish);
+        Assert.Equal(new[] { 1 }, Mgr.saveMgr.Load<PlayerRecordInfo>().tutorialRecord);
+        Assert.DoesNotContain("[Error]", log.ToString());
+    }
+
+    [Fact]
     public void ApprovedPurchasesGrantNoAdsAndVipWhichSurviveARestart()
     {
         Edit<PlayerInfo>(p => p.currentChapterId = 1);

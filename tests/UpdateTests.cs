@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
 using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -160,5 +162,31 @@ public class UpdateTests : IDisposable
         Assert.Equal(("hi", null), (text, err));
         Assert.Null(text2);
         Assert.Contains("404", err2);
+    }
+
+    [Fact]
+    public void CertificateForAnotherHostIsRejected()
+    {
+        using var key = ECDsa.Create();
+        using var cert = new CertificateRequest("CN=other.example", key, HashAlgorithmName.SHA256)
+            .CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddDays(1));
+        Assert.False(new WebManager().RemoteCertificateValidationCallback(null, cert, new X509Chain(), SslPolicyErrors.RemoteCertificateNameMismatch));
+    }
+
+    [Fact]
+    public void PreloadProgressRisesToOneAcrossTheBundles()
+    {
+        var names = new List<string> { "a", "b", "c", "d" };
+        foreach (var n in names)
+            Write(save, "Resources/AssetBundle/" + n + ".ab", "Cube");
+        Mgr.assetMgr = new AssetManager(new LoadManager());
+        var cache = new CacheManager(Mgr.assetMgr);
+        cache.PreLoadAssetBundle(new Dictionary<eAssetType, List<string>> { { eAssetType.Prefab, names } });
+        var progress = new List<float>();
+        RunUntil(() => { progress.Add(cache.GetLoadingProgress()); return !cache.IsLoadingAsset(); });
+        Mgr.assetMgr = null;
+        Assert.All(progress, p => Assert.InRange(p, 0f, 1f));
+        Assert.Equal(1f, cache.GetLoadingProgress(), 3);
+        Assert.NotNull(cache.GetResource("d"));
     }
 }

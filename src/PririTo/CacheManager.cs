@@ -141,19 +141,24 @@ namespace PririTo
            {
                Debug.Log("StartFinished");
                asset.ab = ab;
+               // A bundle unloaded while it was loading is released as soon as it arrives.
+               if (!currentSceneCachedObjects.Contains(asset))
+               {
+                   asset.Dispose();
+               }
                loadingList.RemoveAt(0);
                loadingAsset = null;
            }, (p) =>
            {
                // The fraction of finished bundles plus this load's share. For example 4 total, 2
-               // left, p=0.5 gives 0.25+0.5=0.75.
-               loadingProgress = p / loadingList.Count + (1f - (float)loadingList.Count / (float)currentSceneCachedObjects.Count);
+               // left, p=0.5 gives 0.125+0.5=0.625.
+               loadingProgress = p / currentSceneCachedObjects.Count + (1f - (float)loadingList.Count / (float)currentSceneCachedObjects.Count);
                Debug.Log("Progress" + loadingProgress);
            });
         }
 
         /// <summary>
-        /// Removing a name from the scene list does not dispose it; keep-list entries are disposed.
+        /// The bundle is taken off its list and disposed.
         /// </summary>
         public void UnLoadResource(string name)
         {
@@ -161,6 +166,7 @@ namespace PririTo
             if (asset != null)
             {
                 currentSceneCachedObjects.Remove(asset);
+                asset.Dispose();
                 return;
             }
             asset = GetAssetBundleInDontDeleteList(name);
@@ -172,11 +178,12 @@ namespace PririTo
         }
 
         /// <summary>
-        /// Walks backwards and disposes every scene bundle, including ones that may still be
-        /// queued.
+        /// Walks backwards and disposes every scene bundle. Queued ones are dropped from the queue;
+        /// the one loading is released when it arrives.
         /// </summary>
         public void UnLoadCurrentSceneRes()
         {
+            loadingList.RemoveAll(asset => asset != loadingAsset);
             for (int i = currentSceneCachedObjects.Count - 1; i >= 0; --i)
             {
                 currentSceneCachedObjects[i].Dispose();

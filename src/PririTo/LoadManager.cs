@@ -44,14 +44,16 @@ namespace PririTo {
 
             if (!allWebReqs.ContainsKey (url)) {
                 WebloadHandler handler = DownloadHelper.inst.StartDownload (url, savePath);
-                // When the download helper returns null, nothing is recorded and no callback ever
-                // runs for this call.
+                // When the download helper returns null, nothing is recorded and the caller hears
+                // of it through errCb.
                 if (handler != null) {
                     allWebReqs.Add (url, new NetReq (url, savePath, progressCb, callback, errCb));
                     handler.RegisteProgressBack (allWebReqs[url].OnProgress);
                     handler.RegisteReceiveTotalLengthBack (allWebReqs[url].OnTotal);
                     handler.RegisteCompleteBack (cb);
                     handler.RegisteErrorBack (onError);
+                } else {
+                    errCb ("Download already running: " + url);
                 }
             } else {
                 //已经在加载
@@ -96,6 +98,7 @@ namespace PririTo {
 
         public void StopLoadFromWeb (string url) {
             DownloadHelper.inst.StopDownload (url);
+            allWebReqs.Remove (url);
         }
         public void StopLoadFromWeb (List<string> urls) {
             for (var i = 0; i < urls.Count; i++) {

@@ -22,8 +22,9 @@ namespace PririTo
                     {
                         if (m_inst == null)
                         {
-                            m_inst = new T();
-                            m_inst.OnInit();
+                            T tmp = new T();
+                            tmp.OnInit();
+                            m_inst = tmp;
                         }
                     }
                 }

@@ -13,6 +13,7 @@ namespace PririTo {
         public static string PROTO_PATH = Application.persistentDataPath + "/Protos/DataSources.bytes";
         private WWW www;
         private float progressValue;
+        private Coroutine loading;
 
         private DataSources m_data;
 
@@ -28,7 +29,7 @@ namespace PririTo {
         public void Init () {
             InitPath ();
             //异步
-            SupportBehavior.inst.StartCoroutine (LoadProtoFiles ());
+            loading = SupportBehavior.inst.StartCoroutine (LoadProtoFiles ());
         }
 
         public bool CanSkip () {
@@ -47,19 +48,22 @@ namespace PririTo {
 
         IEnumerator LoadProtoFiles () {
             www = new WWW (PROTO_PATH);
-            // Progress is sampled once, before the yield, so it is not updated while loading.
+            // GetProgress reads the request itself once it exists.
             progressValue = www.progress;
             yield return www;
-            // The whole file is read into memory, then deserialized with protobuf-net.
-            m_data = Serializer.Deserialize<DataSources> (new MemoryStream (www.bytes));
+            // The whole file is read into memory, then deserialized with protobuf-net. A failed
+            // read leaves m_data null.
+            if (string.IsNullOrEmpty (www.error)) {
+                m_data = Serializer.Deserialize<DataSources> (new MemoryStream (www.bytes));
+            }
         }
 
         public float GetProgress () {
-            return progressValue;
+            return www != null ? www.progress : progressValue;
         }
 
         public void Dispose () {
-            SupportBehavior.inst.StopCoroutine (LoadProtoFiles ());
+            SupportBehavior.inst.StopCoroutine (loading);
             m_data = null;
         }
     }

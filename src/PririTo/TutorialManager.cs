@@ -67,8 +67,8 @@ namespace PririTo {
         }
 
         private void OnTutorialFinish (object[] args) {
-            // Assumes a tutorial is running; with none running, currentTutorial is null.
-            if (!currentTutorial.IsFinish ()) {
+            // Ignored when no tutorial is running.
+            if (currentTutorial != null && !currentTutorial.IsFinish ()) {
                 currentTutorial.OnFinish ();
             }
         }

@@ -32,13 +32,16 @@ namespace PririTo {
         }
 
         public void Init() {
-            // An object already named UIRoot is reused as is and nothing is built. Only the UGUI
-            // type builds a root.
+            // An object already named UIRoot is reused with the root and camera above it, and
+            // nothing is built. Only the UGUI type builds a root.
             this.uiRoot = GameObject.Find("UIRoot");
             if (this.uiRoot == null) {
                 if (this.uiType == eUIType.UGUI) {
                     this.CreateUGUIRoot();
                 }
+            } else {
+                this.root = this.uiRoot.transform.root.gameObject;
+                this.uiCam = this.root.GetComponentInChildren<Camera>();
             }
         }
 
@@ -367,6 +370,7 @@ namespace PririTo {
                 if (maskUIs.Count > 0) {
                     int index = maskUIs[maskUIs.Count - 1].m_go.transform.GetSiblingIndex();
                     this.mask.transform.SetSiblingIndex(index);
+                    this.mask.GetComponent<Canvas>().sortingOrder = maskUIs[maskUIs.Count - 1].GetCurrentSortLayer() - 1;
                 } else {
                     GameObject.Destroy(this.mask);
                     this.mask = null;

@@ -58,8 +58,8 @@ namespace PririTo {
             }
             if (options.Contains (eUIEffect.TweenVecticalOut)) {
                 hasEffect = true;
-                // Moves along x by the screen height.
-                AnimObjPos (go, new Vector3 (0, 0, 0), new Vector3 (-Screen.height, 0));
+                // Moves down by the screen height.
+                AnimObjPos (go, new Vector3 (0, 0, 0), new Vector3 (0, -Screen.height));
                 AnimObjAlpha (go, 1.0f, 0.0f);
             }
             if (options.Contains (eUIEffect.TweenScaleOut)) {

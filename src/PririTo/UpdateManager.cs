@@ -77,7 +77,7 @@ namespace PririTo {
 
                     // Appended as ?v= to each download URL so the query changes between runs and a
                     // copy cached under the old URL is not reused.
-                    var timestamp = DateTime.Now.ToString("yyyymmddhhmmss");
+                    var timestamp = DateTime.Now.ToString("yyyyMMddHHmmss");
 
                     List<UpdateFile> files = new List<UpdateFile>();
                     var resourceRoot = GetResourceRoot();

@@ -8,6 +8,7 @@ using UnityEngine.Networking;
 
 namespace PririTo {
     public class WebManager : IWebManager, IMgr {
+        private Dictionary<UnityWebRequest, Coroutine> running = new Dictionary<UnityWebRequest, Coroutine>();
 
         public WebManager() { }
 
@@ -23,17 +24,21 @@ namespace PririTo {
         }
 
         public void Dispose() {
-            SupportBehavior.inst.StopCoroutine("SendReq");
+            foreach (var kv in running) {
+                SupportBehavior.inst.StopCoroutine(kv.Value);
+                kv.Key.Dispose();
+            }
+            running.Clear();
         }
 
         public void SendWebRequest(string url, Action<string> cb, Action<string> errCb) {
             UnityWebRequest req = UnityWebRequest.Get(url);
                      
-            SupportBehavior.inst.StartCoroutine(this.SendReq(req, cb, errCb));
+            running[req] = SupportBehavior.inst.StartCoroutine(this.SendReq(req, cb, errCb));
         }
 
         public void SendWebRequest(UnityWebRequest req, Action<string> cb, Action<string> errCb) {
-            SupportBehavior.inst.StartCoroutine(this.SendReq(req, cb, errCb));
+            running[req] = SupportBehavior.inst.StartCoroutine(this.SendReq(req, cb, errCb));
         }
 
         private IEnumerator SendReq(UnityWebRequest req, Action<string> cb, Action<string> errCb) {
@@ -45,17 +50,22 @@ namespace PririTo {
             } else if (req.responseCode == 200) {
                 cb(req.downloadHandler.text);
             }
+            running.Remove(req);
+            req.Dispose();
         }
 
         /// <summary>
-        /// Accepts when there are no policy errors. Otherwise each chain status other than unknown
-        /// revocation rebuilds the chain with online revocation checks over the whole chain and a
-        /// one-minute fetch timeout, and the first failed rebuild rejects.
+        /// Accepts when there are no policy errors and rejects a missing certificate or a name
+        /// mismatch. Otherwise each chain status other than unknown revocation rebuilds the chain
+        /// with online revocation checks over the whole chain and a one-minute fetch timeout, and
+        /// the first failed rebuild rejects.
         /// </summary>
         public bool RemoteCertificateValidationCallback(System.Object sender, X509Certificate certificate, X509Chain chain,
             SslPolicyErrors sslPolicyErrors) {
             bool validate = true;
-            if (sslPolicyErrors != SslPolicyErrors.None) {
+            if ((sslPolicyErrors & ~SslPolicyErrors.RemoteCertificateChainErrors) != SslPolicyErrors.None) {
+                validate = false;
+            } else if (sslPolicyErrors != SslPolicyErrors.None) {
                 for (int i = 0; i < chain.ChainStatus.Length; i++) {
                     //忽略被吊销的根证书错误
                     if (chain.ChainStatus[i].Status != X509ChainStatusFlags.RevocationStatusUnknown) {

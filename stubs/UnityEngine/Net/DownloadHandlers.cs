@@ -125,6 +125,7 @@ namespace UnityEngine
         public bool isDone => m_Request.isDone;
         public override bool keepWaiting => !isDone;
         public float progress => isDone ? 1f : 0f;
+        public string error => m_Request.error;
         public byte[] bytes => isDone ? m_Request.downloadHandler.data ?? new byte[0] : new byte[0];
     }
 }
