@@ -48,7 +48,7 @@ namespace PririTo {
 
         IEnumerator LoadProtoFiles () {
             www = new WWW (PROTO_PATH);
-            // GetProgress reads the request itself once it exists.
+            // The value before loading; from here on GetProgress reads the request itself.
             progressValue = www.progress;
             yield return www;
             // The whole file is read into memory, then deserialized with protobuf-net. A failed
