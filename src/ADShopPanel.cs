@@ -362,14 +362,16 @@ public class ADShopPanel : UIObject
     }
 
     /// <summary>
-    /// Grants double the reward after a video. If no video is ready, nothing happens and the chest
-    /// panel stays open.
+    /// Grants double the reward after a completed video. If no video is ready, or the video fails,
+    /// nothing happens and the chest panel stays open.
     /// </summary>
     private void WatchVideoGet()
     {
         if (Mgr.adMgr.IsRADReady())
             Mgr.adMgr.ShowRAD(flag =>
                               {
+                                  if (!flag)
+                                      return;
                                   // Both callbacks are cleared before closing, so the panel cannot
                                   // also run the single-reward path.
                                   chestRewardShowPanel.RewardWatchVideoCb = null;

@@ -117,10 +117,11 @@ public class PlayerStatic
 		info.rewardVideoWatchedNum++; 
 		DateTime lastTime =TimeUtils.GetDateTime(info.lastWatchADTime); 
 		//超过一天就算观看时间为0                    
-		if(TimeUtils.GetTimeSub(System.DateTime.Now, lastTime).Days > 1)                  
+		if(System.DateTime.Now.Date != lastTime.Date)                  
 			info.watchVideoNumToday =1;              
 		else                  
 			info.watchVideoNumToday++; 
+		info.lastWatchADTime = TimeUtils.GetDateTimeStr ();
 		Mgr.saveMgr.Save<PlayerRecordInfo>(info);
 	}
 	//上一次观看时间

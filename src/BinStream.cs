@@ -74,12 +74,12 @@ public class BinStream
     //string get
     public static string GetString(List<byte> _lst, int _len)
     {
-        // _len is a byte count, not a character count; Trim drops whitespace around the text but
-        // not zero bytes.
+        // _len is a byte count, not a character count; the zero padding GetBytes adds is dropped,
+        // then whitespace around the text.
         byte[] _tmp = _lst.GetRange(0, _len).ToArray();
         string _tStr = Encoding.UTF8.GetString(_tmp);
         _lst.RemoveRange(0, _len);
-        return _tStr.Trim();
+        return _tStr.TrimEnd('\0').Trim();
     }
     public static byte[] GetBytes(string s, int _len)
     {

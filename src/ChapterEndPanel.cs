@@ -91,10 +91,11 @@ public class ChapterEndPanel : UIObject {
         Mgr.audioMgr.PlayGetCoins();
         coinStart = m_panel.WatchVideoBtn.transform;
 		// If no rewarded ad is ready, the click does nothing beyond the sounds. The reward is paid
-		// only from the ad callback, whatever the flag says.
+		// only from the ad callback, and only for a completed video.
 		if (Mgr.adMgr.IsRADReady ()) {
 			Mgr.adMgr.ShowRAD ((flag) => {
-				OnSelectRoll ();
+				if (flag)
+					OnSelectRoll ();
 			},"DoubleChapterRewardVideo");
 		}
     }

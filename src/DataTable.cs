@@ -95,16 +95,14 @@ public class DataTable : List<DataRow>
 {
     public DataTable(string data)
     {
-        // Splitting on \n leaves \r on CRLF lines, and Trim below removes it. Lines starting with
-        // // are comments.
-        string[] lines = data.Split('\n');
+        // Lines end in \n or \r\n, so an empty first or last column stays in place. Lines starting
+        // with // are comments.
+        string[] lines = data.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
         for (int i = 0; i < lines.Length; ++i)
         {
             if (!lines[i].StartsWith("//") && !string.IsNullOrEmpty(lines[i]))
             {
-                // Trim also strips leading and trailing tabs, so an empty first or last column is
-                // dropped and the columns after it shift.
-                this.Add(new DataRow(lines[i].Trim()));
+                this.Add(new DataRow(lines[i]));
             }
         }
     }

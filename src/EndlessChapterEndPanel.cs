@@ -97,7 +97,8 @@ public class EndlessChapterEndPanel : UIObject {
         coinStart = m_panel.WatchVideoBtn.transform;
 		if (Mgr.adMgr.IsRADReady()) {
 			Mgr.adMgr.ShowRAD ((flag) => {
-				OnSelectRoll ();
+				if (flag)
+					OnSelectRoll ();
 			},"EndlessDoubleVideo");
 		}
     }

@@ -91,13 +91,15 @@ public class GameRebornPanel : PririTo.UIObject {
 		}
 	}
 	private void FinishDo(bool flag) {
-		// Only a completed video revives. A failed one closes the panel without calling Dead.
+		// Only a completed video revives. A failed one closes the panel and the plane dies, as on
+		// Retry.
 		if (flag) {
 			Mgr.uiMgr.Close<GameRebornPanel>();
 			chapterCom.Reborn();
 		} else { 
 			SupportBehavior.inst.m_onUpdate.Remove(OnUpdate);
 			Mgr.uiMgr.Close<GameRebornPanel>();
+			chapterCom.planeCom.Dead();
 		}
 	}
 	public override void Close() {

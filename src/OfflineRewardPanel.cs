@@ -119,7 +119,16 @@ public class OfflineRewardPanel : UIObject {
         Mgr.audioMgr.PlayGetCoins();
         m_panel.WatchVideoBtn.interactable = false;
         m_panel.CollectBtn.interactable = false;
-        ReciveCoin(m_panel.WatchVideoBtn.transform, mutiCoin);
+        // The multiplied coins are paid only for a completed video; otherwise both buttons come back.
+        Mgr.adMgr.ShowRAD((flag) => {
+            if (flag) {
+                ReciveCoin(m_panel.WatchVideoBtn.transform, mutiCoin);
+            }
+            else {
+                m_panel.WatchVideoBtn.interactable = true;
+                m_panel.CollectBtn.interactable = true;
+            }
+        }, "OfflineRewardVideo");
     }
 
     private void OnUpdate() {

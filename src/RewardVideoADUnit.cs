@@ -21,12 +21,12 @@ public class RewardVideoADUnit : ADUnit {
 	}
 
     /// <summary>
-    /// A failed show starts a new load instead of entering Showing.
+    /// A failed show reports a failed reward, which starts a new load, instead of entering Showing.
     /// </summary>
     protected override void OnShow (string id, bool flag) {
         if (id.Equals (unitId)) {
             if (!flag) {
-                Preload ();
+                OnRewardReceive (id, false);
             } else {
                 base.OnShow (id, flag);
             }

@@ -305,8 +305,8 @@ public class SaveStatic
     public static bool BuyPlane( int id )
     {
         PlayerInfo player = Mgr.saveMgr.Load<PlayerInfo>();
-        // Price is computed from the plane id with the level formula, not from GetPlaneCoin.
-        long price = GetLevelUpCoin( id );
+        // Price is the plane's Cost, doubled for each plane already unlocked (GetPlaneCoin).
+        long price = GetPlaneCoin( id );
         if( price <= player.coin )
         {
             // The plane is added with no check for a duplicate id.

@@ -220,14 +220,15 @@ class RewardAdInteractionListener : IRewardAdInteractionListener {
 		}
 
 		/// <summary>
-		/// The reward event is queued through SupportBehavior.AddCbAfter with 0.1 instead of being
-		/// raised inline.
+		/// The reward event, with the SDK's verification result, is queued through
+		/// SupportBehavior.AddCbAfter for 0.1 s of app time instead of being raised inline, so it also
+		/// arrives while the game is paused.
 		/// </summary>
 		public void OnRewardVerify (bool rewardVerify, int rewardAmount, string rewardName) {
 			SupportBehavior.inst.AddCbAfter (0.1f, ()=>
 			{
-				unionPlatformAD.TriggerAdReceiveReward (unitId,true);
-			}, false);
+				unionPlatformAD.TriggerAdReceiveReward (unitId,rewardVerify);
+			}, true);
 		}
 	}
 

@@ -53,6 +53,40 @@ public class AdRuleTests : InProcessGame
     }
 
     [Fact]
+    public void AVideoNotVerifiedOrFailingAnswersFalseAndCountsNothing()
+    {
+        Boot(true, 1);
+        var answers = new System.Collections.Generic.List<bool>();
+        Mgr.adMgr.ShowRAD(answers.Add, "ADShopRewardVideo");
+        VideoUnverified();
+        EngineHost.Run(2);
+        Mgr.adMgr.ShowRAD(answers.Add, "ADShopRewardVideo");
+        EngineHost.Run(2);
+        Mgr.adMgr.ShowRAD(answers.Add, "ADShopRewardVideo");
+        VideoListener().OnVideoError();
+        Assert.Equal(new[] { false, true, false }, answers);
+        Assert.Equal(1, SaveStatic.GetRewardVideoWatchedNum());
+        Assert.Equal(1, Count("[Adjust] ADShopRewardVideo"));
+    }
+
+    [Fact]
+    public void ChapterEndVideoNotVerifiedLeavesOnlyTheCollect()
+    {
+        Boot(true, 1);
+        var end = Mgr.uiMgr.Add<ChapterEndPanel>();
+        long paid = 0;
+        end.InitDatas(c => paid = c);
+        end.ShowEndPanel(40);
+        end.m_panel.WatchVideoBtn.onClick.Invoke();
+        VideoUnverified();
+        EngineHost.Run(3);
+        Assert.Equal(0, paid);
+        end.m_panel.PassBtn.onClick.Invoke();
+        EngineHost.Run(3);
+        Assert.Equal(40, paid);
+    }
+
+    [Fact]
     public void InterstitialEveryThirdCollectUnlessVipOrNoAds()
     {
         Boot(true, 0);

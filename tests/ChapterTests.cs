@@ -314,6 +314,21 @@ public class ChapterPlayRuleTests : InProcessGame
     }
 
     [Fact]
+    public void AReviveVideoNotVerifiedIsDeath()
+    {
+        Boot();
+        plane.BeHit(null);
+        EngineHost.Run(0.5f);
+        Mgr.uiMgr.Get<GameRebornPanel>().m_panel.VideoBtn.onClick.Invoke();
+        VideoUnverified();
+        EngineHost.Run(1);
+        Assert.Null(Mgr.uiMgr.Get<GameRebornPanel>());
+        Assert.Equal(new[] { Events.OnPlaneNearDead, Events.OnPlaneDead }, heard);
+        EngineHost.Run(1.5f);
+        Assert.NotNull(Mgr.uiMgr.Get<ChapterEndPanel>());
+    }
+
+    [Fact]
     public void BulletsHurtTheirColourAndBounceOffOthers()
     {
         Boot();

@@ -65,6 +65,8 @@ public class DataTableTests
         Assert.Equal(eColor.Blue, (eColor)r.Pull((Enum)eColor.Red));
         Assert.Equal((byte)7, r.Pull((byte)0));
         Assert.ThrowsAny<ArgumentException>(() => r.Pull());
+        // Empty edge cells keep their columns; a blank CRLF line is no row.
+        Assert.Equal(new[] { "", "1", "" }, Assert.Single(new DataTable("\t1\t\r\n\r\n")));
     }
 
     [Fact]

@@ -71,6 +71,13 @@ public abstract class InProcessGame : GameSave
         EngineHost.Run(seconds);
     }
 
+    /// <summary>The ad SDK's calls to the game's listener of the video shown: OnRewardVerify, OnVideoError.</summary>
+    protected static IRewardAdInteractionListener VideoListener() => (IRewardAdInteractionListener)Activator.CreateInstance(
+        typeof(UnionPlatformADHandler).GetNestedType("RewardAdInteractionListener", BindingFlags.NonPublic), Mgr.adMgr.adHandler, Const.UNIONPLATFORM_REWARD_VIDEO_AD);
+
+    /// <summary>The SDK reports the shown video's reward as not verified (a skipped video).</summary>
+    protected static void VideoUnverified() => VideoListener().OnRewardVerify(false, 3, "金币");
+
     /// <summary>A boot in this process leaves pools of destroyed objects behind.</summary>
     static void ClearEngine()
     {

@@ -229,6 +229,57 @@ public class MetaRuleTests : InProcessGame
     }
 
     [Fact]
+    public void APlaneBoughtWithCoinsCostsItsPriceDoubledPerPlaneOwned()
+    {
+        BootFor(1.5f);
+        SaveStatic.SetCoin(3500);
+        Assert.True(SaveStatic.BuyPlane(3));   // Cost 1500, one plane owned
+        Assert.False(SaveStatic.BuyPlane(1));  // 500 * 4 > 500 left
+        Assert.Equal(500, SaveStatic.GetCoin());
+        Assert.Equal(new[] { 0, 3 }, SaveStatic.GetUnlockedPlanes());
+    }
+
+    [Fact]
+    public void OfflineVideoPaysTheMultipliedCoinsOnlyWhenVerified()
+    {
+        BootFor(1.5f);
+        var panel = Mgr.uiMgr.Add<OfflineRewardPanel>();
+        panel.ShowReward(TimeSpan.FromHours(3));
+        var multiplied = long.Parse(panel.m_panel.WatchVideoCoinTxt.text);
+        Click(panel.m_panel.WatchVideoBtn);
+        VideoUnverified();
+        EngineHost.Run(3);
+        Assert.Equal(0, SaveStatic.GetCoin());
+        Assert.True(panel.m_panel.WatchVideoBtn.interactable && panel.m_panel.CollectBtn.interactable);
+        Click(panel.m_panel.WatchVideoBtn);
+        EngineHost.Run(4);
+        Assert.Null(Mgr.uiMgr.Get<OfflineRewardPanel>());
+        Assert.Equal((multiplied, 1), (SaveStatic.GetCoin(), SaveStatic.GetRewardVideoWatchedNum()));
+    }
+
+    [Fact]
+    public void AdShopGiftVideoNotVerifiedPaysNothingAndTheChestStaysToCollect()
+    {
+        Edit<PlayerInfo>(p => p.currentChapterId = 1);
+        Edit<PlayerRecordInfo>(r => { HostRun.SignedInToday(r); r.rewardVideoWatchedNum = 5; });
+        BootFor(1.5f);
+        var shop = Mgr.uiMgr.Add<ADShopPanel>();
+        EngineHost.Run(0.6f);
+        Click(shop.m_panel.GetComponentsInChildren<Button>().First(b => b.name == "GetBtn" && b.transform.parent.name == "5"));
+        var chest = Mgr.uiMgr.Get<ChestRewardShowPanel>().m_panel;
+        Click(chest.WatchVideoBtn);
+        VideoUnverified();
+        EngineHost.Run(0.3f);
+        Assert.NotNull(Mgr.uiMgr.Get<ChestRewardShowPanel>());
+        Assert.Equal(0, SaveStatic.GetCoin());
+        // Gift 5: max(6 * 5, 100) coins, collected once.
+        Click(chest.CollectBtn);
+        EngineHost.Run(1.5f);
+        Assert.Null(Mgr.uiMgr.Get<ChestRewardShowPanel>());
+        Assert.Equal(100, SaveStatic.GetCoin());
+    }
+
+    [Fact]
     public void SignInCellsShowTheDayAndTheVideoDoublesItsCoinsOnce()
     {
         Edit<PlayerInfo>(p => p.currentChapterId = 1);

@@ -95,6 +95,16 @@ public class SaveRuleTests : GameSave
     }
 
     [Fact]
+    public void VideosTodayCountFromOneOnANewDay()
+    {
+        Edit<PlayerRecordInfo>(r => r.lastWatchADTime = TimeUtils.GetDateTimeStr(DateTime.Today.AddSeconds(-1)));
+        PlayerStatic.RecordWatchRewardAD();
+        PlayerStatic.RecordWatchRewardAD();
+        Assert.Equal(2, PlayerStatic.GetTodayWatchRewardADTime());
+        Assert.Equal(DateTime.Today, PlayerStatic.GetLastWatchADTime().Date);
+    }
+
+    [Fact]
     public void OfflineTimeIsTheGapEitherWay()
     {
         var open = new DateTime(2024, 5, 1, 12, 0, 0);
