@@ -27,9 +27,8 @@ public class BuffUICom : MonoBehaviour
 
     public void AddSkillUI(string name, float d)
     {
-        // Any name other than the four known ones leaves prefab as this empty object, which has no
-        // SkillUICom, so skillUI is null on the next lines.
-        GameObject prefab = new GameObject();
+        // Any name other than the four known ones leaves prefab null, so Instantiate throws.
+        GameObject prefab = null;
         switch (name)
         {
             case "skillUIExplode":

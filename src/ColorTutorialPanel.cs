@@ -62,10 +62,11 @@ public class ColorTutorialPanel : UIObject {
     }
 
     /// <summary>
-    /// Unlike the numbered steps, the hand hint does not pause the game and hides the OK button.
+    /// Unlike the numbered steps, the hand hint hides the OK button, so it lets the game run on.
     /// </summary>
     public void ShowHandTutorial(){
         HideAll();
+        TimeScaleStatic.ResumeGame();
         m_panel.handTutorialGo.SetActive(true);
     }
 

@@ -188,7 +188,7 @@ public class EndlessChapterCom : ChapterCom
         // totalScore.
         CreateSprite(GamePanel.GetEffectLayerTransform().InverseTransformPoint(eCom.transform.position),fruitNumber, eCom.GetColor(), () =>
         {
-            pnl.SetTotalScoreAndCoin(totalCoin,totalScore);
+            pnl.SetTotalScoreAndCoin(totalScore,totalCoin);
         });
 
         // destroyedBallNum is never reset, and the threshold is stage * 10. Stage 2 is reached at
@@ -230,7 +230,7 @@ public class EndlessChapterCom : ChapterCom
             int fruitNumber = UnityEngine.Random.Range(1, 4);
             CreateSprite(GamePanel.GetEffectLayerTransform().InverseTransformPoint(eCom.transform.position), fruitNumber, eCom.currentColor, () =>
             {
-                pnl.SetTotalScoreAndCoin(totalCoin,totalScore);
+                pnl.SetTotalScoreAndCoin(totalScore,totalCoin);
             });
 
             if (destroyedBallNum >= destroyEnemyNumToNextStage)

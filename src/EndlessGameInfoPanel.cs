@@ -80,8 +80,8 @@ public class EndlessGameInfoPanel : PririTo.UIObject, InfoPanel {
 		
 	}
 	public void SetTotalScoreAndCoin(long s, long c) {
-		targetCoin=s;
-		targetScore=c;
+		targetScore=s;
+		targetCoin=c;
 		if (targetCoin!=coin || targetScore!=score) {
 			if (Time.time-changeTextTime>0.5f) {
 				changeTextTime=Time.time;

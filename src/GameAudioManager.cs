@@ -75,16 +75,13 @@ public class GameAudioManager : AudioManager
     }
 
     /// <summary>
-    /// Only stops the energy ball when sound is on; if sound was switched off meanwhile, the loop
-    /// keeps playing.
+    /// Stops the energy ball whatever the sound setting, so a loop started before sound was
+    /// switched off does not keep playing.
     /// </summary>
     public void StopPlayEnergyBall()
     {
-        if (SaveStatic.GetSound())
-        {
-            string n = energyBall;
-            StopMusic(n);
-        }
+        string n = energyBall;
+        StopMusic(n);
     }
 
     public void PlayChestExplode()

@@ -59,9 +59,9 @@ public class GameInfoPanelCom : MonoBehaviour {
 	private void RefreshCoinNum() {
 		if (targetCoin!=currentCoin) {
 			
-			// Adds a quarter of the gap each frame, at least 1. Example: 0 to 40 goes 10, 17, 23,
-			// 27... and finishes with steps of 1.
-			currentCoin+= (targetCoin-currentCoin)/4>=1?(targetCoin-currentCoin)/4 : 1;
+			// Moves a quarter of the gap each frame, at least 1, up or down. Example: 0 to 40 goes
+			// 10, 17, 23, 27... and finishes with steps of 1.
+			currentCoin+= (targetCoin-currentCoin)/4!=0?(targetCoin-currentCoin)/4 : System.Math.Sign(targetCoin-currentCoin);
 			CoinTxt.text=PririTo.StringUtils.GetNumStr(currentCoin);
 		}
 	}

@@ -85,7 +85,10 @@ public class RollNumCom : MonoBehaviour {
 			percents.Add(p);
 		}
 
-		// Setting options also starts the spin, and each call adds two more rows.
+		// Setting options also starts the spin, and each call adds two more rows. A new spin waits
+		// for its own Select and may speed up again at once.
+		canFinish = false;
+		lastChangeSpeedId = -1;
 		currentState = eRollNumState.Start;
 		InitObjs();
 	}

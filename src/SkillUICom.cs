@@ -13,9 +13,9 @@ public class SkillUICom: MonoBehaviour
 
     void Start()
     {
-        // Uses fixedUnscaledTime so the cooldown ignores time scale and keeps counting while the
+        // Uses unscaledTime so the cooldown ignores time scale and keeps counting while the
         // game is slowed or paused.
-        startTime = Time.fixedUnscaledTime;
+        startTime = Time.unscaledTime;
     }
 
     void Update()
@@ -25,7 +25,7 @@ public class SkillUICom: MonoBehaviour
             return;
         }
 
-        float elapsed = Time.fixedUnscaledTime - startTime;
+        float elapsed = Time.unscaledTime - startTime;
         if(elapsed < duration)
         {
             // Fill runs from 1 down to 0 across duration.

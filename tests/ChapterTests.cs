@@ -352,6 +352,41 @@ public class ChapterPlayRuleTests : InProcessGame
             back = chapter.enemies.FirstOrDefault(e => e.GetHP() == 5 && e.GetMaxHP() == 7);
         Assert.True(back != null && back.GetColor() == other && GamePanel.IsOutOfScreen(back.transform.localPosition));
     }
+
+    [Fact]
+    public void CoinCounterCountsDownToALowerTarget()
+    {
+        Boot();
+        var pnl = (GameInfoPanel)chapter.pnl;
+        pnl.SetCoin(40);
+        EngineHost.Run(1);
+        pnl.SetCoin(10);
+        EngineHost.Run(1);
+        Assert.Equal("10", pnl.m_panel.CoinTxt.text);
+    }
+
+    [Fact]
+    public void ASecondRollSpinsAgainAndWaitsForItsOwnSelect()
+    {
+        var root = new GameObject("Roll");
+        root.SetActive(false);
+        var roll = root.AddComponent<RollNumCom>();
+        roll.prefab = new GameObject("Row");
+        roll.prefab.AddComponent<RectTransform>().sizeDelta = new Vector2(200, 50);
+        new GameObject("TextNum").AddComponent<Text>().transform.SetParent(roll.prefab.transform);
+        roll.prefab.transform.SetParent(root.transform);
+        root.SetActive(true);
+        var picked = new List<string>();
+        foreach (var pick in new[] { "x3", "x5" })
+        {
+            roll.SetRandOptions(new Dictionary<string, float> { ["x3"] = 60, ["x5"] = 40 });
+            EngineHost.Run(3);
+            Assert.Equal((pick == "x5" ? 1 : 0, RollNumCom.MAX_ROLL_SPEED), (picked.Count, roll.currentSpeed));   // full speed till Select
+            roll.Select(picked.Add, pick);
+            EngineHost.Run(3);
+        }
+        Assert.Equal(new[] { "x3", "x5" }, picked);
+    }
 }
 
 /// <summary>The host played live: each output is read before the next command, as a player watches.</summary>

@@ -223,6 +223,14 @@ public class ChapterTypeRuleTests : InProcessGame
     }
 
     [Fact]
+    public void TutorialHandHintAloneLetsTheGameRun()
+    {
+        BootFor(1.5f);
+        Mgr.uiMgr.Add<ColorTutorialPanel>().ShowHandTutorial();
+        Assert.Equal((false, 1f), (TimeScaleStatic.IsGamePause(), Time.timeScale));
+    }
+
+    [Fact]
     public void EndlessStageRisesEveryTenKillsAndScoresHalfTheHp()
     {
         var c = Start(10);

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Runtime.CompilerServices;
+using PririTo;
 using Xunit;
 
 /// <summary>Event bus rules (shares EvtDispatcher statics with the save tests).</summary>
@@ -81,6 +83,23 @@ public class DataTableTests
     }
 
     static string Repo(string path, [CallerFilePath] string self = "") => Path.Combine(Path.GetDirectoryName(self), "..", path);
+}
+
+/// <summary>Language files: key=value lines, read alike with LF or CRLF line ends.</summary>
+public class LocalizationTests
+{
+    public class CrlfFile : DispatchProxy
+    {
+        protected override object Invoke(MethodInfo method, object[] args) => new UnityEngine.TextAsset("Title=Hi\r\n\r\nSum=a=b\r\n");
+    }
+
+    [Fact]
+    public void CrlfLinesAndBlankLinesReadAsKeyAndValue()
+    {
+        var loc = new LocalizationManager(DispatchProxy.Create<IAssetManager, CrlfFile>(), eUIType.UGUI);
+        loc.SetLanguage(eLanguage.En);
+        Assert.Equal(("Hi", "a=b"), (loc.GetStr("Title"), loc.GetStr("Sum")));
+    }
 }
 
 public class ColorRuleTests

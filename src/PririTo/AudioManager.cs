@@ -35,8 +35,9 @@ namespace PririTo
         public void Init()
         {
             // The objects are found by name so a second Init does not make a second listener. In
-            // that case the fields stay null and soundRoot is not set.
-            if (GameObject.Find("ear") == null)
+            // that case the existing ones are taken over.
+            ear = GameObject.Find("ear");
+            if (ear == null)
             {
                 ear = new GameObject("ear");
                 ear.transform.position = Vector3.zero;
@@ -44,7 +45,8 @@ namespace PririTo
                 ear.AddComponent<DontDestroyCom>();
             }
 
-            if (GameObject.Find("soundRoot") == null)
+            soundRoot = GameObject.Find("soundRoot");
+            if (soundRoot == null)
             {
                 soundRoot = new GameObject("soundRoot");
                 soundRoot.transform.position = Vector3.zero;
@@ -93,10 +95,14 @@ namespace PririTo
                     m_musicSource.loop = GetIsLoop(name);
                     m_musicSource.volume = audioVol;
                     m_musicSource.Play();
-                    // The source is registered only if the clip loads, so a missing clip leaves an
-                    // unregistered, silent object behind.
+                    // The source is registered only if the clip loads.
                     musicSources.Add(name, m_musicSource);
                 });
+                // A missing clip registers nothing, so its object is destroyed again.
+                if (!musicSources.ContainsKey(name))
+                {
+                    GameObject.Destroy(go);
+                }
             }
         }
 
@@ -187,6 +193,11 @@ namespace PririTo
                     t.GetComponent<AudioSource>().Play();
                     AddSoundPlayTime(name, Time.time);
                 });
+                // A missing clip makes no pool, so its object is destroyed again.
+                if (!PoolManager.inst.HasPool(name))
+                {
+                    GameObject.Destroy(go);
+                }
                 return;
             }
             else

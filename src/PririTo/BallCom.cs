@@ -70,9 +70,12 @@ namespace PririTo
                     }
                 }
                 // The velocity comes from the real displacement, so Rebound and Rolling work with
-                // whatever the path or the roll actually did. A zero deltaTime would divide by
-                // zero.
-                m_averSpeed = (transform.position - m_lastPos) / Time.deltaTime;
+                // whatever the path or the roll actually did. A paused frame (zero deltaTime) keeps
+                // the last velocity instead of dividing by zero.
+                if (Time.deltaTime > 0)
+                {
+                    m_averSpeed = (transform.position - m_lastPos) / Time.deltaTime;
+                }
                 m_lastPos = transform.position;
 
                 // Ground height plus radius is the lowest allowed centre height; dropping below it

@@ -67,8 +67,9 @@ namespace PririTo {
 
         private void InitDic () {
             languageDic.Clear ();
-            // Lines are split on '\n' only, so with CRLF files each value keeps a trailing '\r'.
-            string[] strs = assetMgr.LoadFromResource<TextAsset> (eAssetType.Localization, langType.ToString ()).text.Split ('\n');
+            // Lines are split on '\r' and '\n', so CRLF files read the same; the empty pieces are
+            // skipped.
+            string[] strs = assetMgr.LoadFromResource<TextAsset> (eAssetType.Localization, langType.ToString ()).text.Split ('\r', '\n');
             for (int i = 0; i < strs.Length; i++) {
                 if (strs[i] == null || string.IsNullOrEmpty (strs[i])) {
                     continue;
