@@ -168,7 +168,7 @@ public class BossChapterStartGameState : BaseState
                     //减去以后得到现实中的距离Mathf.Clamp(辨别距离 - 实际半径, 0, float.MaxValue)
                     float dis = Mathf.Clamp(Vector3.Distance(chapter.targets[i].GetLocalPos(), chapter.planeCom.transform.localPosition) - chapter.targets[i].GetRadius() * chapter.targets[i].GetGameObject().transform.localScale.x,
                         0, float.MaxValue);
-                    if (dis < minDis && dis < chapter.planeCom.GetAtkRange())
+                    if (dis < minDis && dis < chapter.planeCom.GetAtkRange() + 100)
                     {
                         minDis = dis;
                         nearestTarget = chapter.targets[i];

@@ -452,10 +452,10 @@ public class ChapterCom : BaseFSMCom {
             if (coin != targetCoin) {
                 long targetNumber = coin - targetCoin;
                 targetCoin = coin;
-                // Sprite count is the new coin amount mod 6, e.g. 14 coins gives 2 sprites of 7
-                // each. A multiple of 6 gives 0 sprites, and the per-sprite share would divide by
-                // zero.
-                int spriteNum = (int)(targetNumber % 6);
+                // Sprite count is the new coin amount mod 6, a multiple of 6 giving 6: 14 coins
+                // gives 2 sprites of 7 each, 12 coins 6 sprites of 2.
+                int spriteNum = (int)((targetNumber - 1) % 6) + 1;
+                int flown = 0;
 
                 if (this.GetCurrentState() is ChapterStartGameState) {
                     RefreshPnl(GetChapterPercent());
@@ -463,10 +463,9 @@ public class ChapterCom : BaseFSMCom {
                         //每飞到一个就加一次
                         Mgr.audioMgr.PlayGetCoin();
 
-                        // Integer division drops the remainder, e.g. 13 coins over 1 sprite...
-                        // 13/1, but 11 over 5 gives 2 per sprite and loses 1; the snap below only
-                        // catches gaps under one coin.
-                        currentCoin += targetNumber / spriteNum;
+                        // Each sprite adds an equal share and the last one also what integer
+                        // division leaves over: 11 over 5 gives 2, 2, 2, 2 and 3.
+                        currentCoin += targetNumber / spriteNum + (++flown == spriteNum ? targetNumber % spriteNum : 0);
                         if (Mathf.Abs(currentCoin - coin) < 1) {
                             currentCoin = coin;
                         }

@@ -142,7 +142,7 @@ public class ChapterEndGameState : BaseState
                     chapter.enemies[i].FlyToDir(chapter.transform);
                 }
             }
-            else
+            else if (chapter.enemies[i] != null)
             {
                 chapter.enemies[i].SetIsOutOfScreen(false);
             }

@@ -263,7 +263,7 @@ public class ChapterStartGameState : BaseState
                     EvtDispatcher.Trigger(Events.OnEnemyDead, chapter.enemies[i], false);
                 }
             }
-            else
+            else if (chapter.enemies[i] != null)
             {
                 chapter.enemies[i].SetIsOutOfScreen(false);
             }
@@ -286,7 +286,7 @@ public class ChapterStartGameState : BaseState
                 //先获得小兵的实际半径   waitToHit.GetRadius() * waitToHit.GetGameObject().transform.localScale.x
 
                 float dis = Vector3.Distance(chapter.targets[i].GetLocalPos(), chapter.planeCom.transform.localPosition) - chapter.targets[i].GetRadius() * chapter.targets[i].GetGameObject().transform.localScale.x;
-                if (dis < minDis && dis < chapter.planeCom.GetAtkRange())
+                if (dis < minDis && dis < chapter.planeCom.GetAtkRange() + 100)
                 {
                     minDis = dis;
                     nearestTarget = chapter.targets[i];

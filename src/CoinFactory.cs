@@ -117,8 +117,7 @@ public class CoinFactory
                     // across runs; it also resets Unity's shared random state.
                     Random.InitState(seed);
                     var randomPos = Random.insideUnitCircle * 3f;
-                    // The first spawn uses an upward force of 30, later pooled spawns use 300.
-                    coinCom.rig.AddForce(new Vector2(0f, 30f));
+                    coinCom.rig.AddForce(new Vector2(0f, 300f));
                     coinCom.gold = goldValue;
                     coinCom.reciveGoldCb = reciveGoldCb;
                     coinCom.ShowCoin();

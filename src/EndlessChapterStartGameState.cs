@@ -167,7 +167,7 @@ public class EndlessChapterStartGameState : BaseState
                     EvtDispatcher.Trigger(Events.OnEnemyDead, chapter.enemies[i], false);
                 }
             }
-            else
+            else if (PririTo.UnityUtils.NotNull(chapter.enemies[i]))
             {
                 chapter.enemies[i].SetIsOutOfScreen(false);
             }

@@ -139,11 +139,11 @@ public class PlaneWeaponCom: MonoBehaviour
     {
         ///----------------------射子弹会根据射速计算应射子弹数
         ///
+        float delta = currentTime - lastShootTime;
         lastShootTime = currentTime;
-        float delta = TimeScaleStatic.inst.GetGameTime();
-        // The per-call step is capped at 0.02, so one call adds at most (12 + 1) * 0.02 = 0.26
-        // bullets at default rates.
-        delta = Mathf.Clamp(delta, 0 ,0.02f);
+        // The step is the game time since the last call, capped at 0.1 so the first call, or one
+        // after a break, adds at most (12 + 1) * 0.1 = 1.3 bullets at default rates.
+        delta = Mathf.Clamp(delta, 0 ,0.1f);
 
         //计算应射子弹数
         //2发时x  = {-8, 8}; 长/2=8
@@ -188,10 +188,11 @@ public class PlaneWeaponCom: MonoBehaviour
     {
         ///----------------------射子弹会根据射速计算应射子弹数
         ///
+        float delta = currentTime - lastShootTime;
         lastShootTime = currentTime;
-        // Capped at 0.02 so a large value cannot release a huge burst in one call.
-        float delta = TimeScaleStatic.inst.GetGameTime();
-        delta = Mathf.Clamp(delta, 0, 0.02f);
+        // Game time since the last call, capped at 0.1 so the first call, or one after a break,
+        // cannot release a huge burst.
+        delta = Mathf.Clamp(delta, 0, 0.1f);
 
         //计算应射子弹数
         //2发时x  = {-8, 8}; 长/2=8

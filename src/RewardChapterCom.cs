@@ -82,17 +82,17 @@ public class RewardChapterCom : ChapterCom
                 {
                     long number = currentCoin2 - targetCoin;
                     targetCoin = currentCoin2;
-                    // Between 0 and 5 sprites, taken from number % 6.
-                    int spriteNum = (int)(number % 6);
+                    // Between 1 and 6 sprites: number % 6, or 6 for a multiple of 6.
+                    int spriteNum = (int)((number - 1) % 6) + 1;
+                    int flown = 0;
                     RefreshPnl(GetChapterPercent());
                     CreateSprite(GamePanel.GetEffectLayerTransform().InverseTransformPoint(enemy.transform.position), spriteNum, color, () =>
                     {
                         Mgr.audioMgr.PlayGetCoin();
 
-                        // Each sprite adds number / spriteNum to the shown coin. The last step
-                        // snaps to the exact total so integer division leaves no remainder on
-                        // screen.
-                        currentCoin += number / (spriteNum);
+                        // Each sprite adds number / spriteNum to the shown coin, and the last one
+                        // also the remainder of that division, so the shown coin reaches the total.
+                        currentCoin += number / (spriteNum) + (++flown == spriteNum ? number % spriteNum : 0);
                         if (Mathf.Abs(currentCoin - currentCoin2) < 1)
                         {
                             currentCoin = currentCoin2;
@@ -175,12 +175,13 @@ public class RewardChapterCom : ChapterCom
             {
                 long number = currentCoin2 - targetCoin;
                 targetCoin = currentCoin2;
-                int spriteNum = (int)(number % 6);
+                int spriteNum = (int)((number - 1) % 6) + 1;
+                int flown = 0;
                 RefreshPnl(GetChapterPercent());
                 CreateSprite(GamePanel.GetEffectLayerTransform().InverseTransformPoint(eCom.transform.position), spriteNum, eCom.GetColor(), () =>
                 {
                     Mgr.audioMgr.PlayGetCoin();
-                    currentCoin += number / (spriteNum);
+                    currentCoin += number / (spriteNum) + (++flown == spriteNum ? number % spriteNum : 0);
                     if (Mathf.Abs(currentCoin - currentCoin2) < 1)
                     {
                         currentCoin = currentCoin2;

@@ -240,7 +240,7 @@ public class RewardChapterStartGameState : BaseState
                     EvtDispatcher.Trigger(Events.OnEnemyDead, chapter.enemies[i], false);
                 }
             }
-            else
+            else if (chapter.enemies[i].NotNull())
             {
                 // Clearing the flag lets an enemy that returns on screen be recycled again later.
                 chapter.enemies[i].SetIsOutOfScreen(false);

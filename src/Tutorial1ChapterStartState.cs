@@ -215,7 +215,7 @@ public class Tutorial1ChapterStartState: BaseState
                     EvtDispatcher.Trigger(Events.OnEnemyDead, chapter.enemies[i], false);
                 }
     		}
-    		else
+    		else if (chapter.enemies[i] != null)
     		{
                 chapter.enemies[i].SetIsOutOfScreen(false);
     		}

@@ -77,13 +77,13 @@ public class ChapterTests
         using var game = new Live(Saved(1));
         Assert.Equal(0, game.Begin().Fill("Bar1"));
         var fills = new List<float>();
-        var s = game.PlayUntil(x => { fills.Add(x.Fill("Bar1")); return x.Has("normalPlaneSkill"); });
+        game.PlayUntil(x => { fills.Add(x.Fill("Bar1")); return x.Has("normalPlaneSkill"); });
         // Each burst adds 1/15; at 15 the bar empties and the wave goes 0.5 s later.
         int top = fills.IndexOf(fills.Max());
         Assert.Equal(fills.Take(top + 1).OrderBy(f => f), fills.Take(top + 1));
         Assert.All(fills, f => Assert.True(Math.Abs(f * 15 - Math.Round(f * 15)) < 0.1, f.ToString()));
         Assert.All(fills.Skip(top + 1), f => Assert.Equal(0, f));
-        var wave = new List<Vector2> { s.Thing("normalPlaneSkill").At };
+        var wave = new List<Vector2>();   // the next look is of the frame the wave was first seen in
         game.PlayUntil(x => { if (x.Thing("normalPlaneSkill") is Thing w) wave.Add(w.At); else return true; Assert.Equal(0, x.Fill("Bar1")); return false; });
         Assert.Contains("bugL", game.Log.ToString());
         Assert.True(wave.Count >= 2 && Vector2.Distance(wave[0], wave[^1]) > 150 * (wave.Count - 1));   // 900/s
@@ -351,6 +351,40 @@ public class ChapterPlayRuleTests : InProcessGame
         for (int i = 0; i < 120 && back == null; i++, EngineHost.Step())
             back = chapter.enemies.FirstOrDefault(e => e.GetHP() == 5 && e.GetMaxHP() == 7);
         Assert.True(back != null && back.GetColor() == other && GamePanel.IsOutOfScreen(back.transform.localPosition));
+    }
+
+    [Fact]
+    public void EveryCoinOfAKillReachesTheCounter()
+    {
+        Boot();
+        plane.BuffInvincible(-1);
+        ((GameInfoPanel)chapter.pnl).OnPress();
+        EngineHost.SetMouse(new Vector2(360, 640), true);
+        plane.SetWeaponEnable(false);   // only the kills below pay
+        chapter.destroyedHP = chapter.maxEnemyHP;
+        float hpPerCoin = chapter.maxEnemyHP / chapter.GetChapterCoin();
+        chapter.destroyedHP = 0;
+        // 12 coins fly as 6 sprites of 2; 11 as 5 sprites, the last one carrying the odd coin.
+        foreach (var coins in new[] { 12, 11 })
+            EvtDispatcher.Trigger(Events.OnEnemyDead, chapter.AddEnemy(1, new Vector3(0, 300, 0), true, false, eColor.Red, 1, coins * hpPerCoin), true);
+        Assert.Equal(23, chapter.GetChapterCoin());
+        EngineHost.Run(3);
+        Assert.Equal("23", ((GameInfoPanel)chapter.pnl).m_panel.CoinTxt.text);
+    }
+
+    [Fact]
+    public void ThePlaneFiresItsBulletsPerSecond()
+    {
+        Boot();
+        plane.BuffInvincible(-1);
+        ((GameInfoPanel)chapter.pnl).OnPress();
+        EngineHost.SetMouse(new Vector2(360, 640), true);
+        chapter.AddEnemy(1, new Vector3(0, 200, 0), true, false, plane.GetColor(), 10000, 10000);
+        EngineHost.Run(0.5f);
+        int shots = 0;
+        EvtDispatcher.AddListener(Events.OnCreateBullet, a => shots++);
+        EngineHost.Run(2);
+        Assert.InRange(shots, 28, 32);   // level 1: 14 + 1 a second
     }
 }
 

@@ -74,8 +74,8 @@ public class ChapterTypeTests
     [Fact]
     public void Boss1SpinnerFallsBallByBallToAWin()
     {
-        var dir = Saved(9, 9, 1000);
-        var s = Play(dir, "NormalModeBtn", 10, "click PassBtn", "wait 3");
+        var dir = Saved(39, 9, 2);   // Boss1 again, tough enough to patrol both ways before it falls
+        var s = Play(dir, "NormalModeBtn", 16, "click PassBtn", "wait 3");
         Assert.Contains("[image] MiddleRoot/WarnningContainer", s[1]);
         Assert.Contains("[audio] boss", s[1]);
         Assert.DoesNotContain("boss1", s[1]);
@@ -92,7 +92,7 @@ public class ChapterTypeTests
         Assert.DoesNotContain("boss1(Clone)", s[won]);
         var reward = Ints(s[won], @"PassBtn/RewardNumTxt: (\d+)")[0];
         var p = HostRun.Player(dir);
-        Assert.Equal((10, (long)reward), (p.currentChapterId, p.coin));
+        Assert.Equal((40, (long)reward), (p.currentChapterId, p.coin));
     }
 
     [Fact]
@@ -148,6 +148,7 @@ public class ChapterTypeTests
         Assert.InRange(left.Last(), 0f, 2f);
         Assert.Contains("Level Complete!", s[end]);
         var reward = Ints(s[end], @"PassBtn/RewardNumTxt: (\d+)")[0];
+        Assert.InRange(coins.Last(), reward * 4 / 5, reward);   // each kill's coins reach the counter, but the last second's in flight
         var p = HostRun.Player(dir);
         Assert.Equal((15, (long)reward), (p.currentChapterId, p.coin));
     }
@@ -175,7 +176,7 @@ public class ChapterTypeTests
     public void EndlessBestNotBeatenShowsScoreOnlyAndPaysNothing()
     {
         var dir = Saved(10, 0, 2, 100);
-        var s = Play(dir, "EndlessModeBtn", 7, "click PassBtn", "wait 2", "show");
+        var s = Play(dir, "EndlessModeBtn", 13, "click PassBtn", "wait 2", "show");
         var end = s.First(x => x.Contains("[panel] EndlessChapterEndPanel"));
         Assert.DoesNotContain("CanGetCoinGroup", end);
         Assert.Contains("HighestScoreText: 100", end);
@@ -256,6 +257,7 @@ public class ChapterTypeRuleTests : InProcessGame
     public void EndlessSpawnsOnTheIntervalUpToTheCapWithChestsByGap()
     {
         var c = Start(10);
+        c.planeCom.SetWeaponEnable(false);   // only the kills below free a place
         var star = GameObject.Find("StarBg").transform;
         Assert.Equal(0f, star.localPosition.x);
         EngineHost.SetMouse(centre + new Vector2(120, 0), true);

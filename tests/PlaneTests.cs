@@ -7,7 +7,8 @@ using Xunit;
 /// <summary>
 /// Jobs C6.2–C6.10: each plane, the current one in the save, flies in normal chapter 1 (here a Yellow wave, then a Blue
 /// one 4 s later), takes the Yellow zone's colour, charges its skill bar by firing at Yellow enemies, fires its skill,
-/// and the skill kills (the host logs each kill with its eHitComType). Fire-rate level 20 fills the bar in the first wave.
+/// and the skill kills (the host logs each kill with its eHitComType). Fire-rate level 20 fills the bar in the first wave;
+/// Thunder, Invincible and Retinue, whose skill must reach the Blue wave, fire at level 12 so the Yellow wave lasts till then.
 /// </summary>
 public class PlaneTests
 {
@@ -16,7 +17,7 @@ public class PlaneTests
 
     [Theory]
     // Thunder: the plane is never Blue, so a Blue enemy shot dead is the skill's all-colour burst (bullet2).
-    [InlineData(1, "BulletLayer/bullet2/Skins/All", "Blue by Bullet")]
+    [InlineData(1, "BulletLayer/bullet2/Skins/All", "Blue by Bullet", 12)]
     [InlineData(2, "BulletLayer/wheel(Clone)/Wheel", "by Wheel")]
     [InlineData(3, "BulletLayer/bomb(Clone)", "by Explode")]
     [InlineData(4, "blade(Clone)/Rig/Blade1", "by Blade")]
@@ -24,19 +25,19 @@ public class PlaneTests
     // BlackHole: its bomb flies, then the hole kills.
     [InlineData(6, "BulletLayer/bomb(Clone)", "by BlackHole")]
     // Invincible: shield and all-colour fire, so the Yellow plane shoots Blue enemies.
-    [InlineData(7, "plane_invincible(Clone)/protection(Clone)", "Blue by Bullet")]
+    [InlineData(7, "plane_invincible(Clone)/protection(Clone)", "Blue by Bullet", 12)]
     // Retinue: the drones fire all-colour bullets (bullet3) at the Blue wave the Yellow plane cannot shoot.
-    [InlineData(8, "BulletLayer/bullet3", "Blue by Bullet")]
+    [InlineData(8, "BulletLayer/bullet3", "Blue by Bullet", 12)]
     // White: the escort fighter fires the light wave.
     [InlineData(9, "BulletLayer/normalPlaneSkill(Clone)", "by LightWave")]
-    public void PlaneChargesFiresAndKillsWithItsSkill(int planeId, string fired, string kill)
+    public void PlaneChargesFiresAndKillsWithItsSkill(int planeId, string fired, string kill, int fireLv = 20)
     {
         var dir = HostRun.Saved(player =>
         {
             player.currentPlaneId = planeId;
             player.unlockedPlanes.Add(planeId);
             player.currentChapterId = 1;
-            player.bulletPerSecLv = 20;
+            player.bulletPerSecLv = fireLv;
             player.skillLv = 10;
         }, HostRun.SignedInToday);
 
