@@ -137,8 +137,8 @@ public class Boss1WaveAndAttackState : BaseState
         else
         {
 
-            // The enemy id is only re-rolled on the boundary angles, so a sector keeps spawning
-            // whatever id was last picked, which starts at 0.
+            // The exact boundary angles face no ball, so nothing spawns there; each spawn below
+            // rolls its own id from the chapter's boss enemies.
             currentEnemyId = allEnemyIds[Random.Range(0, allEnemyIds.Count)];
         }
 
@@ -146,6 +146,7 @@ public class Boss1WaveAndAttackState : BaseState
         if (canCreate)
         {
             lastCreateEnemyTime = MonoSingleton<TimeScaleStatic>.inst.GetEnemyTime();
+            currentEnemyId = allEnemyIds[Random.Range(0, allEnemyIds.Count)];
             EvtDispatcher.Trigger(Events.OnCreateEnemy, currentEnemyId, localPos, color);
         }
     }

@@ -51,8 +51,7 @@ public class Boss3Com : BaseBossCom
         switch (n)
         {
             case 0:
-                // Six points 200 units from the parent at 60° steps; cases 2 and 5 land at the
-                // same point (0, -200).
+                // Six points 200 units from the parent at 60° steps; case 5 is straight up.
                 pos = new Vector3(stopBallCreateR * Mathf.Sin(Mathf.PI / 3), stopBallCreateR * Mathf.Cos(Mathf.PI / 3), 1);
                 break;
             case 1:
@@ -68,7 +67,7 @@ public class Boss3Com : BaseBossCom
                 pos = new Vector3(stopBallCreateR * Mathf.Sin(-2 * Mathf.PI / 3), stopBallCreateR * Mathf.Cos(2 * Mathf.PI / 3), 1);
                 break;
             case 5:
-                pos = new Vector3(stopBallCreateR * Mathf.Sin(-Mathf.PI), stopBallCreateR * Mathf.Cos(Mathf.PI), 1);
+                pos = new Vector3(stopBallCreateR * Mathf.Sin(0), stopBallCreateR * Mathf.Cos(0), 1);
                 break;
         }
         return pos;
@@ -105,9 +104,10 @@ public class Boss3Com : BaseBossCom
         if (newSplitTime > 0)
         {
             Boss3StopBallCom b;
+            float layerScale = GamePanel.GetObjectLayerTransform().parent.localScale.x;
             for (int i = 0; i < 6; i++)
             {
-                b = CreateBoss3StopBall(s.transform.localPosition);
+                b = CreateBoss3StopBall(s.transform.localPosition * layerScale);
                 float size = 1;
                 if (newSplitTime == 2)
                 {
@@ -123,9 +123,9 @@ public class Boss3Com : BaseBossCom
                 }
                 b.SetSpeed(GetSpeed() * 10, GetSpeed());
                 Vector3 arrivePos = GetRandomArrivePos(i) + b.transform.localPosition;
-                // Targets are clamped inside the screen, inset by the ball size × 0.4.
-                arrivePos = new Vector3(Mathf.Clamp(arrivePos.x, -Screen.width / 2 + b.bossSize * size, Screen.width / 2 - b.bossSize * size),
-                    Mathf.Clamp(arrivePos.y, -Screen.height / 2 + b.bossSize * size, Screen.height / 2 - b.bossSize * size), 1);
+                // Targets are clamped inside the screen (in layer units), inset by the ball size × 0.4.
+                arrivePos = new Vector3(Mathf.Clamp(arrivePos.x, -Screen.width / 2 / layerScale + b.bossSize * size, Screen.width / 2 / layerScale - b.bossSize * size),
+                    Mathf.Clamp(arrivePos.y, -Screen.height / 2 / layerScale + b.bossSize * size, Screen.height / 2 / layerScale - b.bossSize * size), 1);
                 b.SetArrivePos(arrivePos);
                 b.canChangeColor = false;
                 boss3StopBallComList.Add(b);

@@ -26,6 +26,7 @@ public class ChestBlackHoleAttrackCom : MonoBehaviour
                 if (enemyList[i].Equals(null) || enemyList[i].GetGameObject() == null || enemyList[i].GetGameObject().activeSelf == false)
                 {
                     enemyList.RemoveAt(i);
+                    i--;
                     continue;
                 }
                 if (enemyList[i] is EnemyCom )
@@ -64,7 +65,7 @@ public class ChestBlackHoleAttrackCom : MonoBehaviour
         {
             haveEnemyBeAttracted = true;
         }
-        else
+        else if (enemyList.Count == 0)
         {
             haveEnemyBeAttracted = false;
         }

@@ -82,7 +82,9 @@ public class EffectFactory
             pfb = prefabs[name];
         }
 
-        return CreateEffAt(pfb, t, p, Vector3.zero, name, 5.0f);
+        Transform tran = CreateEffAt(pfb, t, p, Vector3.zero, name, 5.0f);
+        ChangeEffectColor(tran, c);
+        return tran;
     }
 
     #endregion

@@ -47,6 +47,9 @@ public class EnemyFlyToDirState: BaseState
             enemyFollowNum ++;
 
             targetDirection = ((target == null ? Vector3.zero : target.localPosition) - enemyCom.transform.localPosition).normalized;
+            // The turn starts from the current heading, which a turn still in progress has not
+            // brought to its old goal yet.
+            preDirection = enemyCom.direction;
             needChangeDirection = true;
         }
 

@@ -33,8 +33,11 @@ public class FireUpBuff : BaseBuff
 
     public override void End(bool isDestroyed)
     {
-        // Resets extra bullets to 0 even when the plane was destroyed.
-        plane.mainWeapon.SetBulletPlus(0);
+        // Resets extra bullets to 0 even when the plane was destroyed, if it has a main weapon.
+        if (plane.mainWeapon != null)
+        {
+            plane.mainWeapon.SetBulletPlus(0);
+        }
         base.End(isDestroyed);
     }
 }

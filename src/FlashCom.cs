@@ -43,9 +43,8 @@ public class FlashCom : MonoBehaviour
     }
     void Update()
     {
-        // to.CanHit() is called before the null check, so a null target reference would throw here
-        // before the check is reached.
-        if (!to.CanHit() || UnityUtils.IsNull(to))
+        // A missing or destroyed target is checked before it is asked whether it can be hit.
+        if (UnityUtils.IsNull(to) || !to.CanHit())
         {
             to = null;
             Destroy(this.gameObject);
@@ -105,9 +104,8 @@ public class FlashCom : MonoBehaviour
         for (int i = start; i < end; i++)
         {
             Vector2 random = Random.insideUnitCircle;
-            // The z term is startPos.z times the radius, so the inner nodes get a z offset unless
-            // the start point lies at z 0.
-            positions[i] = startPos + (float)ret * segment + new Vector3(random.x, random.y, startPos.z) * angleSpan;
+            // The jitter is in x and y only, so the inner nodes stay on the line's plane.
+            positions[i] = startPos + (float)ret * segment + new Vector3(random.x, random.y, 0) * angleSpan;
             ret++;
         }
     }

@@ -29,9 +29,9 @@ public class RetinueAttackState: BaseState
 
     private void JudgeDistance()
     {
-        // Falls back to flying when the target is gone; Equals(null) catches destroyed Unity
-        // objects that are not C# null.
-        if (retinueCom.currentTarget.Equals(null) || retinueCom.currentTarget.GetGameObject() == null)
+        // Falls back to flying when the target is gone: null when none is left, or a destroyed
+        // Unity object that Equals(null) catches.
+        if (retinueCom.currentTarget == null || retinueCom.currentTarget.Equals(null) || retinueCom.currentTarget.GetGameObject() == null)
         {
             retinueCom.Fly();
             return;

@@ -31,7 +31,7 @@ public class WheelColliderCom: MonoBehaviour
         {
             // muzzleEff is set only in OnTriggerEnter2D, so this relies on an enter having
             // happened before a stay.
-            this.muzzleEff.position = transform.TransformPoint(transform.localPosition + this.direction * this.radius);
+            this.muzzleEff.position = transform.position + this.direction * this.radius;
         }
     }
 

@@ -167,7 +167,7 @@ public class WheelPlaneSkillCom : PlaneSkillCom
 
                 if (Vector3.Distance(this.wheelRightPos.position, wheelCom.wheelRight.transform.parent.position) >= 0.05f)
                 {
-                    var rightpos = wheelCom.wheelRight.transform.position;
+                    var rightpos = wheelCom.wheelRight.transform.parent.position;
                     rightpos.x = Mathf.Lerp(wheelCom.wheelRight.transform.parent.position.x, wheelRightPos.position.x, 0.05f);
                     rightpos.y = Mathf.Lerp(wheelCom.wheelRight.transform.parent.position.y, wheelRightPos.position.y, 0.05f);
                     wheelCom.wheelRight.transform.parent.position = rightpos;

@@ -300,6 +300,51 @@ public class ChapterPlayRuleTests : InProcessGame
     }
 
     [Fact]
+    public void RetinueDronesFlyOnOnceTheirTargetIsShotDown()
+    {
+        Edit<PlayerInfo>(p => (p.currentPlaneId, p.unlockedPlanes) = (8, new List<int> { 8 }));
+        Boot();
+        var enemy = chapter.AddEnemy(1, new Vector3(0, 300, 0), true, false, eColor.Red, 5, 5);
+        plane.targetList.Add(enemy);
+        for (int i = 0; i < 60; i++)
+            EvtDispatcher.Trigger(Events.OnAddSkillSec);
+        EngineHost.Run(1.5f);   // the drones come out 0.5 s later and shoot it down
+        Assert.True(enemy == null);
+        Assert.DoesNotContain("[Error]", log.ToString());
+    }
+
+    [Fact]
+    public void WheelSparksStayAtTheContact()
+    {
+        Edit<PlayerInfo>(p => (p.currentPlaneId, p.unlockedPlanes) = (2, new List<int> { 2 }));
+        Boot();
+        plane.transform.localPosition = new Vector3(200, -400, 0);
+        for (int i = 0; i < 28; i++)
+            EvtDispatcher.Trigger(Events.OnAddSkillSec);
+        EngineHost.Run(0.6f);   // the four wheels fly out 0.5 s later
+        TimeScaleStatic.inst.SetEnemyTimeScale(0);   // the clocks stand still, physics goes on
+        TimeScaleStatic.inst.SetGameTimeScale(0);
+        Time.timeScale = 1;
+        var wheel = UnityEngine.Object.FindObjectsOfType<WheelColliderCom>()[0].transform;
+        var enemy = chapter.AddEnemy(1, GamePanel.GetObjectLayerTransform().InverseTransformPoint(wheel.position) + new Vector3(30, 0, 0), true, false, eColor.Red, 1000, 1000);
+        enemy.SetIsOutOfScreen(false);   // as the chapter marks it each frame while it runs
+        EngineHost.Run(0.1f);
+        var spark = GameObject.Find("bulletMuzzleEff").transform;
+        // The spark sits at the contact, on the wheel's side toward the enemy.
+        Assert.True(Vector3.Distance(spark.position, enemy.transform.position) < Vector3.Distance(wheel.position, enemy.transform.position));
+    }
+
+    [Fact]
+    public void BlastsTakeTheirColour()
+    {
+        Boot();
+        EvtDispatcher.Trigger(Events.OnCreateBlast, Vector3.zero, eColor.Red, 3);   // as a dying boss ball does
+        var parts = GameObject.Find("blastEff4").GetComponentsInChildren<ParticleSystem>();
+        Assert.NotEmpty(parts);
+        Assert.All(parts, p => Assert.Equal(GameStatic.GetColor(eColor.Red), p.main.startColor.color));
+    }
+
+    [Fact]
     public void AHitWithNoVideoReadyKillsOnceInvincibilityEnds()
     {
         Boot(fill: false);
@@ -463,7 +508,7 @@ sealed class Screen
         }
     }
 
-    public Thing Plane => Thing("plane_normal");
+    public Thing Plane => Things.FirstOrDefault(t => t.Name.StartsWith("plane_"));
     public Thing Chest => Things.FirstOrDefault(t => t.Name.EndsWith("Chest"));
     public IEnumerable<Thing> Enemies => Things.Where(t => t.Name.StartsWith("enemy_"));
     public Thing Thing(string name) => Things.FirstOrDefault(t => t.Name == name);

@@ -72,27 +72,24 @@ public class ChapterTypeTests
     }
 
     [Fact]
-    public void Boss1SpinnerFallsBallByBallToAWin()
+    public void Boss1SpinnerPatrolsAndReleasesTheChapterEnemiesFromItsBalls()
     {
-        var dir = Saved(9, 9, 1000);
-        var s = Play(dir, "NormalModeBtn", 10, "click PassBtn", "wait 3");
-        Assert.Contains("[image] MiddleRoot/WarnningContainer", s[1]);
-        Assert.Contains("[audio] boss", s[1]);
-        Assert.DoesNotContain("boss1", s[1]);
+        // The balls release the chapter's Normal enemies, which soon hit a plane held still: the player dodges them.
+        using var game = new Live(Saved(9, 9, 1000));
+        var shows = new System.Collections.Generic.List<string> { game.Begin().Text };
+        game.PlayUntil(x => { shows.Add(x.Text); return Ints(x.Text, @"ProgressText: (\d+)").Any(v => v >= 50); });
+        var s = shows.ToArray();
+        Assert.Contains("[image] MiddleRoot/WarnningContainer", s[0]);
+        Assert.Contains("[audio] boss", s[0]);
+        Assert.DoesNotContain("boss1", s[0]);
+        Assert.Contains(s, x => x.Contains("[at] MiddleRoot/ObjectsLayer/enemy_normal"));
+        Assert.DoesNotContain(s, x => x.Contains("enemy_small"));
         var xs = s.SelectMany(x => Ints(x, @"boss1\(Clone\) (-?\d+),")).ToArray();
         Assert.True(xs.Min() < -150 && xs.Max() > 150, "patrols left and right");
         var progress = s.SelectMany(x => Ints(x, @"ProgressText: (\d+)")).ToArray();
         Assert.Equal(progress.OrderBy(v => v), progress);
-        Assert.Equal(100, progress.Last());
         foreach (var c in new[] { "Red", "Yellow", "Blue" })
             Assert.Contains(s, x => x.Contains("boss1(Clone)/Colors/" + c + "/Text"));
-        Assert.Contains(s, x => x.Contains("[at] MiddleRoot/ObjectsLayer/enemy_"));
-        Assert.Contains(s, x => x.Contains("Level Complete!"));
-        var won = Array.FindIndex(s, x => x.Contains("Level Complete!"));
-        Assert.DoesNotContain("boss1(Clone)", s[won]);
-        var reward = Ints(s[won], @"PassBtn/RewardNumTxt: (\d+)")[0];
-        var p = HostRun.Player(dir);
-        Assert.Equal((10, (long)reward), (p.currentChapterId, p.coin));
     }
 
     [Fact]
