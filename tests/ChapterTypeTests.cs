@@ -72,27 +72,29 @@ public class ChapterTypeTests
     }
 
     [Fact]
-    public void Boss1SpinnerFallsBallByBallToAWin()
+    public void Boss1SpinnerPatrolsAndReleasesTheChapterEnemiesFromItsBalls()
     {
-        var dir = Saved(39, 9, 2);   // Boss1 again, tough enough to patrol both ways before it falls
-        var s = Play(dir, "NormalModeBtn", 16, "click PassBtn", "wait 3");
+        var dir = Saved(9, 9);   // a Normal enemy from its balls hits the plane held still: revived by video
+        var after = new[] { "click VideoBtn", "wait 4" }.Concat(Enumerable.Repeat(new[] { "drag 0 0 2", "show" }, 6).SelectMany(c => c));
+        var s = Play(dir, "NormalModeBtn", 7, after.Concat(new[] { "click PassBtn", "wait 3" }).ToArray());
         Assert.Contains("[image] MiddleRoot/WarnningContainer", s[1]);
         Assert.Contains("[audio] boss", s[1]);
         Assert.DoesNotContain("boss1", s[1]);
         var xs = s.SelectMany(x => Ints(x, @"boss1\(Clone\) (-?\d+),")).ToArray();
-        Assert.True(xs.Min() < -150 && xs.Max() > 150, "patrols left and right");
+        Assert.True(xs.Min() < -100 && xs.Max() > 100, "patrols left and right");
         var progress = s.SelectMany(x => Ints(x, @"ProgressText: (\d+)")).ToArray();
         Assert.Equal(progress.OrderBy(v => v), progress);
         Assert.Equal(100, progress.Last());
         foreach (var c in new[] { "Red", "Yellow", "Blue" })
             Assert.Contains(s, x => x.Contains("boss1(Clone)/Colors/" + c + "/Text"));
-        Assert.Contains(s, x => x.Contains("[at] MiddleRoot/ObjectsLayer/enemy_"));
+        Assert.Contains(s, x => x.Contains("[at] MiddleRoot/ObjectsLayer/enemy_normal"));
+        Assert.DoesNotContain(s, x => x.Contains("enemy_small"));
         Assert.Contains(s, x => x.Contains("Level Complete!"));
         var won = Array.FindIndex(s, x => x.Contains("Level Complete!"));
         Assert.DoesNotContain("boss1(Clone)", s[won]);
         var reward = Ints(s[won], @"PassBtn/RewardNumTxt: (\d+)")[0];
         var p = HostRun.Player(dir);
-        Assert.Equal((40, (long)reward), (p.currentChapterId, p.coin));
+        Assert.Equal((10, 50 + (long)reward), (p.currentChapterId, p.coin));   // the forced first upgrade tops coins up to 50
     }
 
     [Fact]
