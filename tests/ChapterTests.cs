@@ -377,6 +377,7 @@ public class ChapterPlayRuleTests : InProcessGame
     public void BulletsHurtTheirColourAndBounceOffOthers()
     {
         Boot();
+        plane.SetWeaponEnable(false);   // only the bullets below
         var enemy = chapter.AddEnemy(1, new Vector3(0, 300, 0), true, false, eColor.Red, 5, 5);
         EngineHost.Run(0.2f);   // on screen and past its 0.1 s spawn shield
         foreach (var (c, hp, bounced) in new[] { (eColor.Blue, 5f, true), (eColor.Red, 3f, false) })
