@@ -72,16 +72,16 @@ public class ChapterTypeTests
     }
 
     [Fact]
-    public void Boss1SpinnerPatrolsAndReleasesTheChapterEnemiesFromItsBalls()
+    public void Boss1SpinnerFallsBallByBallToAWin()
     {
         var dir = Saved(9, 9);   // a Normal enemy from its balls hits the plane held still: revived by video
-        var after = new[] { "click VideoBtn", "wait 4" }.Concat(Enumerable.Repeat(new[] { "drag 0 0 2", "show" }, 6).SelectMany(c => c));
+        var after = new[] { "wait 2", "click VideoBtn", "wait 4" }.Concat(Enumerable.Repeat(new[] { "drag 0 0 2", "show" }, 6).SelectMany(c => c));
         var s = Play(dir, "NormalModeBtn", 7, after.Concat(new[] { "click PassBtn", "wait 3" }).ToArray());
         Assert.Contains("[image] MiddleRoot/WarnningContainer", s[1]);
         Assert.Contains("[audio] boss", s[1]);
         Assert.DoesNotContain("boss1", s[1]);
         var xs = s.SelectMany(x => Ints(x, @"boss1\(Clone\) (-?\d+),")).ToArray();
-        Assert.True(xs.Min() < -100 && xs.Max() > 100, "patrols left and right");
+        Assert.True(xs.Min() < -150 && xs.Max() > 150, "patrols left and right");
         var progress = s.SelectMany(x => Ints(x, @"ProgressText: (\d+)")).ToArray();
         Assert.Equal(progress.OrderBy(v => v), progress);
         Assert.Equal(100, progress.Last());
