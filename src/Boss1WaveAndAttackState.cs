@@ -99,7 +99,7 @@ public class Boss1WaveAndAttackState : BaseState
         eColor color = eColor.All;
 
         // Rotation is split into three 120-degree sectors, one per ball; the exact boundaries 0,
-        // 120 and 240 fall through to the last branch.
+        // 120 and 240 face no ball and spawn nothing.
         if (rot > 240 && rot < 360)
         {
 
@@ -134,15 +134,9 @@ public class Boss1WaveAndAttackState : BaseState
                 color = eColor.Blue;
             }
         }
-        else
-        {
-
-            // The exact boundary angles face no ball, so nothing spawns there; each spawn below
-            // rolls its own id from the chapter's boss enemies.
-            currentEnemyId = allEnemyIds[Random.Range(0, allEnemyIds.Count)];
-        }
 
         // Spawns are throttled to one every 0.75 seconds of enemy time across all three balls.
+        // Each spawn rolls its own id from the chapter's boss enemies.
         if (canCreate)
         {
             lastCreateEnemyTime = MonoSingleton<TimeScaleStatic>.inst.GetEnemyTime();
