@@ -11,9 +11,9 @@ namespace DG.Tweening
     /// </summary>
     public class DOTweenAnimation : MonoBehaviour
     {
-        public enum AnimType { LocalRotate = 3, Scale = 4, Fade = 6, PunchScale = 7 }
+        public enum AnimationType { LocalRotate = 3, Scale = 4, Fade = 6, PunchScale = 7 }
 
-        public AnimType animationType;
+        public AnimationType animationType;
         public Vector3 endValueV3;
         public float endValueFloat;
         public float duration = 1;
@@ -78,7 +78,7 @@ namespace DG.Tweening
                         g.color = startColor;
                     }
                 }
-                else if (animationType == AnimType.LocalRotate)
+                else if (animationType == AnimationType.LocalRotate)
                 {
                     transform.localEulerAngles = startV3;
                 }
@@ -114,7 +114,7 @@ namespace DG.Tweening
 
         bool IsColor
         {
-            get { return animationType == AnimType.Fade; }
+            get { return animationType == AnimationType.Fade; }
         }
 
         /// <summary>A live tween of this component (a copied reference from a cloned original doesn't count).</summary>
@@ -136,21 +136,21 @@ namespace DG.Tweening
             {
                 haveStart = true;
                 startColor = g != null ? g.color : Color.white;
-                startV3 = animationType == AnimType.LocalRotate ? t.localEulerAngles : t.localScale;
+                startV3 = animationType == AnimationType.LocalRotate ? t.localEulerAngles : t.localScale;
             }
             Tweener tw = null;
             switch (animationType)
             {
-                case AnimType.LocalRotate:
+                case AnimationType.LocalRotate:
                     tw = t.DOLocalRotate(endValueV3, duration, RotateMode.FastBeyond360);
                     break;
-                case AnimType.Scale:
+                case AnimationType.Scale:
                     tw = t.DOScale(endValueV3, duration);
                     break;
-                case AnimType.Fade:
+                case AnimationType.Fade:
                     tw = g == null ? null : DOTweenModuleUI.Col(g, new Color(0, 0, 0, endValueFloat), duration, true);
                     break;
-                case AnimType.PunchScale:
+                case AnimationType.PunchScale:
                     tw = t.DOPunchScale(endValueV3, duration);
                     break;
             }
@@ -158,7 +158,7 @@ namespace DG.Tweening
             {
                 return;
             }
-            if (animationType != AnimType.PunchScale)
+            if (animationType != AnimationType.PunchScale)
             {
                 tw.SetEase(easeType);
             }

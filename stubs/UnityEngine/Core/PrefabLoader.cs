@@ -1,6 +1,6 @@
 // Stand-in for Unity's prefab assets: builds a dormant GameObject tree from a prefab text file (engine stand-in run headless by host/).
 //
-// Prefab text format (from the shared contract):
+// Prefab text format:
 // One file per prefab: `Assets/Resources/<folder>/<name>.prefab`. Lines:
 //   # comment (whole line)
 //   Name [key=value ...]              <- an object. Indent 2 spaces per level: the first line (indent 0) is the root; a line indented
