@@ -10,19 +10,19 @@ public class AdjustHandler : BaseAnalytics
     private Action<eInstallRef,string> installCallback;
     public override void InitAnalytics (string appId,string channelId,Action<eInstallRef,string> installCb) {
     }
-    public override void Event(string s1){
-       Debug.Log ("[Adjust] " + s1);
+    public override void Event(string evt){
+       Debug.Log ("[Adjust] " + evt);
     }
 
-	public override void Event(string s1, string s2)
+	public override void Event(string evt, string value)
 	{
-		Debug.Log ("[Adjust] " + s1 + " " + s2);
+		Debug.Log ("[Adjust] " + evt + " " + value);
 	}
     /// <summary>
     /// Maps known game event names to tracking tokens. Any other name is returned unchanged.
     /// </summary>
-    public override string GetEvtName (string s1) {
-        switch (s1) {
+    public override string GetEvtName (string evt) {
+        switch (evt) {
             case "SecondDayOpen":
                 return "kkt7gz";
             case "SevenDayOpen":
@@ -35,6 +35,6 @@ public class AdjustHandler : BaseAnalytics
                 return "fg0duf";
 
         }
-        return s1;
+        return evt;
     }
 }

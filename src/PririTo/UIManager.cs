@@ -57,8 +57,8 @@ namespace PririTo {
         public bool IsInited() {
             return  this.assetMgr.IsInited() &&
                     this.uiRoot != null && 
-                    this.root.GetComponent<RectTransform>().sizeDelta.x == 720f &&
-                    this.root.GetComponent<RectTransform>().sizeDelta.y == 1280f;
+                    this.root.GetComponent<RectTransform>().sizeDelta.x == Const.APP_WIDTH &&
+                    this.root.GetComponent<RectTransform>().sizeDelta.y == Const.APP_HEIGHT;
         }
 
         public bool CanSkip() {
@@ -97,7 +97,7 @@ namespace PririTo {
             c.planeDistance = 100;
             c.sortingOrder = 0;
             r.layer = LayerMask.NameToLayer("UI");
-            c.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(720f, 1280f);
+            c.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(Const.APP_WIDTH, Const.APP_HEIGHT);
 
             return c;
         }
@@ -125,7 +125,7 @@ namespace PririTo {
         private void CreateCanvasScaler(GameObject root) {
             CanvasScaler cs = root.AddComponent<CanvasScaler>();
             cs.uiScaleMode = CanvasScaler.ScaleMode.ScaleWithScreenSize;
-            cs.referenceResolution = new Vector2(720f, 1280f);
+            cs.referenceResolution = new Vector2(Const.APP_WIDTH, Const.APP_HEIGHT);
             // A match value of 0 scales by width only. On a 1080-wide screen the scale is 1080 /
             // 720 = 1.5, whatever the height.
             cs.matchWidthOrHeight = 0f;
@@ -156,7 +156,7 @@ namespace PririTo {
 
         private void CreateEventSystem(GameObject r) {
             GameObject eventSystem = new GameObject("EventSystem");
-            EventSystem comES = eventSystem.AddComponent<EventSystem>();
+            eventSystem.AddComponent<EventSystem>();
             eventSystem.AddComponent<StandaloneInputModule>();
             eventSystem.transform.SetParent(r.transform);
         }
@@ -278,18 +278,18 @@ namespace PririTo {
         public UILuaPanel AddLuaPanel(string name) {
             GameObject tempGO = Add(name);
             
-            UILuaPanel recDataPopup = new UILuaPanel();
-            recDataPopup.m_go = tempGO;
-            recDataPopup.Init();
-            recDataPopup.name = name;
-            this.m_currentUI.Add(recDataPopup);
-            int wantSortLayer = recDataPopup.GetCurrentSortLayer();
-            if (recDataPopup.GetCurrentSortLayer() == -1) {
+            UILuaPanel luaPanel = new UILuaPanel();
+            luaPanel.m_go = tempGO;
+            luaPanel.Init();
+            luaPanel.name = name;
+            this.m_currentUI.Add(luaPanel);
+            int wantSortLayer = luaPanel.GetCurrentSortLayer();
+            if (luaPanel.GetCurrentSortLayer() == -1) {
                 wantSortLayer = currentUILayer += 2;
             }
             AddCanvas(tempGO, wantSortLayer);
-            recDataPopup.SetCurrentSortLayer(wantSortLayer);
-            return recDataPopup;
+            luaPanel.SetCurrentSortLayer(wantSortLayer);
+            return luaPanel;
         }
 
         public GameObject Add(string name) {
@@ -382,8 +382,7 @@ namespace PririTo {
             // Walks backwards because Close removes entries from the list. System panels are only
             // hidden and stay listed.
             for (int i = this.m_currentUI.Count - 1; i > -1; i--) {
-                var ui = this.m_currentUI[i];
-                this.Close(ui);
+                this.Close(this.m_currentUI[i]);
             }
         }
     }
