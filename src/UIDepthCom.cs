@@ -28,9 +28,7 @@ public class UIDepthCom : MonoBehaviour
         }
         else
         {
-            Renderer[] tRenderer = GetComponentsInChildren<Renderer>();
-
-            foreach (Renderer tr in tRenderer)
+            foreach (Renderer tr in GetComponentsInChildren<Renderer>())
             {
                 tr.sortingOrder = order;
             }

@@ -240,8 +240,7 @@ namespace PririTo
         {
             audioVol = v;
             // Applies to every AudioSource in the scene, not just the ones this manager created.
-            AudioSource[] ass = GameObject.FindObjectsOfType<AudioSource>();
-            foreach (AudioSource a in ass)
+            foreach (AudioSource a in GameObject.FindObjectsOfType<AudioSource>())
             {
                 a.volume = audioVol;
             }

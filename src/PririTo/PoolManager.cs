@@ -23,8 +23,7 @@ namespace PririTo
         {
             if (!HasPool(name))
             {
-                GameObjectPool tempPool = new GameObjectPool(name, prefab, max);
-                pools.Add(tempPool);
+                pools.Add(new GameObjectPool(name, prefab, max));
             }
             else
             {

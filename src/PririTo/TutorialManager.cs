@@ -62,8 +62,7 @@ namespace PririTo {
         }
 
         private void OnTutorial (object[] args) {
-            int tid = (int) args[0];
-            StartTutorial (tid);
+            StartTutorial ((int) args[0]);
         }
 
         private void OnTutorialFinish (object[] args) {

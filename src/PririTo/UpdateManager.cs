@@ -117,8 +117,7 @@ namespace PririTo {
                             }
 
                             if(createNew) {
-                                UpdateFile f = new UpdateFile(this.loadMgr, file, web);
-                                files.Add(f);
+                                files.Add(new UpdateFile(this.loadMgr, file, web));
                             }
                         }
                     }
