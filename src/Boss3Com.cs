@@ -90,7 +90,7 @@ public class Boss3Com : BaseBossCom
         {
             c = 2;
         }
-        return (eColor)(eColor.Red + c);
+        return eColor.Red + c;
     }
 
 

@@ -213,7 +213,7 @@ public class ChapterCom : BaseFSMCom {
         }
         // CreateChest is generic, so the runtime Type is bound by reflection; the lookup is by
         // name and must match the public method CreateChest.
-        typeof(ChapterCom).GetMethod("CreateChest").MakeGenericMethod(chestType).Invoke(this, new object[] { (object)pos });
+        typeof(ChapterCom).GetMethod("CreateChest").MakeGenericMethod(chestType).Invoke(this, new object[] { pos });
     }
     private void OnCreateBullet(object[] args) {
         Vector3 worldPos = (Vector3)args[0];
@@ -444,10 +444,9 @@ public class ChapterCom : BaseFSMCom {
             if(SaveStatic.GetVibrate())
                 VibationUtils.Vibrate(0.1f);
             float weight = enemy.GetWeight();
-            float h = enemy.GetMaxHP();
             // Adds max HP, not remaining HP, so each counted kill moves progress by the enemy's
             // full share.
-            destroyedHP += h;
+            destroyedHP += enemy.GetMaxHP();
             long coin = GetChapterCoin();
             if (coin != targetCoin) {
                 long targetNumber = coin - targetCoin;
@@ -483,8 +482,7 @@ public class ChapterCom : BaseFSMCom {
 	public virtual long GetChapterCoin() {
         // Base coin times progress times the saved reward rate, rounded to the nearest whole coin;
         // e.g. 1000 × 0.25 × 1.2 gives 300.
-        long retCoin = Convert.ToInt64(chapterBaseCoin * GetChapterPercent() * SaveStatic.GetReward());
-        return retCoin;
+        return Convert.ToInt64(chapterBaseCoin * GetChapterPercent() * SaveStatic.GetReward());
     }
     public virtual float GetChapterPercent() {
         return 1.0f * destroyedHP / maxEnemyHP;

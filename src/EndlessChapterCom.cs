@@ -161,7 +161,7 @@ public class EndlessChapterCom : ChapterCom
         {
             EnemyCom eCom = AddEnemy(eAttr.id, GamePanel.GetEnemyRandomBirthPos(),eAttr.beCounted, eAttr.hasChest,eAttr.color,eAttr.hp,eAttr.maxHp);
             // Speed grows as stage^(1/8). Stage 1 gives x1.0, and stage 256 gives x2.0.
-            eCom.speedRateWithChapter = model.GetSpeedRateWithChapter()*Mathf.Pow((float)currentStage,3f/24);
+            eCom.speedRateWithChapter = model.GetSpeedRateWithChapter()*Mathf.Pow(currentStage,3f/24);
         }
     }
 
@@ -276,9 +276,7 @@ public class EndlessChapterCom : ChapterCom
             }
 
             float weight = enemy.GetWeight();
-            float hp ;
-            hp = enemy.GetMaxHP();
-            destroyedHP += hp;
+            destroyedHP += enemy.GetMaxHP();
         }
 
         // RewardChapterBallCom objects are only hidden so AddRandomEnemy can reuse them. All other

@@ -77,8 +77,7 @@ public class EndlessChapterEndGameState : BaseState
         EvtDispatcher.Trigger(Events.OnChapterEnd);
         Mgr.uiMgr.Close<EndlessChapterEndPanel>(false);
 
-        long _c = SaveStatic.GetCoin();
-        SaveStatic.SetCoin(totalCoin + _c);
+        SaveStatic.SetCoin(totalCoin + SaveStatic.GetCoin());
     }
 
     override public void Execute()

@@ -41,8 +41,7 @@ public class EnemyDeadState: BaseState
                 EvtDispatcher.Trigger(Events.OnCreateChest, enemy.transform.localPosition, randType);
             }
 
-            var _c = enemy.currentColor;
-            enemy.eftCom.PlayBlastPrefab(enemy.transform.localPosition, GamePanel.GetEffectLayerTransform(), _c, enemy.model.GetEnemyType());
+            enemy.eftCom.PlayBlastPrefab(enemy.transform.localPosition, GamePanel.GetEffectLayerTransform(), enemy.currentColor, enemy.model.GetEnemyType());
             Mgr.audioMgr.PlayEnemyDead();
         }
     }

@@ -65,9 +65,7 @@ public class RewardChapterCom : ChapterCom
             }
 
             float weight = enemy.GetWeight();
-            float hp;
-            hp = enemy.GetMaxHP();
-            destroyedHP += hp;
+            destroyedHP += enemy.GetMaxHP();
 
 
             //疯狂显示金币

@@ -145,8 +145,7 @@ public class RewardStopBallCom : StopBallBase
         Image[] imgs = transform.GetComponentsInChildren<Image>();
         for (int i = 0; i < imgs.Length; i++)
         {
-            Color tempC = GameStatic.GetColor(color);
-            imgs[i].color = tempC;
+            imgs[i].color = GameStatic.GetColor(color);
         }
     }
 

@@ -65,9 +65,8 @@ public class Tutorial1ChapterEndState: BaseState
         Mgr.uiMgr.Close<GuidePanel>(false);
         EvtDispatcher.Trigger(Events.OnChapterEnd);
 
-        long _c = SaveStatic.GetCoin();
         // Pays twice the base reward; with coin 30 the player gains 60.
-        SaveStatic.SetCoin(coin * 2 + _c);
+        SaveStatic.SetCoin(coin * 2 + SaveStatic.GetCoin());
 
         SaveStatic.SetRewardVideoWatchedNum(1);
     }
