@@ -401,11 +401,11 @@ public class ChapterCom : BaseFSMCom {
     #endregion
     #region Bullet
     public virtual void CreateBullet(Vector3 pos, Vector3 dir, eColor c, float bulletAtk, string prefabName) {
-        BulletCom bullet = bulletFactory.CreatBullet(pos, dir, c, bulletAtk, gamePanelCom.bulletLyr, 2000f, prefabName);
+        BulletCom bullet = bulletFactory.CreatBullet(pos, dir, c, bulletAtk, gamePanelCom.bulletLyr, Const.BULLET_SPEED, prefabName);
         bullets.Add(bullet);                                                       // 将子弹加入子弹列表
     }
     public virtual void CreatePeneBullet(Vector3 pos, Vector3 dir, eColor c, float bulletAtk) {
-        RetinueBulletCom bullet = retinueBulletFactory.CreatBullet(pos, dir, bulletAtk, gamePanelCom.bulletLyr, 2000f);
+        RetinueBulletCom bullet = retinueBulletFactory.CreatBullet(pos, dir, bulletAtk, gamePanelCom.bulletLyr, Const.BULLET_SPEED);
         retinueBullets.Add(bullet);                                                       // 将子弹加入子弹列表
     }
     public virtual void DisposeBullet(BulletCom bullet) {
