@@ -167,7 +167,7 @@ public class RewardChapterStartGameState : BaseState
                     if (readyToCreateEnemies.Count > 0)
                     {
                         EnemyAttr readyCreateEnemy = readyToCreateEnemies[0];
-                        EnemyCom die = chapter.AddEnemy(
+                        EnemyCom enemy = chapter.AddEnemy(
                             readyCreateEnemy.id, 
                             GamePanel.GetEnemyRandomBirthPos(), 
                             readyCreateEnemy.beCounted, 
@@ -175,7 +175,7 @@ public class RewardChapterStartGameState : BaseState
                             readyCreateEnemy.color, 
                             readyCreateEnemy.hp, 
                             readyCreateEnemy.maxHp);
-                        enemyList.Add(die);
+                        enemyList.Add(enemy);
                         readyToCreateEnemies.Remove(readyCreateEnemy);
                         return;
                     }
@@ -193,8 +193,8 @@ public class RewardChapterStartGameState : BaseState
                         return;
                     }
 
-                    int id = Random.Range(0, normalEnemyList.Count);
-                    int enemyId = normalEnemyList[id];
+                    int index = Random.Range(0, normalEnemyList.Count);
+                    int enemyId = normalEnemyList[index];
                     EnemyModel model = DicStatic.GetEnemyById(enemyId);
                     eColor color = chapter.GetChapterColors()[Random.Range(0, chapter.GetChapterColors().Count)];
                     // Dividing makes the -1 branch reachable only when the HP value equals -30.
@@ -233,10 +233,10 @@ public class RewardChapterStartGameState : BaseState
                 // The out-of-screen flag ensures each departure is queued and reported only once.
                 if (!chapter.enemies[i].IsOutOfScreen())
                 {
-                    EnemyCom die = chapter.enemies[i];
-                    enemyList.Remove(die);
+                    EnemyCom enemy = chapter.enemies[i];
+                    enemyList.Remove(enemy);
                     // Saves the enemy's id, HP, colour and flags so its respawn matches it.
-                    readyToCreateEnemies.Add(new EnemyAttr(die.GetID(), die.GetHP(), die.GetColor(), die.GetMaxHP(), die.HasChest(), die.IsBeCounted()));
+                    readyToCreateEnemies.Add(new EnemyAttr(enemy.GetID(), enemy.GetHP(), enemy.GetColor(), enemy.GetMaxHP(), enemy.HasChest(), enemy.IsBeCounted()));
                     EvtDispatcher.Trigger(Events.OnEnemyDead, chapter.enemies[i], false);
                 }
             }
