@@ -25,7 +25,7 @@ public class BulletTimeBuff : BaseBuff
     {
         // Enemies move at a fifth of normal speed; this is a shared static, so End resets it to 1
         // for every plane.
-        AppStatic.enemySpeedPlus = 0.2f;
+        AppStatic.enemySpeedPlus = BULLET_SCALE;
     }
 
     public override void End(bool isDestroyed)

@@ -33,7 +33,7 @@ public class InvinciblePlaneSkillCom : PlaneSkillCom
         planeCom.BuffAllColor(skillCD);
         // skillAtk is spread over 6 seconds of fire. For example, skillAtk 600 at 10 shots/s adds
         // 10 damage to each bullet.
-        planeCom.SetBulletAtk(SaveStatic.GetPlaneBulletAtk(SaveStatic.GetCurrentPlaneId()) + skillAtk / (6f * SaveStatic.GetPlaneBulletPerSec(SaveStatic.GetCurrentPlaneId())));
+        planeCom.SetBulletAtk(SaveStatic.GetPlaneBulletAtk(SaveStatic.GetCurrentPlaneId()) + skillAtk / (SKILL_DURATION * SaveStatic.GetPlaneBulletPerSec(SaveStatic.GetCurrentPlaneId())));
         protection = GameObject.Instantiate<GameObject>(protectionPrefab);
         protection.transform.parent = transform;
         protection.Reset();

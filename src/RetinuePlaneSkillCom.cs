@@ -54,7 +54,7 @@ public class RetinuePlaneSkillCom : PlaneSkillCom
         rcom.createDirection = createDirection;
         // skillAtk is spread over 8 seconds at the plane's fire rate, with a floor of 1. For
         // example, skillAtk 800 at 10 shots/s gives 10.
-        float bulletAtk = skillAtk / (8f * SaveStatic.GetPlaneBulletPerSec(SaveStatic.GetCurrentPlaneId()));
+        float bulletAtk = skillAtk / (SKILL_DURATION * SaveStatic.GetPlaneBulletPerSec(SaveStatic.GetCurrentPlaneId()));
         bulletAtk =  Mathf.Max(1, bulletAtk);
         // The drones fire at 20 bullets/s, which does not match the rate used in the damage split
         // above.

@@ -40,7 +40,7 @@ public class ThunderPlaneShootSkillCom : PlaneSkillCom
         skillWeaponCom = skillWeapon.GetMissingComponent<PlaneWeaponCom>();
         // skillAtk is divided by 6 s and by 30, with a floor of 1. For example, base 5 and
         // skillAtk 900 gives 10.
-        skillWeaponCom.SetAtk(Mathf.Max(1,SaveStatic.GetPlaneBulletAtk(SaveStatic.GetCurrentPlaneId()) + (skillAtk / 6 / ANGLE_MAX)));
+        skillWeaponCom.SetAtk(Mathf.Max(1,SaveStatic.GetPlaneBulletAtk(SaveStatic.GetCurrentPlaneId()) + (skillAtk / SKILL_DURATION / ANGLE_MAX)));
         skillWeaponCom.SetColor(eColor.All);
         skillWeaponCom.SetBulletPerSec(60);
         skillWeaponCom.SetBulletPlus(1);

@@ -74,7 +74,7 @@ public class WhitePlaneSkillCom : PlaneSkillCom
 
         // Escort attack is skillAtk divided by five times the current plane's bullets per second,
         // floor 1; e.g. 400 with 8 per second gives 10.
-        float atk = skillAtk / (5 * SaveStatic.GetPlaneBulletPerSec(SaveStatic.GetCurrentPlaneId()));
+        float atk = skillAtk / (SKILL_DURATION * SaveStatic.GetPlaneBulletPerSec(SaveStatic.GetCurrentPlaneId()));
         atk = Mathf.Max(1, atk);
         whiteLittlePlaneCom.Init(atk, 20);
         // The escort ending early routes back into StopSkill, which explodes and removes it.
