@@ -78,22 +78,22 @@ public class BulletCom : MonoBehaviour
         if (!hasAttacked)
         {
 
-            var cr = collision.GetComponent<IHitable>();
+            var hitable = collision.GetComponent<IHitable>();
 
-            if (cr != null)
+            if (hitable != null)
             {
                 // Damage needs a matching colour and a target that can be hit; otherwise the
                 // bullet bounces off and stays live.
-                if (GameStatic.IsColorCanShoot(color, cr.GetColor()) && cr.CanHit())
+                if (GameStatic.IsColorCanShoot(color, hitable.GetColor()) && hitable.CanHit())
                 {
-                    cr.BeHit(eHitComType.Bullet, bulletAtk, GamePanel.GetEffectLayerTransform().InverseTransformPoint(transform.position));
+                    hitable.BeHit(eHitComType.Bullet, bulletAtk, GamePanel.GetEffectLayerTransform().InverseTransformPoint(transform.position));
 
                     hasAttacked = true;
                     Dispose();
                 }
                 else
                 {
-                    Reflactor(cr.GetLocalPos());
+                    Reflactor(hitable.GetLocalPos());
                 }
             }
         }

@@ -33,9 +33,8 @@ public class ChestExplodeCom : MonoBehaviour
         if (ihit != null && currentExplode == this)
         {
             var cpTarget = GamePanel.GetEffectLayerTransform().InverseTransformPoint(this.transform.position);
-            var iHitable = ihit;
-            var enemyPosition = GamePanel.GetEffectLayerTransform().InverseTransformPoint(iHitable.GetWorldPos());
-            Rect rect = iHitable.GetGameObject().GetComponent<RectTransform>().rect;
+            var enemyPosition = GamePanel.GetEffectLayerTransform().InverseTransformPoint(ihit.GetWorldPos());
+            Rect rect = ihit.GetGameObject().GetComponent<RectTransform>().rect;
             float rectFB = (rect.width + rect.height) / 2f;
             Vector3 localPos = (Vector3.Distance(cpTarget, enemyPosition) - rectFB) * (enemyPosition - cpTarget).normalized + cpTarget;
             collision.GetComponent<IHitable>().BeHit(eHitComType.Explode, atk, localPos);

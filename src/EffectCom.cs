@@ -60,8 +60,7 @@ public class EffectCom : MonoBehaviour
         var pss = t.GetComponentsInChildren<ParticleSystem>();
         for (int i = 0; i < pss.Length; i++)
         {
-            var ps = pss[i];
-            var main = ps.main;
+            var main = pss[i].main;
             // Sets only the start colour, so particles already alive keep their old colour.
             main.startColor = oc;
         }

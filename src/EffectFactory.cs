@@ -55,9 +55,7 @@ public class EffectFactory
         var parsList = t.GetComponentsInChildren<ParticleSystem>();
         for (int i = 0; i < parsList.Length; i++)
         {
-            var par = parsList[i];
-            
-            var main = par.main;
+            var main = parsList[i].main;
             main.startColor = color;
         }
     }
@@ -100,8 +98,7 @@ public class EffectFactory
         var iter = prefabs.GetEnumerator();
         while (iter.MoveNext())
         {
-            var pair = iter.Current;
-            PoolManager.inst.Dispose(pair.Key);
+            PoolManager.inst.Dispose(iter.Current.Key);
         }
 
         prefabs.Clear();

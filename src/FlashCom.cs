@@ -100,12 +100,12 @@ public class FlashCom : MonoBehaviour
     {
         Vector3 segment = (endPos - startPos) / (end - start + 1);
         int ret = 1;
-        float angleSpan = segment.magnitude / 2;
+        float jitterRadius = segment.magnitude / 2;
         for (int i = start; i < end; i++)
         {
             Vector2 random = Random.insideUnitCircle;
             // The jitter is in x and y only, so the inner nodes stay on the line's plane.
-            positions[i] = startPos + (float)ret * segment + new Vector3(random.x, random.y, 0) * angleSpan;
+            positions[i] = startPos + (float)ret * segment + new Vector3(random.x, random.y, 0) * jitterRadius;
             ret++;
         }
     }

@@ -47,8 +47,7 @@ public class InvincibleBuff : BaseBuff
 
     private void StartColor()
     {
-        var c = plane.GetCurrentSkin();
-        skin = c.GetComponent<Image>();
+        skin = plane.GetCurrentSkin().GetComponent<Image>();
         // Fades alpha to 0.5 over half a second and back, looping forever until killed.
         tween = skin.DOFade(0.5f, 0.5f).SetLoops(-1, LoopType.Yoyo);
         // Records the colour whose skin is fading so Update can detect a skin swap.

@@ -42,8 +42,7 @@ public class BombCom : MonoBehaviour
         // within 10 units.
         if (Vector3.Distance(arrivePos, transform.localPosition) > 10f)
         {
-            var p = Vector3.Lerp(transform.localPosition, arrivePos, 0.05f * TimeScaleStatic.inst.GetGameTimeScale());
-            transform.localPosition = p;
+            transform.localPosition = Vector3.Lerp(transform.localPosition, arrivePos, 0.05f * TimeScaleStatic.inst.GetGameTimeScale());
             return;
         }
         canMove = false;

@@ -36,8 +36,7 @@ public class PlaneEffectCom:EffectCom
     {
         trailPos = trailTrans;
         this.trailParent = GamePanel.GetEffectLayerTransform();
-        var g = PlayTrailEffPrefab(trailPos.localPosition, trailParent);
-        this.trailEff = g.GetComponent<ParticleSystem>();
+        this.trailEff = PlayTrailEffPrefab(trailPos.localPosition, trailParent).GetComponent<ParticleSystem>();
     }
 
     /// <summary>
@@ -77,7 +76,7 @@ public class PlaneEffectCom:EffectCom
         string file = EffectNameStatic.GetRandPowfulBlastEffName();
         GameObject prefab = Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Effect, file);
 
-        var g = CreateEffAt(prefab, t, p, Vector3.zero, file, 5);
+        CreateEffAt(prefab, t, p, Vector3.zero, file, 5);
     }
 
     /// <summary>

@@ -154,9 +154,9 @@ public class PlaneWeaponCom: MonoBehaviour
         {
             // Bullets are 16 apart and centered on the plane: 2 give x = -8, 8; 3 give x = -16, 0,
             // 16.
-            bool flag = bNum % 2 == 0;
+            bool isEven = bNum % 2 == 0;
             Vector3 startPos = Vector3.zero;
-            if (flag)
+            if (isEven)
             {
                 // Even count: bNum / 2 is integer division, so 4 bullets start at -(2 - 0.5) * 16
                 // = -24.
@@ -201,9 +201,9 @@ public class PlaneWeaponCom: MonoBehaviour
         int bNum = (int)(bulletShouldShoot - bulletShooted);//实际应射子弹
         if (bNum >= 1)
         {
-            bool flag = bNum % 2 == 0;
+            bool isEven = bNum % 2 == 0;
             Vector3 startPos = Vector3.zero;
-            if (flag)
+            if (isEven)
             {
                 startPos = new Vector3(-(bNum / 2 - 0.5f) * 16f, 30f, 0f);
             }
