@@ -153,7 +153,7 @@ public class ChapterModel
         {
             res.AddRange(enemyIds[eEnemyType.Normal]);
             res.AddRange(enemyIds[eEnemyType.Small]);
-            if(GetChapterId() >= 15)
+            if(GetChapterId() >= Const.NC_ELITE_START_CHAPTER_ID)
             {
                 res.AddRange(enemyIds[eEnemyType.Elite]);
             }
@@ -163,7 +163,7 @@ public class ChapterModel
             res.AddRange(enemyIds[eEnemyType.Normal]);
             res.AddRange(enemyIds[eEnemyType.Small]);
 
-            if(GetChapterId() >= 15)
+            if(GetChapterId() >= Const.NC_ELITE_START_CHAPTER_ID)
             {
                 res.AddRange(enemyIds[eEnemyType.Elite]);
             }
@@ -255,7 +255,7 @@ public class ChapterModel
     public float GetSpeedRateWithChapter()
     {
         float res = 1;
-        if (GetChapterId() == -1 || GetChapterId() == 0)
+        if (GetChapterId() == Const.ENDLESS_CHAPTER_ID || GetChapterId() == 0)
         {
             res = 1f;
         }
@@ -284,7 +284,7 @@ public class ChapterModel
     /// </summary>
     public eChapterType GetChapterType()
     {
-        if (chapterId == -1)
+        if (chapterId == Const.ENDLESS_CHAPTER_ID)
         {
             return eChapterType.Endless;
         }

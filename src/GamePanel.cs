@@ -75,7 +75,7 @@ public class GamePanel : PririTo.UIObject {
 	}
 	private void OnClickEndlessStart() {
 		chapterFactory=new ChapterFactory();
-		endlessChapterCom=chapterFactory.GetEndlessChapterById(-1,m_panel);
+		endlessChapterCom=chapterFactory.GetEndlessChapterById(Const.ENDLESS_CHAPTER_ID,m_panel);
 		Mgr.uiMgr.Close<SlideToStartPanel>(false);
 		endlessChapterCom.WaitGame();
 		chapterType=eChapterType.Endless;

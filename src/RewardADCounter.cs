@@ -36,7 +36,7 @@ public class RewardADCounter
         {
             // A plane needing 3 videos qualifies once the count reaches 3 and stays listed until
             // it is unlocked.
-            if (datas[i].AD <= rewardNum && datas[i].ItemType == 1 && !unlockedPlanes.Contains(datas[i].ItemValue))
+            if (datas[i].AD <= rewardNum && datas[i].ItemType == (int)eItemType.Plane && !unlockedPlanes.Contains(datas[i].ItemValue))
             {
                 res.Add(datas[i].ItemValue);
             }
@@ -62,7 +62,7 @@ public class RewardADCounter
         List<int> res = new List<int>();
         for (int i = 0; i < datas.Count; i++)
         {
-            if (datas[i].AD <= newNum && datas[i].ItemType == 1 && !unlockedPlanes.Contains(datas[i].ItemValue))
+            if (datas[i].AD <= newNum && datas[i].ItemType == (int)eItemType.Plane && !unlockedPlanes.Contains(datas[i].ItemValue))
             {
                 res.Add(datas[i].ItemValue);
             }

@@ -471,7 +471,7 @@ public class SaveStatic
         int unclockedNum = Mgr.saveMgr.Load<PlayerInfo>().unlockedPlanes.Count;
         // Cost doubles with each plane already unlocked: with 3 unlocked, a plane whose Cost is
         // 100 costs 800.
-        float factor = Mathf.Pow( 2, unclockedNum );
+        float factor = Mathf.Pow( Const.PLANE_GOLD_INCREASE_VALUE, unclockedNum );
         for( int i = 0; i < ds.m_PlaneData.Count; ++i )
         {
             if( ds.m_PlaneData[i].Id == id )
@@ -518,7 +518,7 @@ public class SaveStatic
     {
         PlayerInfo player = Mgr.saveMgr.Load<PlayerInfo>();
         // Level 1 fires 14 bullets per second; each level adds 2.
-        return 12 + player.bulletPerSecLv * 2;
+        return Const.BULLET_NUM_PER_SEC + player.bulletPerSecLv * 2;
     }
 
     public static bool GetFirstDoubleReward()
@@ -543,7 +543,7 @@ public class SaveStatic
     {
         PlayerInfo player = Mgr.saveMgr.Load<PlayerInfo>();
 		// Level 1 gives 1.0 attack; each level adds 0.1.
-		return 0.9f + player.bulletAtkLv * 0.1f;
+		return Const.BULLET_ATK_INIT + player.bulletAtkLv * Const.BULLET_ATK_MULTIPLE;
     }
 
     public static float GetPlaneBulletAtk( int pid )
@@ -595,7 +595,7 @@ public class SaveStatic
         for( int i = 0; i < datas.Count; ++i )
         {
             // Only shop entries of item type 1 are added.
-            if( datas[ i ].ItemType == 1 )
+            if( datas[ i ].ItemType == (int)eItemType.Plane )
             {
                 list.Add( datas[ i ].Id );
             }

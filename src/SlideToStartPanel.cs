@@ -422,7 +422,7 @@ public class SlideToStartPanel : UIObject {
                 name = Mgr.localizationMgr.GetStr("SlideToStartPanel_Skill");
                 // Shows the skill value relative to a base of 39, where a skill of 39 reads as
                 // 100%. Example: a skill of 78 gives ((78 - 39) / 39 + 1) * 100 = 200%.
-                front = Mathf.RoundToInt(((SaveStatic.GetSkill() - 39) * 1f/ 39 * 1 + 1) * 100).ToString("0") + "%" ;
+                front = Mathf.RoundToInt(((SaveStatic.GetSkill() - Const.SKILL_INIT) * 1f/ Const.SKILL_INIT * 1 + 1) * 100).ToString("0") + "%" ;
                 cost = StringUtils.GetNumStr(SaveStatic.GetLevelUpCoin(info.skillLv));
                 canUpgrade = info.coin >= SaveStatic.GetLevelUpCoin(info.skillLv);
                 break;
