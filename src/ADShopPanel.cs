@@ -445,9 +445,7 @@ public class ADShopPanel : UIObject
 
     private int GetCurrentADNum()
     {
-        int adNum = SaveStatic.GetRewardVideoWatchedNum();
-
-        return adNum;
+        return SaveStatic.GetRewardVideoWatchedNum();
     }
 
     /// <summary>

@@ -49,8 +49,7 @@ public class GameAudioManager : AudioManager
     {
         if (SaveStatic.GetSound())
         {
-            string n = showWarnningBoss;
-            PlaySound(n, soundVol, true);
+            PlaySound(showWarnningBoss, soundVol, true);
         }
     }
 
@@ -58,8 +57,7 @@ public class GameAudioManager : AudioManager
     {
         if (SaveStatic.GetSound())
         {
-            string n = chestBombExplode;
-            PlaySound(n, soundVol, true);
+            PlaySound(chestBombExplode, soundVol, true);
         }
     }
 
@@ -69,8 +67,7 @@ public class GameAudioManager : AudioManager
         // StopPlayEnergyBall stops it.
         if (SaveStatic.GetSound())
         {
-            string n = energyBall;
-            PlayMusic(n, soundVol);
+            PlayMusic(energyBall, soundVol);
         }
     }
 
@@ -80,16 +77,14 @@ public class GameAudioManager : AudioManager
     /// </summary>
     public void StopPlayEnergyBall()
     {
-        string n = energyBall;
-        StopMusic(n);
+        StopMusic(energyBall);
     }
 
     public void PlayChestExplode()
     {
         if (SaveStatic.GetSound())
         {
-            string n = chestExplode;
-            PlaySound(n, soundVol, true);
+            PlaySound(chestExplode, soundVol, true);
         }
     }
 
@@ -97,8 +92,7 @@ public class GameAudioManager : AudioManager
     {
         if (SaveStatic.GetSound())
         {
-            string n = triggerSkill;
-            PlaySound(n, soundVol, true);
+            PlaySound(triggerSkill, soundVol, true);
         }
     }
 
@@ -117,8 +111,7 @@ public class GameAudioManager : AudioManager
     {
         if (SaveStatic.GetSound())
         {
-            var n = enemyDead;
-            PlaySound(n, soundVol, true);
+            PlaySound(enemyDead, soundVol, true);
         }
     }
 
@@ -135,8 +128,7 @@ public class GameAudioManager : AudioManager
     {
         if (SaveStatic.GetSound())
         {
-            var n = coin;
-            PlaySound(n, soundVol, true);
+            PlaySound(coin, soundVol, true);
         }
     }
 
@@ -144,8 +136,7 @@ public class GameAudioManager : AudioManager
     {
         if (SaveStatic.GetSound())
         {
-            string n = coins;
-            PlaySound(n, soundVol, true);
+            PlaySound(coins, soundVol, true);
         }
     }
 
@@ -153,8 +144,7 @@ public class GameAudioManager : AudioManager
     {
         if (SaveStatic.GetSound())
         {
-            string n = win;
-            PlaySound(n, soundVol, true);
+            PlaySound(win, soundVol, true);
         }
     }
 
@@ -162,8 +152,7 @@ public class GameAudioManager : AudioManager
     {
         if (SaveStatic.GetSound())
         {
-            string n = lose;
-            PlaySound(n, soundVol, true);
+            PlaySound(lose, soundVol, true);
         }
     }
 
@@ -171,8 +160,7 @@ public class GameAudioManager : AudioManager
     {
         if (SaveStatic.GetSound())
         {
-            string n = showPanel;
-            PlaySound(n, soundVol, true);
+            PlaySound(showPanel, soundVol, true);
         }
     }
 
@@ -190,8 +178,7 @@ public class GameAudioManager : AudioManager
     {
         if (SaveStatic.GetSound())
         {
-            string n = chest;
-            PlaySound(n, soundVol, true);
+            PlaySound(chest, soundVol, true);
         }
     }
 
@@ -199,8 +186,7 @@ public class GameAudioManager : AudioManager
     {
         if (SaveStatic.GetSound())
         {
-            string n = click;
-            PlaySound(n, soundVol, true);
+            PlaySound(click, soundVol, true);
         }
     }
 

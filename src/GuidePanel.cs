@@ -42,7 +42,7 @@ public class GuidePanel : UIObject {
 
         // The clone is only a picture of the target; clicks reach the clone, never the real
         // object.
-        go = (GameObject)GameObject.Instantiate(prefab);
+        go = GameObject.Instantiate(prefab);
         go.transform.SetParent(m_panel.ClickItemGo.transform);
         go.transform.localScale = Vector3.one;
         go.transform.localPosition = Vector3.zero;

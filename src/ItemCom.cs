@@ -95,8 +95,7 @@ public class ItemCom : MonoBehaviour
 
     private void GetSprite(string icon)
     {
-        string path                 = "UI/" + icon;
-        planeImg.overrideSprite = Mgr.assetMgr.LoadFromResource<Sprite>(eAssetType.Texture, path);
+        planeImg.overrideSprite = Mgr.assetMgr.LoadFromResource<Sprite>(eAssetType.Texture, "UI/" + icon);
     }
 
     private void SetGiftItems(List<ShopItemData> datas)

@@ -87,8 +87,7 @@ public class ShopBarCom: MonoBehaviour, IEndDragHandler
         if (canMove)
         {
             // Eases 20% of the remaining distance each frame, then snaps once within 0.1.
-            var percent = Mathf.Lerp(scrollRect.horizontalNormalizedPosition, normalizedPercent, 0.2f);
-            scrollRect.horizontalNormalizedPosition = percent;
+            scrollRect.horizontalNormalizedPosition = Mathf.Lerp(scrollRect.horizontalNormalizedPosition, normalizedPercent, 0.2f);
 
             if(Mathf.Abs(scrollRect.horizontalNormalizedPosition - normalizedPercent) <= 0.1f)
             {

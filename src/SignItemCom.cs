@@ -47,16 +47,13 @@ public class SignItemCom : MonoBehaviour {
         // and 2000 is big.
         if(reward < 1000) {
             // Claimed days show the inactive coin art, unclaimed days the active art.
-            GameObject go = (hasSigned ? smallCoinUnactive : smallCoinActive);
-            go.SetActive(true);
+            (hasSigned ? smallCoinUnactive : smallCoinActive).SetActive(true);
         }
         else if(reward < 2000) {
-            GameObject go = (hasSigned ? middleCoinUnactive : middleCoinActive);
-            go.SetActive(true);
+            (hasSigned ? middleCoinUnactive : middleCoinActive).SetActive(true);
         }
         else {
-            GameObject go = (hasSigned ? bigCoinUnactive : bigCoinActive);
-            go.SetActive(true);
+            (hasSigned ? bigCoinUnactive : bigCoinActive).SetActive(true);
         }
             
     }

@@ -33,11 +33,10 @@ public class SignupPanel : UIObject {
         todayIndex = PlayerStatic.GetSignupDays();
         for (int i = 0; i < signupRewards.Length; i++) {
             // Cells are built once; RefreshDatas only re-inits them.
-            GameObject go = (GameObject)GameObject.Instantiate(m_panel.signPrefab.gameObject, m_panel.GridLygp.transform);
+            GameObject go = GameObject.Instantiate(m_panel.signPrefab.gameObject, m_panel.GridLygp.transform);
             go.transform.localScale = Vector3.one;
             go.SetActive(true);
-            SignItemCom sign = go.GetComponent<SignItemCom>();
-            signs.Add(sign);
+            signs.Add(go.GetComponent<SignItemCom>());
         }
         RefreshDatas();
     }

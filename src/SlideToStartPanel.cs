@@ -182,8 +182,7 @@ public class SlideToStartPanel : UIObject {
     }
 
     private void InitCoin() {
-        var coin = SaveStatic.GetCoin();
-        m_panel.CoinNumLbTxt.text = StringUtils.GetNumStr(coin);
+        m_panel.CoinNumLbTxt.text = StringUtils.GetNumStr(SaveStatic.GetCoin());
     }
 
     private void InitLevels() {
@@ -448,8 +447,7 @@ public class SlideToStartPanel : UIObject {
         m_panel.AdUpgradeBtn.gameObject.SetActive(false);
         m_panel.FreeUpgradeBtn.gameObject.SetActive(false);
         m_panel.UpgradeBtn.interactable = true;
-        int freeUpgradeTime = SaveStatic.GetFreeUpgradeTime();
-        if (freeUpgradeTime > 0) {
+        if (SaveStatic.GetFreeUpgradeTime() > 0) {
             m_panel.FreeUpgradeBtn.gameObject.SetActive(true);
             m_panel.UpgradeBtn.gameObject.SetActive(false);
             m_panel.AdUpgradeBtn.gameObject.SetActive(false);
@@ -615,8 +613,7 @@ public class SlideToStartPanel : UIObject {
 
     private void OnClickSound() {
         Mgr.audioMgr.PlayClick();
-        var sound = SaveStatic.GetSound();
-        SaveStatic.SetSound(!sound);
+        SaveStatic.SetSound(!SaveStatic.GetSound());
         // The volume follows the value read back after saving: 1 when on and 0 when off.
         if (SaveStatic.GetSound()) {
             Mgr.audioMgr.SetVol(1.0f);
@@ -629,8 +626,7 @@ public class SlideToStartPanel : UIObject {
 
     private void OnClickBGM() {
         Mgr.audioMgr.PlayClick();
-        var bgm = SaveStatic.GetBGM();
-        SaveStatic.SetBGM(!bgm);
+        SaveStatic.SetBGM(!SaveStatic.GetBGM());
         if (SaveStatic.GetBGM()) {
             Mgr.audioMgr.SetBGMVol(1.0f);
         }
@@ -642,8 +638,7 @@ public class SlideToStartPanel : UIObject {
 
     private void OnClickVibrate() {
         Mgr.audioMgr.PlayClick();
-        var vibrate = SaveStatic.GetVibrate();
-        SaveStatic.SetVibrate(!vibrate);
+        SaveStatic.SetVibrate(!SaveStatic.GetVibrate());
         this.RefreshConfig();
     }
 
