@@ -107,14 +107,14 @@ public class SaveStatic
         EvtDispatcher.Trigger( Events.OnHighestScoreChange, oldScore, newScore );
     }
 
-    public static void SetRewardVideoWatchedNum( int id )
+    public static void SetRewardVideoWatchedNum( int num )
     {
-        PlayerRecordInfo player = Mgr.saveMgr.Load<PlayerRecordInfo>();
-        int newId = Mathf.Max( 0, id );
-        int oldId = player.rewardVideoWatchedNum;
-        player.rewardVideoWatchedNum = newId;
-        Mgr.saveMgr.Save<PlayerRecordInfo>( player );
-        EvtDispatcher.Trigger( Events.OnRewardVideoWatchedNumChange, oldId, newId );
+        PlayerRecordInfo record = Mgr.saveMgr.Load<PlayerRecordInfo>();
+        int newNum = Mathf.Max( 0, num );
+        int oldNum = record.rewardVideoWatchedNum;
+        record.rewardVideoWatchedNum = newNum;
+        Mgr.saveMgr.Save<PlayerRecordInfo>( record );
+        EvtDispatcher.Trigger( Events.OnRewardVideoWatchedNumChange, oldNum, newNum );
     }
 
     public static void SetUnlockedItemsInShop( List<int> list )
@@ -400,41 +400,41 @@ public class SaveStatic
 
     public static void SetVibrate( bool flag )
     {
-        SettingInfo player = Mgr.saveMgr.Load<SettingInfo>();
-        player.vibrate = flag;
-        Mgr.saveMgr.Save<SettingInfo>( player );
+        SettingInfo setting = Mgr.saveMgr.Load<SettingInfo>();
+        setting.vibrate = flag;
+        Mgr.saveMgr.Save<SettingInfo>( setting );
     }
 
     public static bool GetVibrate()
     {
-        SettingInfo player = Mgr.saveMgr.Load<SettingInfo>();
-        return player.vibrate;
+        SettingInfo setting = Mgr.saveMgr.Load<SettingInfo>();
+        return setting.vibrate;
     }
 
     public static void SetSound( bool flag )
     {
-        SettingInfo player = Mgr.saveMgr.Load<SettingInfo>();
-        player.sound = flag;
-        Mgr.saveMgr.Save<SettingInfo>( player );
+        SettingInfo setting = Mgr.saveMgr.Load<SettingInfo>();
+        setting.sound = flag;
+        Mgr.saveMgr.Save<SettingInfo>( setting );
     }
 
     public static bool GetSound()
     {
-        SettingInfo player = Mgr.saveMgr.Load<SettingInfo>();
-        return player.sound;
+        SettingInfo setting = Mgr.saveMgr.Load<SettingInfo>();
+        return setting.sound;
     }
 
     public static void SetBGM( bool flag )
     {
-        SettingInfo player = Mgr.saveMgr.Load<SettingInfo>();
-        player.bgm = flag;
-        Mgr.saveMgr.Save<SettingInfo>( player );
+        SettingInfo setting = Mgr.saveMgr.Load<SettingInfo>();
+        setting.bgm = flag;
+        Mgr.saveMgr.Save<SettingInfo>( setting );
     }
 
     public static bool GetBGM()
     {
-        SettingInfo player = Mgr.saveMgr.Load<SettingInfo>();
-        return player.bgm;
+        SettingInfo setting = Mgr.saveMgr.Load<SettingInfo>();
+        return setting.bgm;
     }
 
     public static EnemyData GetEnemyDataById( int id )

@@ -188,10 +188,10 @@ public class SlideToStartPanel : UIObject {
     private void InitLevels() {
         PlayerInfo info = Mgr.saveMgr.Load<PlayerInfo>();
 
-        int damLevel = info.bulletPerSecLv;
-        int spdLevel = info.bulletAtkLv;
+        int spdLevel = info.bulletPerSecLv;
+        int damLevel = info.bulletAtkLv;
         int skillLevel = info.skillLv;
-        int autoPlaceLevel = info.rewardLv;
+        int rewardLevel = info.rewardLv;
     }
 
     /// <summary>
