@@ -182,17 +182,16 @@ public class SlideToStartPanel : UIObject {
     }
 
     private void InitCoin() {
-        var coin = SaveStatic.GetCoin();
-        m_panel.CoinNumLbTxt.text = StringUtils.GetNumStr(coin);
+        m_panel.CoinNumLbTxt.text = StringUtils.GetNumStr(SaveStatic.GetCoin());
     }
 
     private void InitLevels() {
         PlayerInfo info = Mgr.saveMgr.Load<PlayerInfo>();
 
-        int damLevel = info.bulletPerSecLv;
-        int spdLevel = info.bulletAtkLv;
+        int spdLevel = info.bulletPerSecLv;
+        int damLevel = info.bulletAtkLv;
         int skillLevel = info.skillLv;
-        int autoPlaceLevel = info.rewardLv;
+        int rewardLevel = info.rewardLv;
     }
 
     /// <summary>
@@ -422,7 +421,7 @@ public class SlideToStartPanel : UIObject {
                 name = Mgr.localizationMgr.GetStr("SlideToStartPanel_Skill");
                 // Shows the skill value relative to a base of 39, where a skill of 39 reads as
                 // 100%. Example: a skill of 78 gives ((78 - 39) / 39 + 1) * 100 = 200%.
-                front = Mathf.RoundToInt(((SaveStatic.GetSkill() - 39) * 1f/ 39 * 1 + 1) * 100).ToString("0") + "%" ;
+                front = Mathf.RoundToInt(((SaveStatic.GetSkill() - Const.SKILL_INIT) * 1f/ Const.SKILL_INIT * 1 + 1) * 100).ToString("0") + "%" ;
                 cost = StringUtils.GetNumStr(SaveStatic.GetLevelUpCoin(info.skillLv));
                 canUpgrade = info.coin >= SaveStatic.GetLevelUpCoin(info.skillLv);
                 break;
@@ -448,8 +447,7 @@ public class SlideToStartPanel : UIObject {
         m_panel.AdUpgradeBtn.gameObject.SetActive(false);
         m_panel.FreeUpgradeBtn.gameObject.SetActive(false);
         m_panel.UpgradeBtn.interactable = true;
-        int freeUpgradeTime = SaveStatic.GetFreeUpgradeTime();
-        if (freeUpgradeTime > 0) {
+        if (SaveStatic.GetFreeUpgradeTime() > 0) {
             m_panel.FreeUpgradeBtn.gameObject.SetActive(true);
             m_panel.UpgradeBtn.gameObject.SetActive(false);
             m_panel.AdUpgradeBtn.gameObject.SetActive(false);
@@ -615,8 +613,7 @@ public class SlideToStartPanel : UIObject {
 
     private void OnClickSound() {
         Mgr.audioMgr.PlayClick();
-        var sound = SaveStatic.GetSound();
-        SaveStatic.SetSound(!sound);
+        SaveStatic.SetSound(!SaveStatic.GetSound());
         // The volume follows the value read back after saving: 1 when on and 0 when off.
         if (SaveStatic.GetSound()) {
             Mgr.audioMgr.SetVol(1.0f);
@@ -629,8 +626,7 @@ public class SlideToStartPanel : UIObject {
 
     private void OnClickBGM() {
         Mgr.audioMgr.PlayClick();
-        var bgm = SaveStatic.GetBGM();
-        SaveStatic.SetBGM(!bgm);
+        SaveStatic.SetBGM(!SaveStatic.GetBGM());
         if (SaveStatic.GetBGM()) {
             Mgr.audioMgr.SetBGMVol(1.0f);
         }
@@ -642,8 +638,7 @@ public class SlideToStartPanel : UIObject {
 
     private void OnClickVibrate() {
         Mgr.audioMgr.PlayClick();
-        var vibrate = SaveStatic.GetVibrate();
-        SaveStatic.SetVibrate(!vibrate);
+        SaveStatic.SetVibrate(!SaveStatic.GetVibrate());
         this.RefreshConfig();
     }
 
