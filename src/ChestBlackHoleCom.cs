@@ -40,10 +40,10 @@ public class ChestBlackHoleCom : MonoBehaviour
             var iHitable = collision.GetComponent<IHitable>();
             var enemyPosition = GamePanel.GetEffectLayerTransform().InverseTransformPoint(iHitable.GetWorldPos());
             Rect rect = iHitable.GetGameObject().GetComponent<RectTransform>().rect;
-            float rectFB = (rect.width + rect.height) / 2f;
+            float rectAvgSize = (rect.width + rect.height) / 2f;
             // The hit point is placed on the enemy's edge facing the hole, at distance minus half
             // the average of its width and height.
-            Vector3 localPos = (Vector3.Distance(cpTarget, enemyPosition) - rectFB) * (enemyPosition - cpTarget).normalized + cpTarget;
+            Vector3 localPos = (Vector3.Distance(cpTarget, enemyPosition) - rectAvgSize) * (enemyPosition - cpTarget).normalized + cpTarget;
             // Damage is atk per game second, scaled by frame time, with at least 1 per frame. Low
             // atk still hurts every stay frame.
             collision.GetComponent<IHitable>().BeHit(eHitComType.BlackHole, Mathf.Max(1, atk * MonoSingleton<TimeScaleStatic>.inst.GetGameTimeDeltaTime()), localPos);

@@ -35,8 +35,8 @@ public class ChestExplodeCom : MonoBehaviour
             var cpTarget = GamePanel.GetEffectLayerTransform().InverseTransformPoint(this.transform.position);
             var enemyPosition = GamePanel.GetEffectLayerTransform().InverseTransformPoint(ihit.GetWorldPos());
             Rect rect = ihit.GetGameObject().GetComponent<RectTransform>().rect;
-            float rectFB = (rect.width + rect.height) / 2f;
-            Vector3 localPos = (Vector3.Distance(cpTarget, enemyPosition) - rectFB) * (enemyPosition - cpTarget).normalized + cpTarget;
+            float rectAvgSize = (rect.width + rect.height) / 2f;
+            Vector3 localPos = (Vector3.Distance(cpTarget, enemyPosition) - rectAvgSize) * (enemyPosition - cpTarget).normalized + cpTarget;
             collision.GetComponent<IHitable>().BeHit(eHitComType.Explode, atk, localPos);
         }
     }

@@ -60,9 +60,9 @@ public class CoinCom : MonoBehaviour
 		{
 			tweens[i].DOPause();
 		}
-		Color oa = img.color;
-		oa.a = 1;
-		img.color = oa;
+		Color color = img.color;
+		color.a = 1;
+		img.color = color;
 	}
 	private void OnTriggerEnter2D(Collider2D collision)
 	{

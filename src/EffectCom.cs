@@ -56,13 +56,13 @@ public class EffectCom : MonoBehaviour
 
     protected void ChangeEffectColor(Transform t, eColor c)
     {
-        Color oc = GameStatic.GetColor(c);
+        Color color = GameStatic.GetColor(c);
         var pss = t.GetComponentsInChildren<ParticleSystem>();
         for (int i = 0; i < pss.Length; i++)
         {
             var main = pss[i].main;
             // Sets only the start colour, so particles already alive keep their old colour.
-            main.startColor = oc;
+            main.startColor = color;
         }
     }
 }

@@ -99,14 +99,14 @@ public class FlashCom : MonoBehaviour
     private void PutFlashNodeToPos(int start, int end, Vector3 startPos, Vector3 endPos)
     {
         Vector3 segment = (endPos - startPos) / (end - start + 1);
-        int ret = 1;
+        int step = 1;
         float jitterRadius = segment.magnitude / 2;
         for (int i = start; i < end; i++)
         {
             Vector2 random = Random.insideUnitCircle;
             // The jitter is in x and y only, so the inner nodes stay on the line's plane.
-            positions[i] = startPos + (float)ret * segment + new Vector3(random.x, random.y, 0) * jitterRadius;
-            ret++;
+            positions[i] = startPos + step * segment + new Vector3(random.x, random.y, 0) * jitterRadius;
+            step++;
         }
     }
 }

@@ -14,7 +14,7 @@ public class PlaneEffectCom:EffectCom
     private Transform trailParent;
     public Transform trailPos;
     private ParticleSystem trailEff;
-    private Transform prefabTrans;
+    private Transform trailEffTrans;
     /// <summary>
     /// The trail is created once and reused. Later calls return the same instance and ignore the
     /// new position and parent.
@@ -25,11 +25,11 @@ public class PlaneEffectCom:EffectCom
         {
             trailPrefab = Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Effect,TRAIL_NAME);
         }
-        if (prefabTrans == null)
+        if (trailEffTrans == null)
         {
-            prefabTrans = CreateEffAt(trailPrefab, t, p, Vector3.zero, TRAIL_NAME,0,-1).transform;
+            trailEffTrans = CreateEffAt(trailPrefab, t, p, Vector3.zero, TRAIL_NAME,0,-1).transform;
         }
-        return prefabTrans.gameObject;
+        return trailEffTrans.gameObject;
     }
 
     public void InitTrailEff(Transform trailTrans)

@@ -29,7 +29,7 @@ public class PlaneSkillCom : MonoBehaviour
                 effectCom.PlayFireSkillEff();
                 SupportBehavior.inst.AddCbAfter(0.5f, TriggerSkill);
             }
-            RefreshProgress((float)progress / (float)GetMaxShootTime());
+            RefreshProgress((float)progress / GetMaxShootTime());
         }
     }
     public virtual int GetMaxShootTime()

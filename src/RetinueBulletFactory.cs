@@ -19,27 +19,27 @@ public class RetinueBulletFactory
     }
     public RetinueBulletCom CreatBullet(Vector3 startPos, Vector3 direction, float bulletAtk, Transform parent, float speed)
     {
-        Transform go = null;
+        Transform bulletTrans = null;
         if (!PoolManager.inst.HasPool(prefabName))
         {
             PoolManager.inst.AddPool(prefabName, bulletPrefab);
-            go = PoolManager.inst.Spawn(prefabName);
+            bulletTrans = PoolManager.inst.Spawn(prefabName);
         }
         else
         {
-            go = PoolManager.inst.Spawn(prefabName);
+            bulletTrans = PoolManager.inst.Spawn(prefabName);
         }
-        go.SetParent(parent);
-        go.localScale = Vector3.one;
+        bulletTrans.SetParent(parent);
+        bulletTrans.localScale = Vector3.one;
         // The name is reset because UnSpawn finds the pool by t.name.
-        go.name = prefabName;
-        go.position = startPos;
-        RetinueBulletCom com = go.gameObject.GetMissingComponent<RetinueBulletCom>();
+        bulletTrans.name = prefabName;
+        bulletTrans.position = startPos;
+        RetinueBulletCom com = bulletTrans.gameObject.GetMissingComponent<RetinueBulletCom>();
         com.speed = speed;
         com.bulletAtk = bulletAtk;
         com.direction = direction.normalized;
         com.tag = "Bullet";
-        go.gameObject.SetActive(true);
+        bulletTrans.gameObject.SetActive(true);
         return com;
     }
     /// <summary>
