@@ -20,7 +20,7 @@ public class LaserPlaneSkillCom : PlaneSkillCom
         base.Init(effCom);
         // Must match SKILL_DURATION: LaserCom uses this value as the time for damage to fall to
         // zero.
-        skillCD = 3f;
+        skillCD = SKILL_DURATION;
     }
     public override int GetMaxShootTime()
     {

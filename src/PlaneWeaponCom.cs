@@ -26,7 +26,7 @@ public class PlaneWeaponCom: MonoBehaviour
     /// </summary>
     private int bulletShooted = 0;//已经发射子弹了
 
-    private int bulletPerSec = 12;
+    private int bulletPerSec = Const.BULLET_NUM_PER_SEC;
     public const float BULLET_WIDTH = 15f;
     public const float PLANE_HEIGHT = 60f;
 

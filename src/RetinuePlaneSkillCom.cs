@@ -17,7 +17,7 @@ public class RetinuePlaneSkillCom : PlaneSkillCom
     public override void Init(PlaneEffectCom effCom)
     {
         base.Init(effCom);
-        skillCD = 8f;
+        skillCD = SKILL_DURATION;
         retinuePlaneList = new List<RetinueCom>();
     }
 

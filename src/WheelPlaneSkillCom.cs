@@ -267,7 +267,7 @@ public class WheelPlaneMoveSkillCom : PlaneSkillCom
         
         // The target is converted into bullet-layer local space because WheelCom moves in
         // localPosition.
-        wheelCom.Init(GamePanel.GetBulletLayerTransform().InverseTransformPoint(pos), this.transform, 8);
+        wheelCom.Init(GamePanel.GetBulletLayerTransform().InverseTransformPoint(pos), this.transform, SKILL_DURATION);
         wheelCom.StartMove();
         wheelList.Add(wheelCom);
     }

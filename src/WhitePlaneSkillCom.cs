@@ -46,7 +46,7 @@ public class WhitePlaneSkillCom : PlaneSkillCom
     public override void Init(PlaneEffectCom effCom)
     {
         base.Init(effCom);
-        this.skillCD = 5;
+        this.skillCD = SKILL_DURATION;
 
         whiteLittlePlanePrefab = Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Prefab, "whiteLittlePlane");
     }
