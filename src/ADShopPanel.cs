@@ -41,11 +41,11 @@ public class ADShopPanel : UIObject
     {
         // Sets the grid's y to half the viewport height minus half the grid height. For example, a
         // 1200 viewport and a 3000 grid give 600 - 1500 = -900.
-        var gap     = m_panel.ViewPortImg.rectTransform.sizeDelta.y / 2;
-        var itemRec = m_panel.GridLygp.gameObject.GetComponent<RectTransform>().sizeDelta.y / 2;
+        var halfViewHeight = m_panel.ViewPortImg.rectTransform.sizeDelta.y / 2;
+        var halfGridHeight = m_panel.GridLygp.gameObject.GetComponent<RectTransform>().sizeDelta.y / 2;
 
         var pos = m_panel.GridLygp.transform.localPosition;
-        m_panel.GridLygp.transform.localPosition = new Vector3(pos.x, gap - itemRec, pos.z);
+        m_panel.GridLygp.transform.localPosition = new Vector3(pos.x, halfViewHeight - halfGridHeight, pos.z);
     }
 
     private void InitTutorial()

@@ -200,14 +200,14 @@ public class ChapterEndPanel : UIObject {
 	void OnUpdate(){
 		if (canShowPassBtn == true && finishChangePassBtn == false) {
 			
-			var vv = m_panel.PassBtn.GetComponent<RectTransform> ().sizeDelta;
-			if (Mathf.Abs (vv.y - defaultPassBtnSize.y) < 5) {
-				vv.y = defaultPassBtnSize.y;
+			var size = m_panel.PassBtn.GetComponent<RectTransform> ().sizeDelta;
+			if (Mathf.Abs (size.y - defaultPassBtnSize.y) < 5) {
+				size.y = defaultPassBtnSize.y;
 				finishChangePassBtn = true;
 			} else {
-				vv.y = Mathf.Lerp (vv.y, defaultPassBtnSize.y, 0.2f);
+				size.y = Mathf.Lerp (size.y, defaultPassBtnSize.y, 0.2f);
 			}
-			m_panel.PassBtn.GetComponent<RectTransform> ().sizeDelta = vv;
+			m_panel.PassBtn.GetComponent<RectTransform> ().sizeDelta = size;
 		}
 	}
 

@@ -94,8 +94,8 @@ public class EndlessGameInfoPanel : PririTo.UIObject, InfoPanel {
 	public void HideScoreText() {
 		
 	}
-	public void ShowSkillUI(string bChest, float duration) {
-		buffUICom.AddSkillUI(bChest,duration);
+	public void ShowSkillUI(string skillUIName, float duration) {
+		buffUICom.AddSkillUI(skillUIName,duration);
 	}
 	public void SetCoin(long c) {
 		m_panel.CoinTxt.text=PririTo.StringUtils.GetNumStr(c);

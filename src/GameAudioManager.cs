@@ -197,13 +197,13 @@ public class GameAudioManager : AudioManager
     public void SetBGMVol(float v)
     {
         bgmVol = v;
-        AudioSource[] ass = GameObject.FindObjectsOfType<AudioSource>();
-        for (int i = 0; i < ass.Length; i++)
+        AudioSource[] sources = GameObject.FindObjectsOfType<AudioSource>();
+        for (int i = 0; i < sources.Length; i++)
         {
-            if (ass[i].name.Equals(bgmName))
+            if (sources[i].name.Equals(bgmName))
             {
                 bgmVol = v;
-                ass[i].volume = bgmVol;
+                sources[i].volume = bgmVol;
             }
         }
     }
@@ -215,12 +215,12 @@ public class GameAudioManager : AudioManager
     public override void SetVol(float v)
     {
         soundVol = v;
-        AudioSource[] ass = GameObject.FindObjectsOfType<AudioSource>();
-        for (int i = 0; i < ass.Length; i++)
+        AudioSource[] sources = GameObject.FindObjectsOfType<AudioSource>();
+        for (int i = 0; i < sources.Length; i++)
         {
-            if (!ass[i].name.Equals(bgmName))
+            if (!sources[i].name.Equals(bgmName))
             {
-                ass[i].volume = v;
+                sources[i].volume = v;
             }
         }
     }

@@ -44,8 +44,8 @@ public class GameInfoPanel : PririTo.UIObject,InfoPanel {
 	public void SetTotalScoreAndCoin(long s, long c) {
 		
 	}
-    public void ShowSkillUI(string bChest,float duration) {
-        buffUICom.AddSkillUI(bChest,duration);
+    public void ShowSkillUI(string skillUIName,float duration) {
+        buffUICom.AddSkillUI(skillUIName,duration);
     }
 	public void RefreshProgress(float progress) {
 		m_panel.progressBar.SetProgress(progress);

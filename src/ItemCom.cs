@@ -199,10 +199,10 @@ public class ItemCom : MonoBehaviour
     /// </summary>
     public void RefreshPlaneButton(int num)
     {
-        var plane = Mgr.protoMgr.GetData().m_PlaneData.Find(p => p.Id == data.itemValue).Id;
+        var planeId = Mgr.protoMgr.GetData().m_PlaneData.Find(p => p.Id == data.itemValue).Id;
 
         var unlocked   = SaveStatic.GetUnlockedPlanes();
-        var unlockFlag = unlocked.Contains(plane);
+        var unlockFlag = unlocked.Contains(planeId);
 
         var shouldBuy = !unlockFlag;
 
@@ -256,9 +256,9 @@ public class ItemCom : MonoBehaviour
         var shops = Mgr.protoMgr.GetData().m_ShopData;
         for (var i = 0; i < giftGos.Count; i++)
         {
-            var adId      = int.Parse(giftGos[i].name);
+            var shopId    = int.Parse(giftGos[i].name);
             // Throws if a chest's id no longer exists in the shop table.
-            var findADNum = shops.Find(d => adId == d.Id).AD;
+            var findADNum = shops.Find(d => shopId == d.Id).AD;
             var btn       = giftGos[i].transform.Find("GetBtn").GetComponent<Button>();
             if (adNum >= findADNum)
             {

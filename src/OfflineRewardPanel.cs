@@ -163,10 +163,10 @@ public class OfflineRewardPanel : UIObject {
         });
     }
 
-    public long GetGold(int g) {
+    public long GetGold(int hours) {
         var v = SaveStatic.GetOfflineCoin();
         // Rounds up, so 3 hours at a rate of 2.1 gives 6.3, which becomes 7.
-        return Mathf.CeilToInt(g * v);
+        return Mathf.CeilToInt(hours * v);
     }
 
     /// <summary>

@@ -36,7 +36,7 @@ public interface InfoPanel
     void ShowWarnningTip(eChapterType type, Action cb);
     void SetCoin(long v);
     void SetTotalScoreAndCoin(long s, long c);
-    void ShowSkillUI(string bChest, float duration);
+    void ShowSkillUI(string skillUIName, float duration);
     void SetHighestScore(long number);
     GameObject GetInfoArea();
     void ShakeCoin();

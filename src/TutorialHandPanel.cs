@@ -37,9 +37,9 @@ public class TutorialHandPanel : UIObject
 		m_panel.handContainer.transform.DOLocalMove (p2, 2f).SetLoops (-1, loopType);
 	}
 
-	public void Click(Vector3 p1)
+	public void Click(Vector3 pos)
 	{
-		m_panel.handContainer.transform.localPosition = p1;
+		m_panel.handContainer.transform.localPosition = pos;
 		// Scales up to 1.5 and back every second, with no end.
 		m_panel.handContainer.transform.DOScale (1.5f, 1f).SetLoops (-1, LoopType.Yoyo);
 	}
