@@ -90,8 +90,7 @@ public class ChapterModel
     /// </summary>
     float GetUpgradeInChapterDiffParam()
     {
-        PlayerInfo p = Mgr.saveMgr.Load<PlayerInfo>();
-        int upgradeInChapter = p.upgradeInChapter;
+        int upgradeInChapter = Mgr.saveMgr.Load<PlayerInfo>().upgradeInChapter;
 
         float f = 1f;
 
@@ -269,8 +268,7 @@ public class ChapterModel
 
     List<eColor> Get2RandomColor()
     {
-        var p = new List<eColor>() { eColor.All };
-        return RandomUtils.GetRandEnums<eColor>(2, p);
+        return RandomUtils.GetRandEnums<eColor>(2, new List<eColor>() { eColor.All });
     }
 
     List<eColor> Get1RandomColor()
@@ -328,8 +326,7 @@ public class ChapterModel
 
     public float GetChapterSumHP()
     {
-        var e = Mathf.Clamp(chapterId * 1.5f, 0, 60f);
-        return GetOneEnemyHP(eEnemyType.Normal) * (10 + e);
+        return GetOneEnemyHP(eEnemyType.Normal) * (10 + Mathf.Clamp(chapterId * 1.5f, 0, 60f));
     }
 
     public int GetMaxEnemiesInScreen()

@@ -101,8 +101,7 @@ public class GameAudioManager : AudioManager
         if (SaveStatic.GetSound())
         {
             // Picks one of the shot clips at random so repeated shots vary.
-            var n = shootSounds[UnityEngine.Random.Range(0, shootSounds.Length)];
-            PlaySound(n, soundVol, true);
+            PlaySound(shootSounds[UnityEngine.Random.Range(0, shootSounds.Length)], soundVol, true);
         }
 
     }
@@ -119,8 +118,7 @@ public class GameAudioManager : AudioManager
     {
         if (SaveStatic.GetSound())
         {
-            var n = enemyBeHitSounds[UnityEngine.Random.Range(0, enemyBeHitSounds.Length)];
-            PlaySound(n, soundVol, true);
+            PlaySound(enemyBeHitSounds[UnityEngine.Random.Range(0, enemyBeHitSounds.Length)], soundVol, true);
         }
     }
 

@@ -19,8 +19,7 @@ public class MopubADHandler : BaseADHandler {
         get
         {
             if (m_inst == null) {
-                GameObject tmp = new GameObject ("MopubADHandler");
-                m_inst = tmp.AddComponent<MopubADHandler> ();
+                m_inst = new GameObject ("MopubADHandler").AddComponent<MopubADHandler> ();
                 DontDestroyOnLoad (m_inst.gameObject);
             }
             return m_inst;

@@ -90,7 +90,7 @@ public class SlideToStartPanel : UIObject {
                 }
                 // The layout is authored for a 720 px wide screen. The mask's bottom offset scales
                 // with the real width; for example, 1080 px gives 1.5 * 150 = 225.
-                var ratio = Screen.width / 720f;
+                var ratio = Screen.width / (float)Const.APP_WIDTH;
                 this.m_panel.upgradeMaskRect.offsetMin = new Vector2(this.m_panel.upgradeMaskRect.offsetMin.x, ratio * 150);
                 this.m_panel.upgradeMaskRect.gameObject.SetActive(true);
                 this.m_panel.arrowGo.SetActive(false);
@@ -401,7 +401,7 @@ public class SlideToStartPanel : UIObject {
                 m_panel.SpdGoldBGImg.color = Color.white;
                 color = new Color(0.212f, 0.271f, 0.906f);
                 name = Mgr.localizationMgr.GetStr("SlideToStartPanel_Spd");
-                front = StringUtils.GetNumStr((long)SaveStatic.GetBulletPerSec());
+                front = StringUtils.GetNumStr(SaveStatic.GetBulletPerSec());
                 cost = StringUtils.GetNumStr(SaveStatic.GetLevelUpCoin(info.bulletPerSecLv));
                 canUpgrade = info.coin >= SaveStatic.GetLevelUpCoin(info.bulletPerSecLv);
                 break;
@@ -593,9 +593,9 @@ public class SlideToStartPanel : UIObject {
 
         // The top and bottom parts move a full screen height up or down, so they clear the view at
         // any resolution. The middle part uses a fixed 2000 units instead.
-        m_panel.upPart.transform.DOLocalMove(new Vector3(0, (float)Screen.height, 0), 0.8f, false);
+        m_panel.upPart.transform.DOLocalMove(new Vector3(0, Screen.height, 0), 0.8f, false);
         m_panel.middlePart.transform.DOLocalMoveY(2000, 0.6f, false);
-        m_panel.bottomPart.transform.DOLocalMove(new Vector3(0, -(float)Screen.height, 0), 0.8f, false);
+        m_panel.bottomPart.transform.DOLocalMove(new Vector3(0, -Screen.height, 0), 0.8f, false);
         // The callback waits 1.0 s, which is longer than the 0.8 s and 0.6 s tweens, so every part
         // has left the screen before the next mode starts.
         SupportBehavior.inst.AddCbAfter(1.0f, cb, false);

@@ -22,8 +22,7 @@ public class UnionPlatformADHandler : BaseADHandler {
 	public static UnionPlatformADHandler inst {
 		get {
 			if (m_inst == null) {
-				GameObject tmp = new GameObject ("UnionPlatformADHandler");
-				m_inst = tmp.AddComponent<UnionPlatformADHandler> ();
+				m_inst = new GameObject ("UnionPlatformADHandler").AddComponent<UnionPlatformADHandler> ();
 				DontDestroyOnLoad (m_inst.gameObject);
 			}
 			return m_inst;
