@@ -101,8 +101,7 @@ public class GameAudioManager : AudioManager
         if (SaveStatic.GetSound())
         {
             // Picks one of the shot clips at random so repeated shots vary.
-            var n = shootSounds[UnityEngine.Random.Range(0, shootSounds.Length)];
-            PlaySound(n, soundVol, true);
+            PlaySound(shootSounds[UnityEngine.Random.Range(0, shootSounds.Length)], soundVol, true);
         }
 
     }
@@ -119,8 +118,7 @@ public class GameAudioManager : AudioManager
     {
         if (SaveStatic.GetSound())
         {
-            var n = enemyBeHitSounds[UnityEngine.Random.Range(0, enemyBeHitSounds.Length)];
-            PlaySound(n, soundVol, true);
+            PlaySound(enemyBeHitSounds[UnityEngine.Random.Range(0, enemyBeHitSounds.Length)], soundVol, true);
         }
     }
 
@@ -197,13 +195,13 @@ public class GameAudioManager : AudioManager
     public void SetBGMVol(float v)
     {
         bgmVol = v;
-        AudioSource[] ass = GameObject.FindObjectsOfType<AudioSource>();
-        for (int i = 0; i < ass.Length; i++)
+        AudioSource[] sources = GameObject.FindObjectsOfType<AudioSource>();
+        for (int i = 0; i < sources.Length; i++)
         {
-            if (ass[i].name.Equals(bgmName))
+            if (sources[i].name.Equals(bgmName))
             {
                 bgmVol = v;
-                ass[i].volume = bgmVol;
+                sources[i].volume = bgmVol;
             }
         }
     }
@@ -215,12 +213,12 @@ public class GameAudioManager : AudioManager
     public override void SetVol(float v)
     {
         soundVol = v;
-        AudioSource[] ass = GameObject.FindObjectsOfType<AudioSource>();
-        for (int i = 0; i < ass.Length; i++)
+        AudioSource[] sources = GameObject.FindObjectsOfType<AudioSource>();
+        for (int i = 0; i < sources.Length; i++)
         {
-            if (!ass[i].name.Equals(bgmName))
+            if (!sources[i].name.Equals(bgmName))
             {
-                ass[i].volume = v;
+                sources[i].volume = v;
             }
         }
     }
