@@ -36,7 +36,7 @@ public class Boss2ChangeColorAndAttackState : BaseState
         targetPos = startPos;
     }
 
-    int createdEnemies = 0;
+    int enemiesLeftToCreate = 0;
     float lastCreateEnemyTime = 0;
 
     float randCreateEnemyGap;
@@ -139,7 +139,7 @@ public class Boss2ChangeColorAndAttackState : BaseState
         // At half health or below, the burst doubles from 8 to 16 enemies, all sharing one id
         // chosen here.
         bool half = boss.GetHP() / boss.GetMaxHP() <= 0.5f;
-        createdEnemies = half ? createEnemyCountOnTime * 2 : createEnemyCountOnTime;
+        enemiesLeftToCreate = half ? createEnemyCountOnTime * 2 : createEnemyCountOnTime;
 
         enemyId = allEnemyIds[Random.Range(0, allEnemyIds.Count)];
     }
@@ -148,10 +148,10 @@ public class Boss2ChangeColorAndAttackState : BaseState
     {
         lastCreateEnemyTime = MonoSingleton<TimeScaleStatic>.inst.GetEnemyTime();
         EvtDispatcher.Trigger(Events.OnCreateEnemy, enemyId, GamePanel.GetEnemyRandomBirthPos(), boss.GetColor());
-        createdEnemies--;
+        enemiesLeftToCreate--;
         // When the countdown reaches zero the boss enters a four-second rest before choosing a
         // colour again.
-        if (createdEnemies == 0)
+        if (enemiesLeftToCreate == 0)
         {
             currentStep = 3;
             startWaitTime = MonoSingleton<TimeScaleStatic>.inst.GetEnemyTime();

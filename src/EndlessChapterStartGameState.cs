@@ -186,16 +186,16 @@ public class EndlessChapterStartGameState : BaseState
             {
                 // The distance is measured to the target's edge, clamped at 0, so large targets
                 // come into range sooner than in the tutorial.
-                float _d = Mathf.Clamp(Vector3.Distance(chapter.targets[i].GetLocalPos(), chapter.planeCom.transform.localPosition) - chapter.targets[i].GetRadius(),
+                float dis = Mathf.Clamp(Vector3.Distance(chapter.targets[i].GetLocalPos(), chapter.planeCom.transform.localPosition) - chapter.targets[i].GetRadius(),
                     0, 
                     float.MaxValue);
-                if (_d < minDis && _d < chapter.planeCom.GetAtkRange() + 100)
+                if (dis < minDis && dis < chapter.planeCom.GetAtkRange() + 100)
                 {
-                    minDis = _d;
+                    minDis = dis;
                     minTarget = chapter.targets[i];
-                    if (_d < chapter.planeCom.GetAtkRange())
+                    if (dis < chapter.planeCom.GetAtkRange())
                     {
-                        minDis = _d;
+                        minDis = dis;
                         minShootTarget = chapter.targets[i];
                     }
                 }

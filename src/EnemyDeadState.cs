@@ -56,12 +56,12 @@ public class EnemyDeadState: BaseState
 
     void ChangeBlastColor(Transform t, eColor eC)
     {
-        Color _c = GameStatic.GetColor(eC);
+        Color color = GameStatic.GetColor(eC);
         ParticleSystem[] pses = t.GetComponentsInChildren<ParticleSystem>();
         for (int i = 0; i < pses.Length; i++)
         {
-            var eftColor = pses[i].main;
-            eftColor.startColor = _c;
+            var main = pses[i].main;
+            main.startColor = color;
         }
     }
 }

@@ -157,23 +157,23 @@ public class RewardBallMoveDataManager
         for (int i = 0; i < length; i++)
         {
             temp=new RewardBallCircleMoveData();
-            int index1 = Random.Range(0, startEndArray.Length);
+            int startIndex = Random.Range(0, startEndArray.Length);
             // tempPos and tempSpeed are cleared after each AddData call, which must therefore copy
             // their contents rather than keep the lists.
-            tempPos.Add(startEndArray[index1][Random.Range(0,startEndArray[index1].Length)]);
+            tempPos.Add(startEndArray[startIndex][Random.Range(0,startEndArray[startIndex].Length)]);
 
-            int index2 = Random.Range(0, rotateArray.Length);
-            int rotateIndex = Random.Range(0, rotateArray[index2].Length);
-            tempPos.Add(rotateArray[index2][rotateIndex]);
+            int rotateColumn = Random.Range(0, rotateArray.Length);
+            int rotateIndex = Random.Range(0, rotateArray[rotateColumn].Length);
+            tempPos.Add(rotateArray[rotateColumn][rotateIndex]);
 
-            int index3 = index1;
+            int endIndex = startIndex;
             // Draws again until the exit edge differs from the entry edge. With 4 edges each draw
             // succeeds with chance 3/4, so the loop ends quickly.
-            while (index3 == index1)
+            while (endIndex == startIndex)
             {
-                index3 = Random.Range(0, startEndArray.Length);
+                endIndex = Random.Range(0, startEndArray.Length);
             }
-            tempPos.Add(startEndArray[index3][Random.Range(0, startEndArray[index3].Length)]);
+            tempPos.Add(startEndArray[endIndex][Random.Range(0, startEndArray[endIndex].Length)]);
 
             // Two speeds for three points, one per segment, which matches the count check in
             // StartMove.
@@ -208,12 +208,12 @@ public class RewardBallMoveDataManager
 
             temp = new RewardBallGooseMoveData();
             int startIndex = Random.Range(0, startEndArray.Length);
-            int range = Random.Range(0, startEndArray[startIndex].Length);
+            int slotIndex = Random.Range(0, startEndArray[startIndex].Length);
 
-            tempPos.Add(startEndArray[startIndex][range]);
+            tempPos.Add(startEndArray[startIndex][slotIndex]);
             // (startIndex + 2) % 4 is the opposite edge, for example top 1 to bottom 3. Reusing
             // the same slot index keeps the flight parallel to an axis.
-            tempPos.Add(startEndArray[(startIndex + 2) % 4][range]);
+            tempPos.Add(startEndArray[(startIndex + 2) % 4][slotIndex]);
 
             tempSpeed.Add(0);
 

@@ -72,14 +72,14 @@ public class RewardChapterCom : ChapterCom
             if (GetCurrentState() is RewardChapterStartGameState)
             {
                 AddCoin(enemy);
-                long currentCoin2 = coinNum;
+                long coinTotal = coinNum;
 
                 // targetCoin is the total already animated. number is the new amount to spread
                 // across the sprites.
-                if ((currentCoin2 != targetCoin))
+                if ((coinTotal != targetCoin))
                 {
-                    long number = currentCoin2 - targetCoin;
-                    targetCoin = currentCoin2;
+                    long number = coinTotal - targetCoin;
+                    targetCoin = coinTotal;
                     // Between 1 and 6 sprites: number % 6, or 6 for a multiple of 6.
                     int spriteNum = (int)((number - 1) % 6) + 1;
                     int flown = 0;
@@ -91,9 +91,9 @@ public class RewardChapterCom : ChapterCom
                         // Each sprite adds number / spriteNum to the shown coin, and the last one
                         // also the remainder of that division, so the shown coin reaches the total.
                         currentCoin += number / (spriteNum) + (++flown == spriteNum ? number % spriteNum : 0);
-                        if (Mathf.Abs(currentCoin - currentCoin2) < 1)
+                        if (Mathf.Abs(currentCoin - coinTotal) < 1)
                         {
-                            currentCoin = currentCoin2;
+                            currentCoin = coinTotal;
                         }
                         RefreshChapterIncome(currentCoin);
 
@@ -168,11 +168,11 @@ public class RewardChapterCom : ChapterCom
             // A stop ball always pays like a small enemy, 3% of initReward.
             coinNum += System.Convert.ToInt64(initReward * 0.03f);
 
-            long currentCoin2 = coinNum;
-            if ((currentCoin2 != targetCoin))
+            long coinTotal = coinNum;
+            if ((coinTotal != targetCoin))
             {
-                long number = currentCoin2 - targetCoin;
-                targetCoin = currentCoin2;
+                long number = coinTotal - targetCoin;
+                targetCoin = coinTotal;
                 int spriteNum = (int)((number - 1) % 6) + 1;
                 int flown = 0;
                 RefreshPnl(GetChapterPercent());
@@ -180,9 +180,9 @@ public class RewardChapterCom : ChapterCom
                 {
                     Mgr.audioMgr.PlayGetCoin();
                     currentCoin += number / (spriteNum) + (++flown == spriteNum ? number % spriteNum : 0);
-                    if (Mathf.Abs(currentCoin - currentCoin2) < 1)
+                    if (Mathf.Abs(currentCoin - coinTotal) < 1)
                     {
-                        currentCoin = currentCoin2;
+                        currentCoin = coinTotal;
                     }
                     RefreshChapterIncome(currentCoin);
 

@@ -248,10 +248,10 @@ public class RewardChapterStartGameState : BaseState
         }
     }
 
-    private void AddEnemyGroup(int num, int groupCount, GameObject g)
+    private void AddEnemyGroup(int enemyId, int groupCount, GameObject g)
     {
         var group = g.GetMissingComponent<GroupControlCom>();
-        chapter.AddEnemyGroup(num, groupCount, g);
+        chapter.AddEnemyGroup(enemyId, groupCount, g);
         chapter.rewardChapter = group;
     }
 

@@ -232,16 +232,16 @@ public class Tutorial1ChapterStartState: BaseState
         {
             if (chapter.targets[i].CanHit() && GameStatic.IsColorCanShoot(c, chapter.targets[i].GetColor()))
             {
-                float _d = Vector3.Distance(chapter.targets[i].GetLocalPos(), chapter.planeCom.transform.localPosition);
+                float dis = Vector3.Distance(chapter.targets[i].GetLocalPos(), chapter.planeCom.transform.localPosition);
                 // Tracks the nearest hittable target within attack range plus 100, for aiming.
                 // Only a target inside the attack range itself becomes the shooting target.
-                if (_d < minDis && _d < chapter.planeCom.GetAtkRange() + 100)
+                if (dis < minDis && dis < chapter.planeCom.GetAtkRange() + 100)
                 {
-                    minDis = _d;
+                    minDis = dis;
                     minTarget = chapter.targets[i];
-                    if (_d < chapter.planeCom.GetAtkRange())
+                    if (dis < chapter.planeCom.GetAtkRange())
                     {
-                        minDis = _d;
+                        minDis = dis;
                         minShootTarget = chapter.targets[i];
                     }
                 }
