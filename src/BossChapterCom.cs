@@ -27,8 +27,7 @@ public class BossChapterCom : ChapterCom
         {
             RefreshPnl(p);
             // Range(1,6) gives 1 to 5, so each hit has a one-in-five chance to drop a coin.
-            var r = Random.Range(1,6);
-            if (r == 3)
+            if (Random.Range(1,6) == 3)
             {
                 CreateSprite(centerOfCollider, 1, hitComponent.GetColor(),
                 () => {

@@ -71,14 +71,12 @@ public class BossChapterStartGameState : BaseState
 
     void CreatePlayer()
     {
-        int currentPlaneId = SaveStatic.GetCurrentPlaneId();
-        chapter.AddPlane(currentPlaneId, new Vector3(0, -40, 0));
+        chapter.AddPlane(SaveStatic.GetCurrentPlaneId(), new Vector3(0, -40, 0));
     }
 
     void CreateColorStation()
     {
-        List<eColor> colors = chapter.GetChapterColors();
-        chapter.CreateColorStation(colors, new Vector3(0, -200, 0));
+        chapter.CreateColorStation(chapter.GetChapterColors(), new Vector3(0, -200, 0));
     }
      
     List<int> enemiesInChapter = new List<int>();

@@ -80,8 +80,7 @@ public class ChapterCom : BaseFSMCom {
 	}
     private void InitBuffUICom()
     {
-        GameObject buffUI = Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Prefab, "buffUICom");
-        buffUICom = buffUI.GetComponent<BuffUICom>();
+        buffUICom = Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Prefab, "buffUICom").GetComponent<BuffUICom>();
     }
 
     protected override void Update () {
@@ -281,8 +280,7 @@ public class ChapterCom : BaseFSMCom {
     /// </summary>
     private int GetMaxEnemyInScreen() {
         float p = GetChapterPercent();
-        int retN = (int)((p > 0.3 ? 1f : p) * maxEnemyInScreen);
-        return Mathf.Clamp(retN, 6, maxEnemyInScreen);
+        return Mathf.Clamp((int)((p > 0.3 ? 1f : p) * maxEnemyInScreen), 6, maxEnemyInScreen);
     }
     /// <summary>
     /// Can be negative when more enemies are alive than the current limit allows.
@@ -374,7 +372,7 @@ public class ChapterCom : BaseFSMCom {
     #endregion
     #region Chest
     public virtual void CreateChest<T>(Vector3 pos) where T : BaseChestCom {
-        var chest = (BaseChestCom)chestFactory.CreateChest<T>();
+        var chest = chestFactory.CreateChest<T>();
         chest.transform.SetParent(gamePanelCom.objectLyr);
         chest.transform.localPosition = pos;
         // The chest heads for where the ship stands at creation time; if there is no ship,

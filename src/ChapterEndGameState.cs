@@ -122,10 +122,8 @@ public class ChapterEndGameState : BaseState
 
         Mgr.uiMgr.Close<ChapterEndPanel>();
 
-        long current = SaveStatic.GetCoin();
-
         // The coin total from the panel is added to the saved balance.
-        SaveStatic.SetCoin(totalCoin + current);
+        SaveStatic.SetCoin(totalCoin + SaveStatic.GetCoin());
     }
 
     protected virtual void RefreshEnemies()

@@ -90,14 +90,12 @@ public class ChapterStartGameState : BaseState
 
     void CreatePlayer()
     {
-        int currentPlaneId = SaveStatic.GetCurrentPlaneId();
-        chapter.AddPlane(currentPlaneId, new Vector3(0, -40, 0));
+        chapter.AddPlane(SaveStatic.GetCurrentPlaneId(), new Vector3(0, -40, 0));
     }
 
     void CreateColorStation()
     {
-        List<eColor> colors = chapter.GetChapterColors();
-        chapter.CreateColorStation(colors, Vector3.zero);
+        chapter.CreateColorStation(chapter.GetChapterColors(), Vector3.zero);
     }
 
     void StartToCreateEnemy()
@@ -191,9 +189,7 @@ public class ChapterStartGameState : BaseState
                                 createdEnemy = 0;
                             }
 
-                            int i = Random.Range(0, enemiesInChapter.Count);
-
-                            int enemyId = enemiesInChapter[i];
+                            int enemyId = enemiesInChapter[Random.Range(0, enemiesInChapter.Count)];
 
                             EnemyModel em = DicStatic.GetEnemyById(enemyId);
 

@@ -59,14 +59,12 @@ public class EndlessChapterStartGameState : BaseState
 
     void CreatePlayer()
     {
-        int planeId = SaveStatic.GetCurrentPlaneId();
-        chapter.AddPlane(planeId, new Vector3(0, -40f, 0f));
+        chapter.AddPlane(SaveStatic.GetCurrentPlaneId(), new Vector3(0, -40f, 0f));
     }
 
     void CreateColorStation()
     {
-        var colors = chapter.GetChapterColors();
-        chapter.CreateColorStation(colors, Vector3.zero);
+        chapter.CreateColorStation(chapter.GetChapterColors(), Vector3.zero);
     }
 
     void StartToCreateEnemy()

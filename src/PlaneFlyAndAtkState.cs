@@ -108,8 +108,7 @@ public class PlaneFlyAndAtkState: BaseState
         {
             // args[0] is a drag delta added onto the current destination, not an absolute
             // position.
-            Vector2 direc = (Vector2) args[0];
-            destin = Clamp(direc + destin);
+            destin = Clamp((Vector2) args[0] + destin);
 
             // Accumulates time spent touching since the last touch event.
             onTouchTime += MonoSingleton<TimeScaleStatic>.inst.GetGameTime() - lastTouchTime;

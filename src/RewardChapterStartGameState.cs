@@ -83,14 +83,12 @@ public class RewardChapterStartGameState : BaseState
 
     private void CreatePlayer()
     {
-        int currentPlaneId = SaveStatic.GetCurrentPlaneId();
-        chapter.AddPlane(currentPlaneId, new Vector3(0, -40));
+        chapter.AddPlane(SaveStatic.GetCurrentPlaneId(), new Vector3(0, -40));
     }
 
     private void CreateColorStation()
     {
-        var colors = chapter.GetChapterColors();
-        chapter.CreateColorStation(colors, Vector3.zero);
+        chapter.CreateColorStation(chapter.GetChapterColors(), Vector3.zero);
     }
 
     private void InitData()

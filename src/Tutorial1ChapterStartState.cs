@@ -143,8 +143,7 @@ public class Tutorial1ChapterStartState: BaseState
 
     void CreatePlayer()
     {
-        int planeId = SaveStatic.GetCurrentPlaneId();
-        chapter.AddPlane(planeId, new Vector3(0, -300f, 0f));
+        chapter.AddPlane(SaveStatic.GetCurrentPlaneId(), new Vector3(0, -300f, 0f));
 
         chapter.planeCom.Idle();
     	// The craft starts blue and the first station holds only red, so the check in Execute
