@@ -59,14 +59,12 @@ public class EndlessChapterStartGameState : BaseState
 
     void CreatePlayer()
     {
-        int planeId = SaveStatic.GetCurrentPlaneId();
-        chapter.AddPlane(planeId, new Vector3(0, -40f, 0f));
+        chapter.AddPlane(SaveStatic.GetCurrentPlaneId(), new Vector3(0, -40f, 0f));
     }
 
     void CreateColorStation()
     {
-        var colors = chapter.GetChapterColors();
-        chapter.CreateColorStation(colors, Vector3.zero);
+        chapter.CreateColorStation(chapter.GetChapterColors(), Vector3.zero);
     }
 
     void StartToCreateEnemy()
@@ -186,16 +184,16 @@ public class EndlessChapterStartGameState : BaseState
             {
                 // The distance is measured to the target's edge, clamped at 0, so large targets
                 // come into range sooner than in the tutorial.
-                float _d = Mathf.Clamp(Vector3.Distance(chapter.targets[i].GetLocalPos(), chapter.planeCom.transform.localPosition) - chapter.targets[i].GetRadius(),
+                float dis = Mathf.Clamp(Vector3.Distance(chapter.targets[i].GetLocalPos(), chapter.planeCom.transform.localPosition) - chapter.targets[i].GetRadius(),
                     0, 
                     float.MaxValue);
-                if (_d < minDis && _d < chapter.planeCom.GetAtkRange() + 100)
+                if (dis < minDis && dis < chapter.planeCom.GetAtkRange() + 100)
                 {
-                    minDis = _d;
+                    minDis = dis;
                     minTarget = chapter.targets[i];
-                    if (_d < chapter.planeCom.GetAtkRange())
+                    if (dis < chapter.planeCom.GetAtkRange())
                     {
-                        minDis = _d;
+                        minDis = dis;
                         minShootTarget = chapter.targets[i];
                     }
                 }

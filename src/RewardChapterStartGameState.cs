@@ -83,14 +83,12 @@ public class RewardChapterStartGameState : BaseState
 
     private void CreatePlayer()
     {
-        int currentPlaneId = SaveStatic.GetCurrentPlaneId();
-        chapter.AddPlane(currentPlaneId, new Vector3(0, -40));
+        chapter.AddPlane(SaveStatic.GetCurrentPlaneId(), new Vector3(0, -40));
     }
 
     private void CreateColorStation()
     {
-        var colors = chapter.GetChapterColors();
-        chapter.CreateColorStation(colors, Vector3.zero);
+        chapter.CreateColorStation(chapter.GetChapterColors(), Vector3.zero);
     }
 
     private void InitData()
@@ -248,10 +246,10 @@ public class RewardChapterStartGameState : BaseState
         }
     }
 
-    private void AddEnemyGroup(int num, int groupCount, GameObject g)
+    private void AddEnemyGroup(int enemyId, int groupCount, GameObject g)
     {
         var group = g.GetMissingComponent<GroupControlCom>();
-        chapter.AddEnemyGroup(num, groupCount, g);
+        chapter.AddEnemyGroup(enemyId, groupCount, g);
         chapter.rewardChapter = group;
     }
 
