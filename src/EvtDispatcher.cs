@@ -24,20 +24,20 @@ public class EvtDispatcher
     {
         if (evts.ContainsKey(evt))
         {
-            var g = evts[evt];
-            if (g.Count > 0)
+            var listeners = evts[evt];
+            if (listeners.Count > 0)
             {
                 // Iterates backwards so a listener can remove itself during the trigger without
                 // skipping others.
-                for (int m = g.Count - 1; m > -1; m--)
+                for (int m = listeners.Count - 1; m > -1; m--)
                 {
-                    if (g[m] != null)
+                    if (listeners[m] != null)
                     {
                         try
                         {
                             // Each listener is isolated, so one exception is logged and the rest
                             // still run.
-                            g[m](param);
+                            listeners[m](param);
                         }
                         catch (Exception e)
                         {

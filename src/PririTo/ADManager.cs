@@ -25,11 +25,11 @@ namespace PririTo
         /// <summary>
         /// The lists are taken by reference and replace the empty default lists.
         /// </summary>
-        public ADManager(List<string> bs, List<string> i, List<string> rs)
+        public ADManager(List<string> bannerIds, List<string> interstitialIds, List<string> rewardVideoIds)
         {
-            banners = bs;
-            interstitials = i;
-            rewardVideos = rs;
+            banners = bannerIds;
+            interstitials = interstitialIds;
+            rewardVideos = rewardVideoIds;
         }
 
         public void Init()

@@ -87,16 +87,16 @@ namespace PririTo
             {
                 GameObject go = new GameObject(name);
                 go.transform.SetParent(soundRoot.transform, false);
-                AudioSource m_musicSource = go.AddComponent<AudioSource>();
-                m_musicSource.Stop();
+                AudioSource musicSource = go.AddComponent<AudioSource>();
+                musicSource.Stop();
                 GetClip(name, (clip) =>
                 {
-                    m_musicSource.clip = clip;
-                    m_musicSource.loop = GetIsLoop(name);
-                    m_musicSource.volume = audioVol;
-                    m_musicSource.Play();
+                    musicSource.clip = clip;
+                    musicSource.loop = GetIsLoop(name);
+                    musicSource.volume = audioVol;
+                    musicSource.Play();
                     // The source is registered only if the clip loads.
-                    musicSources.Add(name, m_musicSource);
+                    musicSources.Add(name, musicSource);
                 });
                 // A missing clip registers nothing, so its object is destroyed again.
                 if (!musicSources.ContainsKey(name))
@@ -158,24 +158,24 @@ namespace PririTo
             {
                 GameObject go = new GameObject(name);
                 go.transform.SetParent(soundRoot.transform, false);
-                AudioSource m_musicSource = go.AddComponent<AudioSource>();
+                AudioSource templateSource = go.AddComponent<AudioSource>();
                 GetClip(name, (clip) =>
                 {
-                    m_musicSource.clip = clip;
+                    templateSource.clip = clip;
                     // The template is switched off before it is registered, so only spawned copies
                     // play.
                     go.SetActive(false);
-                    PoolManager.inst.AddPool(name, m_musicSource.gameObject, MAX_SOUND_POOL_SIZE);
+                    PoolManager.inst.AddPool(name, templateSource.gameObject, MAX_SOUND_POOL_SIZE);
                     var t = PoolManager.inst.Spawn(name);
                     t.name = name;
                     t.gameObject.SetActive(true);
-                    AudioSource m_musicSource2 = t.gameObject.GetComponent<AudioSource>();
-                    m_musicSource2.volume = audioVol;
+                    AudioSource spawnedSource = t.gameObject.GetComponent<AudioSource>();
+                    spawnedSource.volume = audioVol;
                     if (musicSources.ContainsKey(name))
                     {
                         musicSources.Remove(name);
                     }
-                    musicSources.Add(name, m_musicSource2);
+                    musicSources.Add(name, spawnedSource);
                     // Any old auto-destroy component is removed so the timer starts fresh for this
                     // clip.
                     if (t.GetComponent<AutoDestroyCom>() != null)

@@ -49,9 +49,9 @@ namespace PririTo
             {
                 for (int i = 0; i < kv.Value.Count; ++i)
                 {
-                    var tmp = new CachedAssetBundle(kv.Value[i], kv.Key);
-                    loadingList.Add(tmp);
-                    currentSceneCachedObjects.Add(tmp);
+                    var asset = new CachedAssetBundle(kv.Value[i], kv.Key);
+                    loadingList.Add(asset);
+                    currentSceneCachedObjects.Add(asset);
                     if (!isLoadingAsset)
                     {
                         SupportBehavior.inst.m_onUpdate.Add(OnUpdate);

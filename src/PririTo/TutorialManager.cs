@@ -6,7 +6,7 @@ namespace PririTo {
         List<BaseTutorial> tutorials = new List<BaseTutorial> ();
         private ISaveManager saveMgr;
         private BaseTutorial currentTutorial = null;
-        private PlayerRecordInfo playerInfo; 
+        private PlayerRecordInfo recordInfo; 
         /// <summary>
         /// Listeners are added in the constructor and removed in Dispose.
         /// </summary>
@@ -27,14 +27,14 @@ namespace PririTo {
 
         //新手引导情况会变化
         public void RefreshTutorialFinishs () {
-            playerInfo = saveMgr.Load<PlayerRecordInfo> ();
+            recordInfo = saveMgr.Load<PlayerRecordInfo> ();
             // The saved record grows with zeros so it has an entry for every tutorial index.
             // Entries are never removed.
-            if (playerInfo.tutorialRecord.Count < tutorials.Count) {
-                for (int i = playerInfo.tutorialRecord.Count; i < tutorials.Count; i++) {
-                    playerInfo.tutorialRecord.Add (0);
+            if (recordInfo.tutorialRecord.Count < tutorials.Count) {
+                for (int i = recordInfo.tutorialRecord.Count; i < tutorials.Count; i++) {
+                    recordInfo.tutorialRecord.Add (0);
                 }
-                saveMgr.Save (playerInfo);
+                saveMgr.Save (recordInfo);
             }
 
             for (int i = 0; i < tutorials.Count; i++) {
@@ -42,7 +42,7 @@ namespace PririTo {
                     tutorials[i].SetFinish (false);
                 } else {
                     // 1 means finished. Any other value counts as not finished.
-                    tutorials[i].SetFinish (playerInfo.tutorialRecord[i] == 1);
+                    tutorials[i].SetFinish (recordInfo.tutorialRecord[i] == 1);
                 }
             }
         }

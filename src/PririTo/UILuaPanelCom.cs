@@ -10,15 +10,15 @@ namespace PririTo {
         /// any parent, and null is returned when nothing matches.
         /// </summary>
         public GameObject GetObj(string name, string parent = "") {
-            GameObject temp = null;
+            GameObject found = null;
             this.gameObject.IterateGameObject((obj) => {
                 if (obj.name.Equals(name)) {
                     if (string.IsNullOrEmpty(parent) || (obj.transform.parent != null && obj.transform.parent.name.Equals(parent))) {
-                        temp = obj;
+                        found = obj;
                     }
                 }
             });
-            return temp;
+            return found;
         }
 
         public void AddListenToUIEventTrigger(string name, Action cb, string parent = "") {

@@ -226,11 +226,11 @@ namespace PririTo {
             }
 
             mask = new GameObject("Mask");
-            GameObject m = new GameObject("BG");
-            m.transform.SetParent(mask.transform);
-            m.transform.localPosition = Vector3.zero;
-            m.transform.localScale = Vector3.one;
-            var maskImg = m.AddComponent<Image>();
+            GameObject bg = new GameObject("BG");
+            bg.transform.SetParent(mask.transform);
+            bg.transform.localPosition = Vector3.zero;
+            bg.transform.localScale = Vector3.one;
+            var maskImg = bg.AddComponent<Image>();
             // 75% opaque black the size of the screen in pixels. As a raycast target it catches
             // touches meant for panels underneath.
             maskImg.color = new Color(0f, 0f, 0f, 0.75f);

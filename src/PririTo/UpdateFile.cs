@@ -13,9 +13,9 @@ namespace PririTo {
         private ILoadManager loadMgr;
 
 
-        public UpdateFile(ILoadManager _loadMgr, string l, string w) {
-            this.localPath = l;
-            this.webPath = w;
+        public UpdateFile(ILoadManager _loadMgr, string _localPath, string _webPath) {
+            this.localPath = _localPath;
+            this.webPath = _webPath;
             this.loadMgr = _loadMgr;
         }
 

@@ -83,8 +83,8 @@ namespace PririTo {
                     var resourceRoot = GetResourceRoot();
                     for (int i = 0; i < strs.Length; i++) {
                         if (!string.IsNullOrEmpty(strs[i])) {
-                            var tmps = strs[i].Split('|');
-                            var path = tmps[1];
+                            var fields = strs[i].Split('|');
+                            var path = fields[1];
                             var file = PathUtils.GetResourceLocalPath(path);
                             // Entries whose resolved path leaves the resource folder, for example
                             // through "..", are skipped.
@@ -93,12 +93,12 @@ namespace PririTo {
                                 continue;
                             }
                             var w_file = PathUtils.GetResourceWebPath(path);
-                            var file_path = Path.GetDirectoryName(file);
+                            var fileDir = Path.GetDirectoryName(file);
 
                             // Parent folders are created before any download so the file can be
                             // saved at its path.
-                            if (!Directory.Exists(file_path)) {
-                                Directory.CreateDirectory(file_path);
+                            if (!Directory.Exists(fileDir)) {
+                                Directory.CreateDirectory(fileDir);
                             }
 
                             var web = w_file + "?v=" + timestamp;
@@ -108,12 +108,12 @@ namespace PririTo {
                             if (!createNew) {
                                 // Trim removes a trailing '\r' left by Windows line endings. Field
                                 // 2 is read only when the local file exists.
-                                var s2 = tmps[2].Trim();
+                                var listedMd5 = fields[2].Trim();
                                 var md5 = IOHelper.md5file(file);
-                                Debug.Log(s2 + "-----------" + md5 + "-----------" + tmps[1]);
+                                Debug.Log(listedMd5 + "-----------" + md5 + "-----------" + fields[1]);
                                 // The comparison is exact and case-sensitive against the text that
                                 // IOHelper.md5file returns.
-                                createNew = !s2.Equals(md5);
+                                createNew = !listedMd5.Equals(md5);
                             }
 
                             if(createNew) {
