@@ -152,7 +152,7 @@ namespace PririTo
            {
                // The fraction of finished bundles plus this load's share. For example 4 total, 2
                // left, p=0.5 gives 0.125+0.5=0.625.
-               loadingProgress = p / currentSceneCachedObjects.Count + (1f - (float)loadingList.Count / (float)currentSceneCachedObjects.Count);
+               loadingProgress = p / currentSceneCachedObjects.Count + (1f - (float)loadingList.Count / currentSceneCachedObjects.Count);
                Debug.Log("Progress" + loadingProgress);
            });
         }

@@ -45,8 +45,7 @@ namespace PririTo
         {
             // Removes every non-digit and joins the rest, so "a1b2" gives 12. Input with no
             // digits, or too many, makes int.Parse throw.
-            string newString = System.Text.RegularExpressions.Regex.Replace(strInput, "[^0-9]+", "");
-            return int.Parse(newString);
+            return int.Parse(System.Text.RegularExpressions.Regex.Replace(strInput, "[^0-9]+", ""));
         }
 
         public static bool IsNumber(string strInput)
