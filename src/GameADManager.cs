@@ -4,8 +4,8 @@ using System;
 public class GameADManager : ADManager
 {
     public int iAdNum = 0;
-    public GameADManager(System.Collections.Generic.List<string> bns, System.Collections.Generic.List<string> ins, System.Collections.Generic.List<string> rvs)
-        : base(bns, ins, rvs)
+    public GameADManager(System.Collections.Generic.List<string> bannerIds, System.Collections.Generic.List<string> interstitialIds, System.Collections.Generic.List<string> rewardVideoIds)
+        : base(bannerIds, interstitialIds, rewardVideoIds)
     {
     }
 
